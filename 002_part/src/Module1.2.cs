@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 
-using Microsoft.VisualC;
 using Microsoft.Win32;
+using static Veemix85.VeeDefs.vee;
 
 using Agilent.Vee.VeerunInterop;
 using Agilent.Vee.Vee2NetInterop;
@@ -300,15 +300,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Child links are cast through 32-bit integers, so this only holds while pointers fit in 32
-	/// bits.
+	/// Child links are cast through 64-bit integers, so they keep whole pointers.
 	/// </summary>
 	internal static unsafe void freeNameTreeNode(tagNameTreeNode *pNode) {
 		if(pNode != null) {
-			UInt32 szRightName = (UInt32) pNode->szRightName;
+			UInt64 szRightName = (UInt64) pNode->szRightName;
 			if(szRightName!=0) 
 				freeNameTreeNode((tagNameTreeNode*) szRightName);
-			UInt32 szLeftName= (UInt32) pNode->szLeftName;
+			UInt64 szLeftName= (UInt64) pNode->szLeftName;
 			if(szLeftName!=0) 
 				freeNameTreeNode((tagNameTreeNode*) szLeftName);	
 			

@@ -617,10 +617,10 @@ internal partial class Module1
 	internal unsafe static void SetupIntelliPromptMemberListPool(int size)
 	{
 		fy = size;
-		// This allocates size entries of 16 bytes each, so a size of 10 gives 160 bytes. The
+		// This allocates size entries of sizeof(_IntelliPromptMemberListPoolItem) bytes each. The
 		// native caller fills these entries before calling AddIntelliPromptMemberList, which reads
 		// exactly fy of them.
-		fx = (_IntelliPromptMemberListPoolItem*)(void*)malloc((uint)size * 16u);
+		fx = (_IntelliPromptMemberListPoolItem*)(void*)malloc((uint)size * (uint)sizeof(_IntelliPromptMemberListPoolItem));
 		fw = fx;
 	}
 
@@ -642,10 +642,9 @@ internal partial class Module1
 				for (int i = 0; i < fy; i++)
 				{
 					IntelliPrompt intelliPrompt = ((ActiproSoftware.SyntaxEditor.SyntaxEditor)dotNetFormulaBox).IntelliPrompt;
-					int index = i * 16;
-					// Each pool entry is read at a fixed stride of 16 bytes. For example, entry 3
-					// starts at fx + 48. This stride must match the per-entry size used by the
-					// malloc in SetupIntelliPromptMemberListPool.
+					int index = i * sizeof(_IntelliPromptMemberListPoolItem);
+					// Each pool entry is read at a stride of the entry's size. This stride must
+					// match the per-entry size used by the malloc in SetupIntelliPromptMemberListPool.
 					ptr = (_IntelliPromptMemberListPoolItem*)((long)fx + index);
 					// The description is escaped because IntelliPrompt renders it as markup. A raw
 					// "<" or "&" in a description would otherwise be read as markup.

@@ -6,9 +6,9 @@ using Agilent.Vee.Services;
 using Agilent.Vee.ObjectModel;
 using Agilent.Vee.Ide.Services;
 using Agilent.Vee.VeerunInterop;
-using Agilent.Vee.VeeRegAccess;
 using Agilent.Vee.Vee2NetInterop;
 using Agilent.Vee.UIControls;
+using static Veemix85.VeeDefs.vee;
 
 #pragma warning disable 108
 

@@ -3,13 +3,9 @@ using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using Microsoft.VisualC;
 using Agilent.Vee.Vee2NetInterop;
 using Agilent.Vee.VeerunInterop;
-using VeeLibGenerated;
 using vee = Veemix85.VeeDefs.vee;
-using FuncArrayItem = Veemix85.VeeDefs.FuncArrayItem;
-using VeeDotNetBrowseHelper;
 
 internal partial class Module1
 {
@@ -249,7 +245,7 @@ internal partial class Module1
 	{
 		vee.tagASSEMBROWSEINFO* pAssembly;
 		vee.tagASSEMBROWSEINFO* pNext;
-        uint uTemp;
+        ulong uTemp;
 		
 		pAssembly = pHead;
  
@@ -257,8 +253,8 @@ internal partial class Module1
 		{
 			pNext = pAssembly->pNext;
 
-			uTemp = (uint)(pAssembly->pszMemberName);
-			if (uTemp != 0) free(uTemp);
+			uTemp = (ulong)(pAssembly->pszMemberName);
+			if (uTemp != 0) free((void*)uTemp);
 			pAssembly->pszMemberName = null;
 
 			if (pAssembly->pMemberInfo != null)
@@ -1057,19 +1053,19 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static vee.tagASSEMBLYINFO* isAssemblyPresent(vee.tagASSEMBLYINFO* pSrc, vee.tagASSEMBLYINFO* pFind)
 	{
-		uint pszSrcName;
+		ulong pszSrcName;
 		
 		if (pSrc != null)
 		{
 			do
 			{
-				pszSrcName = (uint)(pSrc->pszDisplayName);
+				pszSrcName = (ulong)(pSrc->pszDisplayName);
 
 				if (pszSrcName != 0)
 				{
-					uint pszFindName;
-					pszFindName = (uint)(pFind->pszDisplayName);
-					if ((pszFindName != 0) && (stricmp(pszSrcName, pszFindName)) == 0)
+					ulong pszFindName;
+					pszFindName = (ulong)(pFind->pszDisplayName);
+					if ((pszFindName != 0) && (stricmp((sbyte*)pszSrcName, (sbyte*)pszFindName)) == 0)
 					{
 						return pSrc;
 					}

@@ -1,0 +1,6 @@
+namespace Agilent.Vee.Ide.Services {
+internal interface IWindowManagerInternal {
+    void RaiseClientViewChangedEvent();
+    void UpdateWindowsTitleFromPP(string newTitle);
+}
+}

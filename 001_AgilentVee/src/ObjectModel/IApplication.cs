@@ -1,0 +1,6 @@
+namespace Agilent.Vee.ObjectModel {
+internal interface IApplication {
+    bool BatchMode { get; }
+    ISolution Solution { get; }
+}
+}

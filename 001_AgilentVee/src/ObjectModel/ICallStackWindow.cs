@@ -1,0 +1,7 @@
+using System;
+
+namespace Agilent.Vee.ObjectModel {
+internal interface ICallStackWindow {
+    void RequestAddOneItem(string item, IntPtr device);
+}
+}

@@ -1,0 +1,11 @@
+using System;
+using ActiproSoftware.SyntaxEditor;
+
+namespace Agilent.Vee.UIControls {
+/// <summary>The formula editor the engine places on one of its panels.</summary>
+internal class DotNetFormulaBox : SyntaxEditor {
+    internal DotNetFormulaBox(IntPtr viewId, IntPtr parentHandle, int a, int b, int c, int d, bool showHScrollBar, bool textOnly, bool isModal, bool ignoreInput) {
+        throw new NotImplementedException("issue 10");
+    }
+}
+}

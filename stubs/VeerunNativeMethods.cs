@@ -1,0 +1,69 @@
+// Stand-in for the native engine's exports: only the members this program calls, each doing the
+// least real work. Cautions and errors collect their info lines and are written to stderr when
+// reported.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace Agilent.Vee.VeerunInterop {
+internal static class VeerunNativeMethods {
+
+    // The engine's error numbers for the two .NET failures the program reports.
+    private const short s_errorGetVee2Net = 758;
+    private const short s_errorOpBuilderFailed = 759;
+
+    static private readonly List<string> s_cautionInfo = new List<string>();
+    static private readonly List<string> s_errorInfo = new List<string>();
+
+    static internal void addCautionInfo(string info) {
+        s_cautionInfo.Add(info);
+    }
+
+    static internal void disableCautionCancel() {
+    }
+
+    static internal void reportCaution(string message) {
+        Report("Caution", message, s_cautionInfo);
+    }
+
+    static internal void addErrorInfo(string info) {
+        s_errorInfo.Add(info);
+    }
+
+    static internal void reportError(short errorNumber) {
+        Report("Error " + errorNumber, null, s_errorInfo);
+    }
+
+    /// <summary>Sets the engine's error number for a failure to reach vee2net, as errno.</summary>
+    static internal unsafe void veeErrorNumberForeDotNetGetVee2Net() {
+        *Module1._errno() = s_errorGetVee2Net;
+    }
+
+    static internal short veeErrorNumberForeDotNetOpBuilderFailed() {
+        return s_errorOpBuilderFailed;
+    }
+
+    static internal void veerunWriteErrorEventLog(string message) {
+        Console.Error.WriteLine("Event log: " + message);
+    }
+
+    static internal void getInteropAssemblyHelpDir(IntPtr assemblyInfo) { throw new NotImplementedException("issue 12"); }
+    static internal IntPtr createAssemblySymbolTable() { throw new NotImplementedException("issue 12"); }
+    static internal void addNamespaceSymbolToAssemblySymbolTable(IntPtr symbolTable, string name) { throw new NotImplementedException("issue 12"); }
+    static internal void addTypeSymbolToAssemblySymbolTable(IntPtr symbolTable, string name, IntPtr browseInfo) { throw new NotImplementedException("issue 12"); }
+    static internal void removeTypeSymbolFromAssemblySymbolTable(IntPtr symbolTable, string name) { throw new NotImplementedException("issue 12"); }
+    static internal IntPtr getReferencedAssemblyBySimpleName(string simpleName) { throw new NotImplementedException("issue 12"); }
+
+    static private void Report(string kind, string message, List<string> info) {
+        StringBuilder text = new StringBuilder(kind + ":");
+        if (message != null) {
+            text.Append(" " + message);
+        }
+        foreach (string line in info) {
+            text.Append(Environment.NewLine + "    " + line);
+        }
+        info.Clear();
+        Console.Error.WriteLine(text.ToString());
+    }
+}
+}
