@@ -1,12 +1,17 @@
 // Stand-in for the native engine's exports: only the members this program calls, each doing the
 // least real work. Cautions and errors collect their info lines and are written to stderr when
-// reported.
+// reported. Opening a program does, through Module1's entry points, what the engine does then.
 using System;
+using System.IO;
+using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Text;
 
 namespace Agilent.Vee.VeerunInterop {
 internal static class VeerunNativeMethods {
+
+    // The C runtime's number for a file that does not exist.
+    private const short s_errorNoFile = 2;
 
     // The engine's error numbers for the two .NET failures the program reports.
     private const short s_errorGetVee2Net = 758;
@@ -53,6 +58,36 @@ internal static class VeerunNativeMethods {
     static internal void addTypeSymbolToAssemblySymbolTable(IntPtr symbolTable, string name, IntPtr browseInfo) { throw new NotImplementedException("issue 12"); }
     static internal void removeTypeSymbolFromAssemblySymbolTable(IntPtr symbolTable, string name) { throw new NotImplementedException("issue 12"); }
     static internal IntPtr getReferencedAssemblyBySimpleName(string simpleName) { throw new NotImplementedException("issue 12"); }
+
+    /// <summary>The program the engine has open.</summary>
+    static internal string ProgramPath { get; private set; }
+
+    /// <summary>
+    /// Opens a program: sets the window's title and a status message. A file that does not exist
+    /// is reported as an error.
+    /// </summary>
+    static internal unsafe void veerunOpenProgram(string path) {
+        if (!File.Exists(path)) {
+            addErrorInfo("File not found: " + path);
+            reportError(s_errorNoFile);
+            return;
+        }
+        ProgramPath = path;
+        CallWithNativeString(Path.GetFileName(path), p => Module1.SWindowManager_UpdateWindowsTitleFromPP(p));
+        CallWithNativeString("Opened " + path, p => Module1.SStatusBar_WriteStatus(p));
+    }
+
+    private unsafe delegate void NativeStringCall(sbyte* text);
+
+    static private unsafe void CallWithNativeString(string text, NativeStringCall call) {
+        IntPtr native = Marshal.StringToHGlobalAnsi(text);
+        try {
+            call((sbyte*)native);
+        }
+        finally {
+            Marshal.FreeHGlobal(native);
+        }
+    }
 
     static private void Report(string kind, string message, List<string> info) {
         StringBuilder text = new StringBuilder(kind + ":");

@@ -15,8 +15,21 @@ internal struct RECT {
 }
 
 internal static class Win32NativeMethods {
-    static internal bool ShowWindow(IntPtr hWnd, int nCmdShow) { throw new NotImplementedException("issue 3"); }
-    static internal bool SetWindowText(IntPtr hWnd, string text) { throw new NotImplementedException("issue 3"); }
+    // ShowWindow's command that hides the window; the others show it.
+    private const int SW_HIDE = 0;
+
+    /// <summary>Shows or hides the window; true when it was visible before.</summary>
+    static internal bool ShowWindow(IntPtr hWnd, int nCmdShow) {
+        Control control = Control.FromHandle(hWnd);
+        bool wasVisible = control.Visible;
+        control.Visible = nCmdShow != SW_HIDE;
+        return wasVisible;
+    }
+
+    static internal bool SetWindowText(IntPtr hWnd, string text) {
+        Control.FromHandle(hWnd).Text = text;
+        return true;
+    }
     static internal IntPtr SetFocus(IntPtr hWnd) { throw new NotImplementedException("issue 10"); }
     static internal IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam) { throw new NotImplementedException("issue 10"); }
 }

@@ -81,9 +81,15 @@ internal partial class Module1
 		throw new NotImplementedException("issue 12");
 	}
 
+	/// <summary>
+	/// The main window's handle, or null when no window manager is registered.
+	/// </summary>
 	internal static unsafe void* SWindowManager_ApplicationWindowHandle()
 	{
-		throw new NotImplementedException("issue 3");
+		Agilent.Vee.Ide.Services.IWindowManagerInternal windowManager = (Agilent.Vee.Ide.Services.IWindowManagerInternal)Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(Agilent.Vee.ObjectModel.SWindowManager));
+		if (windowManager == null)
+			return null;
+		return windowManager.ApplicationWindowHandle.ToPointer();
 	}
 }
 

@@ -1,14 +1,64 @@
 using System;
+using System.IO;
+using System.Windows.Forms;
+using Agilent.Vee.ObjectModel;
+using Agilent.Vee.Services;
+using Agilent.Vee.VeerunInterop;
 
 namespace Agilent.Vee.Ide {
-/// <summary>The kinds of program the runtime can be started as.</summary>
-internal static class Flavor {
-    internal const int VeeRunOnly = 0;
-}
-
-/// <summary>Creates the main window and the services, and runs the program.</summary>
+/// <summary>
+/// Creates the main window and the services, and runs the program. Creating the controller
+/// already builds the window and registers the services.
+/// </summary>
 internal class AppController {
-    static internal AppController CreateController(int flavor) { throw new NotImplementedException("issue 3"); }
-    internal int Run(int flavor, string[] args) { throw new NotImplementedException("issue 3"); }
+
+    // The command-line switch that runs the program unattended.
+    private const string s_batchSwitch = "-batch";
+
+    private readonly MainForm m_mainForm;
+    private readonly VeeApplication m_application;
+
+    private AppController(int flavor) {
+        // The window comes first: without a display it throws before any service exists.
+        m_mainForm = new MainForm();
+        m_application = new VeeApplication();
+
+        ServiceManager services = ServiceManager.Instance;
+        services.AddService(typeof(SApplication), m_application);
+        services.AddService(typeof(SStatusBar), new StatusBar(m_mainForm.StatusStrip));
+        services.AddService(typeof(SWindowManager), new WindowManager(m_mainForm));
+        services.AddService(typeof(SCommandBarManager), new CommandBarManager(m_mainForm));
+    }
+
+    internal MainForm MainForm {
+        get { return m_mainForm; }
+    }
+
+    static internal AppController CreateController(int flavor) {
+        return new AppController(flavor);
+    }
+
+    /// <summary>
+    /// Reads the command line (a program file to open, and the batch switch), hands the program
+    /// to the engine to open, and runs the message loop until the main window closes.
+    /// </summary>
+    internal int Run(int flavor, string[] args) {
+        string program = null;
+        foreach (string arg in args) {
+            if (String.Equals(arg, s_batchSwitch, StringComparison.OrdinalIgnoreCase)) {
+                m_application.BatchMode = true;
+            }
+            else {
+                program = arg;
+            }
+        }
+
+        m_mainForm.Show();
+        if (program != null) {
+            VeerunNativeMethods.veerunOpenProgram(Path.GetFullPath(program));
+        }
+        Application.Run(m_mainForm);
+        return 0;
+    }
 }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace Agilent.Vee.ObjectModel {
@@ -18,5 +19,6 @@ internal interface IWindowManager {
     IEnumerable<IToolWindow> ToolWindows { get; }
     bool ToolWindowExists(ToolWindowId id);
     IToolWindow GetToolWindow(ToolWindowId id);
+    event EventHandler ClientViewChanged;
 }
 }
