@@ -75,6 +75,21 @@ internal static class VeerunNativeMethods {
         ProgramPath = path;
         CallWithNativeString(Path.GetFileName(path), p => Module1.SWindowManager_UpdateWindowsTitleFromPP(p));
         CallWithNativeString("Opened " + path, p => Module1.SStatusBar_WriteStatus(p));
+        CallWithNativeString(path, p => Module1.SMruFiles_Add(p, 0));
+    }
+
+    /// <summary>The recent control the user chose: its name, selector and arguments.</summary>
+    static internal string[] SelectedMruControl { get; private set; }
+
+    static internal void veerunSelectMruControl(string[] control) {
+        SelectedMruControl = control;
+    }
+
+    /// <summary>The engine window the user chose.</summary>
+    static internal IntPtr ActiveWindow { get; private set; }
+
+    static internal void veerunActivateWindow(IntPtr window) {
+        ActiveWindow = window;
     }
 
     private unsafe delegate void NativeStringCall(sbyte* text);

@@ -35,6 +35,7 @@ public unsafe class ShellTests
 			Assert.Equal("shell-test.vee", title);
 			Assert.Contains(program, status);
 			Assert.True(Service<IApplication>(typeof(SApplication)).BatchMode);
+			Assert.Equal(program, Service<MruFiles>(typeof(SMruFiles)).Menu.DropDownItems[0].Text);
 		});
 	}
 

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
+using Agilent.Vee.Ide.Services;
 using Agilent.Vee.ObjectModel;
 using Agilent.Vee.Services;
 using Agilent.Vee.VeerunInterop;
@@ -26,8 +27,22 @@ internal class AppController {
         ServiceManager services = ServiceManager.Instance;
         services.AddService(typeof(SApplication), m_application);
         services.AddService(typeof(SStatusBar), new StatusBar(m_mainForm.StatusStrip));
-        services.AddService(typeof(SWindowManager), new WindowManager(m_mainForm));
-        services.AddService(typeof(SCommandBarManager), new CommandBarManager(m_mainForm));
+        WindowManager windowManager = new WindowManager(m_mainForm);
+        services.AddService(typeof(SWindowManager), windowManager);
+        CommandBarManager commandBars = new CommandBarManager(m_mainForm);
+        services.AddService(typeof(SCommandBarManager), commandBars);
+
+        services.AddService(typeof(SOutputWindow), new OutputWindow(windowManager));
+        services.AddService(typeof(SFindResultsInternal), new FindResultsWindow(windowManager, commandBars));
+        services.AddService(typeof(SCallStackWindow), new CallStackWindow(windowManager, commandBars));
+        services.AddService(typeof(SProfilerInternal), new ProfilerWindow(windowManager));
+        services.AddService(typeof(SModalBehavior), new ModalBehavior());
+        services.AddService(typeof(SMruFiles), new MruFiles(commandBars.GetMenu("File")));
+        ToolStripMenuItem device = commandBars.GetMenu("Device");
+        services.AddService(typeof(SMruBuiltInDotNetControls), new MruControls(device, "Recent &Built-in .NET Controls"));
+        services.AddService(typeof(SMruDotNetControls), new MruControls(device, "Recent .&NET Controls"));
+        services.AddService(typeof(SMruActiveXControls), new MruControls(device, "Recent &ActiveX Controls"));
+        services.AddService(typeof(SMruWindowsInternal), new MruWindows(commandBars.GetMenu("Window")));
     }
 
     internal MainForm MainForm {

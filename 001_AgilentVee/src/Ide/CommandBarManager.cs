@@ -24,6 +24,7 @@ internal class CommandBarManager : ICommandBarManager, ICommandBarMenuBar, IComm
             Add("View.WatchWindow.Terminal", "Watch &Terminals"), Add("View.DockableMiniMap", "&Mini-Map"));
         AddMenu("&Device", Add("Device.FunctionObjectBrowser", "&Function && Object Browser"));
         AddMenu("&I/O", Add("IO.InstrumentManager", "&Instrument Manager..."));
+        AddMenu("&Window");
         // Opened by the engine only: the browser showing just user functions, or just events.
         Add("Internal.UserFunctionBrowser", "User Functions");
         Add("Internal.EventBrowser", "Events");
@@ -93,8 +94,14 @@ internal class CommandBarManager : ICommandBarManager, ICommandBarMenuBar, IComm
         return command;
     }
 
+    /// <summary>The menu of the main menu bar with that name, such as "File".</summary>
+    internal ToolStripMenuItem GetMenu(string name) {
+        return (ToolStripMenuItem)m_mainForm.MainMenu.Items[name];
+    }
+
     private void AddMenu(string text, params Command[] commands) {
         ToolStripMenuItem menu = new ToolStripMenuItem(text);
+        menu.Name = text.Replace("&", "");
         foreach (Command command in commands) {
             menu.DropDownItems.Add(command.CreateItem<ToolStripMenuItem>());
         }

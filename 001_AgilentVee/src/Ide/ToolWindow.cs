@@ -37,6 +37,8 @@ internal class ToolWindow : IToolWindow {
     public void Close() {
         m_area.TabPages.Remove(Page);
         m_area.Visible = m_area.TabPages.Count > 0;
+        // The content belongs to its service, which shows it again when the window reopens.
+        Page.Controls.Clear();
         Page.Dispose();
         m_closed(this);
     }

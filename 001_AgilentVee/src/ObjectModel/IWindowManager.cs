@@ -6,7 +6,9 @@ internal enum ToolWindowId {
     FOBWindow,
     PropertyGridWindow,
     OutputWindow,
-    FindResultsWindow
+    FindResultsWindow,
+    CallStackWindow,
+    ProfilerWindow
 }
 
 internal interface IToolWindow {

@@ -1,0 +1,18 @@
+using System;
+using Agilent.Vee.Ide.Services;
+using Agilent.Vee.ObjectModel;
+
+namespace Agilent.Vee.Ide {
+/// <summary>Tells whether the engine is in a modal state.</summary>
+internal class ModalBehavior : IModalBehavior, IModalBehaviorInternal {
+
+    public event EventHandler<ModalBehaviorChangedEventArgs> ModalBehaviorChanged;
+
+    public void RaiseModalBehavoirChangedEvent(bool isModal) {
+        EventHandler<ModalBehaviorChangedEventArgs> handler = ModalBehaviorChanged;
+        if (handler != null) {
+            handler(this, new ModalBehaviorChangedEventArgs(isModal));
+        }
+    }
+}
+}
