@@ -37,6 +37,9 @@ internal class AppController {
         services.AddService(typeof(SCallStackWindow), new CallStackWindow(windowManager, commandBars));
         services.AddService(typeof(SProfilerInternal), new ProfilerWindow(windowManager));
         services.AddService(typeof(SModalBehavior), new ModalBehavior());
+        UserSettings userSettings = new UserSettings();
+        services.AddService(typeof(SUserSettings), userSettings);
+        services.AddService(typeof(SColorCodingSettings), new ColorCodingSettings(userSettings));
         services.AddService(typeof(SMruFiles), new MruFiles(commandBars.GetMenu("File")));
         ToolStripMenuItem device = commandBars.GetMenu("Device");
         services.AddService(typeof(SMruBuiltInDotNetControls), new MruControls(device, "Recent &Built-in .NET Controls"));
