@@ -63,8 +63,8 @@ internal static class VeerunNativeMethods {
     static internal string ProgramPath { get; private set; }
 
     /// <summary>
-    /// Opens a program: sets the window's title and a status message. A file that does not exist
-    /// is reported as an error.
+    /// Opens a program: the solution opens, and the window's title, a status message and the
+    /// recent files show it. A file that does not exist is reported as an error.
     /// </summary>
     static internal unsafe void veerunOpenProgram(string path) {
         if (!File.Exists(path)) {
@@ -72,10 +72,22 @@ internal static class VeerunNativeMethods {
             reportError(s_errorNoFile);
             return;
         }
+        veerunCloseProgram();
         ProgramPath = path;
+        Module1.SApplication_RaiseSolutionOpeningEvent();
+        Module1.SApplication_RaiseSolutionOpenedEvent();
         CallWithNativeString(Path.GetFileName(path), p => Module1.SWindowManager_UpdateWindowsTitleFromPP(p));
         CallWithNativeString("Opened " + path, p => Module1.SStatusBar_WriteStatus(p));
         CallWithNativeString(path, p => Module1.SMruFiles_Add(p, 0));
+    }
+
+    /// <summary>Closes the open program, if any: the solution closes.</summary>
+    static internal void veerunCloseProgram() {
+        if (ProgramPath != null) {
+            Module1.SApplication_RaiseSolutionClosingEvent();
+            Module1.SApplication_RaiseSolutionClosedEvent();
+            ProgramPath = null;
+        }
     }
 
     /// <summary>The recent control the user chose: its name, selector and arguments.</summary>

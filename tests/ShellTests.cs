@@ -24,15 +24,19 @@ public unsafe class ShellTests
 		{
 			AppController controller = AppController.CreateController(Flavor.VeeRunOnly);
 			string title = null, status = null;
+			bool solutionOpen = false;
 			Gui.Later(() =>
 			{
 				Module1.dotnetApplicationDoEvents();
+				solutionOpen = Service<IApplication>(typeof(SApplication)).Solution != null;
 				title = controller.MainForm.Text;
 				status = Service<IStatusBar>(typeof(SStatusBar)).CurrentStatusMessage;
 				Module1.dotnetApplicationExit();
 			});
 			Assert.Equal(0, controller.Run(Flavor.VeeRunOnly, new[] { "-batch", program }));
 			Assert.Equal("shell-test.vee", title);
+			Assert.True(solutionOpen);
+			Assert.Null(Service<IApplication>(typeof(SApplication)).Solution);
 			Assert.Contains(program, status);
 			Assert.True(Service<IApplication>(typeof(SApplication)).BatchMode);
 			Assert.Equal(program, Service<MruFiles>(typeof(SMruFiles)).Menu.DropDownItems[0].Text);

@@ -40,6 +40,9 @@ internal class AppController {
         UserSettings userSettings = new UserSettings();
         services.AddService(typeof(SUserSettings), userSettings);
         services.AddService(typeof(SColorCodingSettings), new ColorCodingSettings(userSettings));
+        services.AddService(typeof(SDebugger), new Debugger());
+        services.AddService(typeof(SHttpServer), new HttpServer());
+        services.AddService(typeof(STrackSelection), new TrackSelection());
         services.AddService(typeof(SMruFiles), new MruFiles(commandBars.GetMenu("File")));
         ToolStripMenuItem device = commandBars.GetMenu("Device");
         services.AddService(typeof(SMruBuiltInDotNetControls), new MruControls(device, "Recent &Built-in .NET Controls"));
@@ -76,6 +79,7 @@ internal class AppController {
             VeerunNativeMethods.veerunOpenProgram(Path.GetFullPath(program));
         }
         Application.Run(m_mainForm);
+        VeerunNativeMethods.veerunCloseProgram();
         return 0;
     }
 }
