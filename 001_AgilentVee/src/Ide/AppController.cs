@@ -40,6 +40,7 @@ internal class AppController {
         UserSettings userSettings = new UserSettings();
         services.AddService(typeof(SUserSettings), userSettings);
         services.AddService(typeof(SColorCodingSettings), new ColorCodingSettings(userSettings));
+        services.AddService(typeof(SFOBInternal), new FunctionBrowser(windowManager, commandBars));
         services.AddService(typeof(SDebugger), new Debugger());
         services.AddService(typeof(SHttpServer), new HttpServer());
         services.AddService(typeof(STrackSelection), new TrackSelection());
