@@ -90,6 +90,22 @@ internal static class VeerunNativeMethods {
         }
     }
 
+    /// <summary>The watch-window node the user last gave a value, and that value.</summary>
+    static internal IntPtr EditedWatchNode { get; private set; }
+    static internal string EditedWatchValue { get; private set; }
+
+    static internal void veerunSetWatchValue(IntPtr node, string value) {
+        EditedWatchNode = node;
+        EditedWatchValue = value;
+    }
+
+    /// <summary>The watch-window node the user last expanded while it had only a placeholder.</summary>
+    static internal IntPtr ExpandedWatchNode { get; private set; }
+
+    static internal void veerunExpandWatchNode(IntPtr node) {
+        ExpandedWatchNode = node;
+    }
+
     /// <summary>The recent control the user chose: its name, selector and arguments.</summary>
     static internal string[] SelectedMruControl { get; private set; }
 

@@ -82,6 +82,18 @@ internal partial class Module1
 	}
 
 	/// <summary>
+	/// Adds a root node to the watch window's view and returns the GC handle the engine keeps for
+	/// it, or null when the watch window service is missing.
+	/// </summary>
+	internal static unsafe void* WatchWindowAddRootNode(int aTreeGridView, sbyte* name, sbyte* value, sbyte* type, [MarshalAs(UnmanagedType.U1)] bool readOnly)
+	{
+		Agilent.Vee.Ide.Services.IWatchWindowInternal WatchWindow = (Agilent.Vee.Ide.Services.IWatchWindowInternal)Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(Agilent.Vee.Ide.Services.SWatchWindowInternal));
+		if (WatchWindow != null)
+			return WatchWindow.AddRootNode(aTreeGridView, new string(name), new string(value), new string(type), readOnly).ToPointer();
+		return null;
+	}
+
+	/// <summary>
 	/// The main window's handle, or null when no window manager is registered.
 	/// </summary>
 	internal static unsafe void* SWindowManager_ApplicationWindowHandle()

@@ -41,7 +41,9 @@ internal class AppController {
         services.AddService(typeof(SUserSettings), userSettings);
         services.AddService(typeof(SColorCodingSettings), new ColorCodingSettings(userSettings));
         services.AddService(typeof(SFOBInternal), new FunctionBrowser(windowManager, commandBars));
-        services.AddService(typeof(SDebugger), new Debugger());
+        Debugger debugger = new Debugger();
+        services.AddService(typeof(SDebugger), debugger);
+        services.AddService(typeof(SWatchWindowInternal), new WatchWindow(windowManager, commandBars, debugger));
         services.AddService(typeof(SHttpServer), new HttpServer());
         services.AddService(typeof(STrackSelection), new TrackSelection());
         services.AddService(typeof(SMruFiles), new MruFiles(commandBars.GetMenu("File")));

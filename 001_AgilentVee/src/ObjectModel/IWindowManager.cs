@@ -8,7 +8,8 @@ internal enum ToolWindowId {
     OutputWindow,
     FindResultsWindow,
     CallStackWindow,
-    ProfilerWindow
+    ProfilerWindow,
+    WatchWindow
 }
 
 internal interface IToolWindow {

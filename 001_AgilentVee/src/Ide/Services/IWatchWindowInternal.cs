@@ -6,6 +6,7 @@ namespace Agilent.Vee.Ide.Services {
 /// The watch window's two tree-grid views (the int names the view). Nodes are GC handles.
 /// </summary>
 internal interface IWatchWindowInternal {
+    IntPtr AddRootNode(int treeGridView, string name, string value, string type, bool readOnly);
     void DeleteAllValuesFromTreeView(int treeGridView);
     void ExpandNode(int treeGridView, IntPtr node);
     void DeleteRootNodeNamed(int treeGridView, string name);
