@@ -106,6 +106,13 @@ internal static class VeerunNativeMethods {
         ExpandedWatchNode = node;
     }
 
+    /// <summary>The instrument manager's command the user last chose, numbered as its buttons.</summary>
+    static internal int InstrumentManagerCommand { get; private set; }
+
+    static internal void veerunInstrumentManagerCommand(int command) {
+        InstrumentManagerCommand = command;
+    }
+
     /// <summary>The recent control the user chose: its name, selector and arguments.</summary>
     static internal string[] SelectedMruControl { get; private set; }
 

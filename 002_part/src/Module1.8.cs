@@ -165,9 +165,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Fills a caller-owned native record at fixed byte offsets: the name pointer at 12, the image
-    /// index as a 16-bit value at 18, and the parameter at 24. The record must be at least 28
-    /// bytes.
+    /// Fills a caller-owned native record at fixed byte offsets: the name pointer at 16, the image
+    /// index as a 16-bit value at 24, and the parameter at 32, pointers whole in 64-bit slots. The
+    /// record must be at least 40 bytes.
     /// </summary>
     internal static unsafe int SInstrumentManagerInternal_RaiseGetItemEvent(void* hItem, void* tvi)
     {
@@ -179,21 +179,21 @@ internal partial class Module1
             InstrumentManagerDataInfo info = new InstrumentManagerDataInfo();
             IntPtr ptrHandle = (IntPtr)hItem;
             manager.RaiseGetItemEvent(ptrHandle, info);
-            *(int*)((byte*)tvi + 12) = (int)MarshalAndCopyStringToAnsi(info.Name);
-            *(short*)((byte*)tvi + 18) = (short)info.ImageIndex;
-            *(int*)((byte*)tvi + 24) = (int)info.Parameter.ToPointer();
+            *(long*)((byte*)tvi + 16) = (long)MarshalAndCopyStringToAnsi(info.Name);
+            *(short*)((byte*)tvi + 24) = (short)info.ImageIndex;
+            *(long*)((byte*)tvi + 32) = (long)info.Parameter.ToPointer();
             // Returns 1 once the record is filled.
             return 1;
         }
-        *(int*)((byte*)tvi + 12) = 0;
+        *(long*)((byte*)tvi + 16) = 0;
         // Without a service, only the name slot is zeroed, so the caller sees a null name, and the
         // method returns 0. The other fields keep whatever the caller put there.
         return 0;
     }
 
     /// <summary>
-    /// Builds a new 28-byte native record with the same layout as in the get-item call, plus the
-    /// item handle at offset 4. Returns null if there is no service or no selection.
+    /// Builds a new 40-byte native record with the same layout as in the get-item call, plus the
+    /// item handle at offset 8. Returns null if there is no service or no selection.
     /// </summary>
     internal static unsafe void* SInstrumentManagerInternal_RaiseGetSelectedItemEvent()
     {
@@ -204,14 +204,14 @@ internal partial class Module1
             if (info == null)
                 return null;
             // The block comes from malloc and is returned without being freed, so releasing it is
-            // up to the receiver. Bytes at offsets other than 4, 12, 18 and 24 are never written
+            // up to the receiver. Bytes at offsets other than 8, 16, 24 and 32 are never written
             // and keep whatever malloc left there.
-            byte* item = (byte*)malloc(28u);
+            byte* item = (byte*)malloc(40u);
 
-            *(int*)(item + 12) = (int)MarshalAndCopyStringToAnsi(info.Name);
-            *(short*)(item + 18) = (short)info.ImageIndex;
-            *(int*)(item + 24) = (int)info.Parameter.ToPointer();
-            *(int*)(item + 4) = (int)info.Handle.ToPointer();
+            *(long*)(item + 16) = (long)MarshalAndCopyStringToAnsi(info.Name);
+            *(short*)(item + 24) = (short)info.ImageIndex;
+            *(long*)(item + 32) = (long)info.Parameter.ToPointer();
+            *(long*)(item + 8) = (long)info.Handle.ToPointer();
             return item;
         }
         return null;

@@ -41,6 +41,7 @@ internal class AppController {
         services.AddService(typeof(SUserSettings), userSettings);
         services.AddService(typeof(SColorCodingSettings), new ColorCodingSettings(userSettings));
         services.AddService(typeof(SFOBInternal), new FunctionBrowser(windowManager, commandBars));
+        services.AddService(typeof(SInstrumentManagerInternal), new InstrumentManager(windowManager, commandBars, userSettings));
         Debugger debugger = new Debugger();
         services.AddService(typeof(SDebugger), debugger);
         services.AddService(typeof(SWatchWindowInternal), new WatchWindow(windowManager, commandBars, debugger));

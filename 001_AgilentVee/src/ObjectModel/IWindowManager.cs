@@ -9,7 +9,8 @@ internal enum ToolWindowId {
     FindResultsWindow,
     CallStackWindow,
     ProfilerWindow,
-    WatchWindow
+    WatchWindow,
+    InstrumentManagerWindow
 }
 
 internal interface IToolWindow {
