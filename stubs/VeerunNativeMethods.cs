@@ -113,6 +113,19 @@ internal static class VeerunNativeMethods {
         InstrumentManagerCommand = command;
     }
 
+    static private readonly Dictionary<IntPtr, string> s_textModels = new Dictionary<IntPtr, string>();
+
+    /// <summary>The text the engine keeps for a view's text box.</summary>
+    static internal string TextModel(IntPtr view) {
+        string text;
+        s_textModels.TryGetValue(view, out text);
+        return text;
+    }
+
+    static internal void veerunUpdateTextModel(IntPtr view, string text) {
+        s_textModels[view] = text;
+    }
+
     /// <summary>The recent control the user chose: its name, selector and arguments.</summary>
     static internal string[] SelectedMruControl { get; private set; }
 

@@ -30,7 +30,25 @@ internal static class Win32NativeMethods {
         Control.FromHandle(hWnd).Text = text;
         return true;
     }
-    static internal IntPtr SetFocus(IntPtr hWnd) { throw new NotImplementedException("issue 10"); }
-    static internal IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam) { throw new NotImplementedException("issue 10"); }
+    /// <summary>Focuses the window; gives the handle of the one that had the focus, if known.</summary>
+    static internal IntPtr SetFocus(IntPtr hWnd) {
+        Control control = Control.FromHandle(hWnd);
+        Form form = control.FindForm();
+        Control previous = form != null ? form.ActiveControl : null;
+        control.Focus();
+        return previous != null ? previous.Handle : IntPtr.Zero;
+    }
+
+    // The rich edit message that hides a text box's selection (wParam nonzero) or shows it.
+    private const int EM_HIDESELECTION = 0x43F;
+
+    /// <summary>A message to the window: the one this program sends is done on its text box.</summary>
+    static internal IntPtr SendMessage(IntPtr hWnd, int msg, int wParam, int lParam) {
+        TextBoxBase textBox = Control.FromHandle(hWnd) as TextBoxBase;
+        if (msg == EM_HIDESELECTION && textBox != null) {
+            textBox.HideSelection = wParam != 0;
+        }
+        return IntPtr.Zero;
+    }
 }
 }

@@ -89,7 +89,7 @@ internal partial class Module1
         // are handed unchanged to the control's constructor.
         DotNetListView listViewBox = new DotNetListView(i, (IntPtr)parentHandle, a, b, c, d, showHScrollBar);
 
-        *(int*)pHandle = (int)listViewBox.Handle.ToPointer();
+        *pHandle = listViewBox.Handle.ToPointer();
         // The allocated handle keeps the list view reachable until ReleaseDotNetObject frees it.
         // The native side must not use the returned pointer after that call.
         GCHandle hndl = GCHandle.Alloc(listViewBox);
@@ -555,7 +555,7 @@ internal partial class Module1
 
         DotNetTextBox windowTextBox = new DotNetTextBox(i, (IntPtr)parentHandle, a, b, c, d, showHScrollBar, textOnly, isModal, ignoreInput);
 
-        *(int*)pHandle = (int)windowTextBox.Handle.ToPointer();
+        *pHandle = windowTextBox.Handle.ToPointer();
         // Same ownership rule as the list view: the control stays alive until ReleaseDotNetObject
         // frees this handle.
         GCHandle hndl = GCHandle.Alloc(windowTextBox);

@@ -4,8 +4,13 @@ using System.Windows.Forms;
 namespace Agilent.Vee.UIControls {
 /// <summary>A combo box the engine places on one of its panels.</summary>
 internal class DotNetComboBox : ComboBox {
+
+    internal readonly IntPtr ViewId;
+
     internal DotNetComboBox(IntPtr viewId, IntPtr parentHandle, int a, int b, int c, int d) {
-        throw new NotImplementedException("issue 10");
+        ViewId = viewId;
+        DropDownStyle = ComboBoxStyle.DropDownList;
+        EngineControl.Place(this, parentHandle, a, b, c, d);
     }
 }
 }
