@@ -126,6 +126,52 @@ internal static class VeerunNativeMethods {
         s_textModels[view] = text;
     }
 
+    /// <summary>A property of an engine object.</summary>
+    internal class ObjectProperty {
+        internal string Name;
+        internal string Type;
+        internal string Value;
+    }
+
+    /// <summary>The properties of the engine's objects, by the pointer to their carrier.</summary>
+    static internal readonly Dictionary<IntPtr, List<ObjectProperty>> ObjectProperties = new Dictionary<IntPtr, List<ObjectProperty>>();
+
+    static internal List<ObjectProperty> veerunGetObjectProperties(IntPtr carrier) {
+        List<ObjectProperty> properties;
+        return ObjectProperties.TryGetValue(carrier, out properties) ? properties : new List<ObjectProperty>();
+    }
+
+    static internal void veerunSetObjectProperty(IntPtr carrier, string name, string value) {
+        veerunGetObjectProperties(carrier).Find(p => p.Name == name).Value = value;
+    }
+
+    /// <summary>A trace of an XY display.</summary>
+    internal class Trace {
+        internal string Name;
+        internal System.Drawing.Color Color;
+        internal int LineType;
+        internal int PointType;
+    }
+
+    /// <summary>The engine's traces, by their pointer.</summary>
+    static internal readonly Dictionary<IntPtr, Trace> Traces = new Dictionary<IntPtr, Trace>();
+
+    static internal Trace veerunGetTrace(IntPtr trace) {
+        return Traces[trace];
+    }
+
+    static internal void veerunSetTrace(IntPtr trace, Trace properties) {
+        Traces[trace] = properties;
+    }
+
+    /// <summary>A picture of the window the view stands for.</summary>
+    static internal System.Drawing.Bitmap veerunGetViewBitmap(IntPtr view) {
+        System.Windows.Forms.Control window = System.Windows.Forms.Control.FromHandle(view);
+        System.Drawing.Bitmap picture = new System.Drawing.Bitmap(Math.Max(1, window.Width), Math.Max(1, window.Height));
+        window.DrawToBitmap(picture, new System.Drawing.Rectangle(0, 0, picture.Width, picture.Height));
+        return picture;
+    }
+
     /// <summary>The recent control the user chose: its name, selector and arguments.</summary>
     static internal string[] SelectedMruControl { get; private set; }
 

@@ -41,6 +41,8 @@ internal class AppController {
         services.AddService(typeof(SUserSettings), userSettings);
         services.AddService(typeof(SColorCodingSettings), new ColorCodingSettings(userSettings));
         services.AddService(typeof(SFOBInternal), new FunctionBrowser(windowManager, commandBars));
+        services.AddService(typeof(SPropertiesWindowInternal), new PropertiesWindow(windowManager));
+        services.AddService(typeof(SDockableMiniMapInternal), new DockableMiniMap(m_mainForm, windowManager, commandBars));
         services.AddService(typeof(SInstrumentManagerInternal), new InstrumentManager(windowManager, commandBars, userSettings));
         Debugger debugger = new Debugger();
         services.AddService(typeof(SDebugger), debugger);

@@ -10,7 +10,8 @@ internal enum ToolWindowId {
     CallStackWindow,
     ProfilerWindow,
     WatchWindow,
-    InstrumentManagerWindow
+    InstrumentManagerWindow,
+    MiniMapWindow
 }
 
 internal interface IToolWindow {

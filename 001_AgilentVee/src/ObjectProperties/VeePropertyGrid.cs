@@ -1,11 +1,17 @@
 using System;
 using System.Windows.Forms;
+using Agilent.Vee.UIControls;
 
 namespace Agilent.Vee.ObjectProperties {
-/// <summary>A property grid inside one of the engine's windows.</summary>
+/// <summary>A property grid inside one of the engine's windows, for the engine's site view.</summary>
 internal class VeePropertyGrid : PropertyGrid {
+
+    internal readonly IntPtr Site;
+
     internal VeePropertyGrid(IntPtr parentHandle, IntPtr site) {
-        throw new NotImplementedException("issue 11");
+        Site = site;
+        ToolbarVisible = false;
+        EngineControl.Place(this, parentHandle, 0, 0, 200, 300);
     }
 }
 }
