@@ -52,12 +52,66 @@ internal static class VeerunNativeMethods {
         Console.Error.WriteLine("Event log: " + message);
     }
 
-    static internal void getInteropAssemblyHelpDir(IntPtr assemblyInfo) { throw new NotImplementedException("issue 12"); }
-    static internal IntPtr createAssemblySymbolTable() { throw new NotImplementedException("issue 12"); }
-    static internal void addNamespaceSymbolToAssemblySymbolTable(IntPtr symbolTable, string name) { throw new NotImplementedException("issue 12"); }
-    static internal void addTypeSymbolToAssemblySymbolTable(IntPtr symbolTable, string name, IntPtr browseInfo) { throw new NotImplementedException("issue 12"); }
-    static internal void removeTypeSymbolFromAssemblySymbolTable(IntPtr symbolTable, string name) { throw new NotImplementedException("issue 12"); }
-    static internal IntPtr getReferencedAssemblyBySimpleName(string simpleName) { throw new NotImplementedException("issue 12"); }
+    /// <summary>
+    /// Sets an interop assembly record's help file: the help folder its type library registers
+    /// (HKCR\TypeLib\{GUID}\version\HELPDIR), with the library's name and ".chm".
+    /// </summary>
+    static internal unsafe void getInteropAssemblyHelpDir(IntPtr assemblyInfo) {
+        Veemix85.VeeDefs.vee.tagASSEMBLYINFO* record = (Veemix85.VeeDefs.vee.tagASSEMBLYINFO*)assemblyInfo;
+        using (Microsoft.Win32.RegistryKey typelib = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("TypeLib\\" + new string(record->pszGuid))) {
+            if (typelib == null) {
+                return;
+            }
+            foreach (string version in typelib.GetSubKeyNames()) {
+                using (Microsoft.Win32.RegistryKey helpDir = typelib.OpenSubKey(version + "\\HELPDIR")) {
+                    if (helpDir != null && record->pszFullHelpFilename == null) {
+                        string file = Path.Combine((string)helpDir.GetValue(""), new string(record->pszName) + ".chm");
+                        record->pszFullHelpFilename = Module1.MarshalAndCopyStringToAnsi(file);
+                    }
+                }
+            }
+        }
+    }
+
+    /// <summary>A symbol table: the namespaces and the types without one of an assembly.</summary>
+    internal class SymbolTable {
+        internal readonly List<string> Namespaces = new List<string>();
+        internal readonly Dictionary<string, IntPtr> Types = new Dictionary<string, IntPtr>();
+    }
+
+    /// <summary>The symbol tables, by their handle.</summary>
+    static internal readonly Dictionary<IntPtr, SymbolTable> SymbolTables = new Dictionary<IntPtr, SymbolTable>();
+
+    static internal IntPtr createAssemblySymbolTable() {
+        IntPtr handle = new IntPtr(SymbolTables.Count + 1);
+        SymbolTables.Add(handle, new SymbolTable());
+        return handle;
+    }
+
+    static internal void addNamespaceSymbolToAssemblySymbolTable(IntPtr symbolTable, string name) {
+        SymbolTables[symbolTable].Namespaces.Add(name);
+    }
+
+    static internal void addTypeSymbolToAssemblySymbolTable(IntPtr symbolTable, string name, IntPtr browseInfo) {
+        SymbolTables[symbolTable].Types[name] = browseInfo;
+    }
+
+    static internal void removeTypeSymbolFromAssemblySymbolTable(IntPtr symbolTable, string name) {
+        SymbolTables[symbolTable].Types.Remove(name);
+    }
+
+    /// <summary>The program's referenced assemblies: the first record of their list.</summary>
+    static internal IntPtr ReferencedAssemblies { get; set; }
+
+    /// <summary>The record of the referenced assembly with that simple name, or zero.</summary>
+    static internal unsafe IntPtr getReferencedAssemblyBySimpleName(string simpleName) {
+        for (Veemix85.VeeDefs.vee.tagASSEMBLYINFO* record = (Veemix85.VeeDefs.vee.tagASSEMBLYINFO*)ReferencedAssemblies; record != null; record = record->pNext) {
+            if (new string(record->pszName) == simpleName) {
+                return (IntPtr)record;
+            }
+        }
+        return IntPtr.Zero;
+    }
 
     /// <summary>The program the engine has open.</summary>
     static internal string ProgramPath { get; private set; }

@@ -1,5 +1,9 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.InteropServices;
 
 /// <summary>
 /// Reads .NET assemblies for the engine: their names, public types and members, and the values
@@ -7,18 +11,139 @@ using System.Collections;
 /// </summary>
 public class AssemblyReflector : MarshalByRefObject
 {
-	public ArrayList UnresolvedAssemblies { get { throw new NotImplementedException("issue 12"); } }
+	// Where assemblies that the ones read refer to are looked for.
+	private readonly List<string> m_searchDirs = new List<string>();
+	private readonly ArrayList m_unresolved = new ArrayList();
+	private ResolveEventHandler m_resolver;
 
-	public ManagedAssemblyInfo QueryBasicAssemblyInfoFromFile(string fileName) { throw new NotImplementedException("issue 12"); }
-	public ManagedAssemblyInfo QueryAdvancedAssemblyInfo(string displayName, string location) { throw new NotImplementedException("issue 12"); }
-	public ManagedAssemblyInfo[] QueryBasicReferencedAssemblyInfos(string displayName, bool isIVICOM) { throw new NotImplementedException("issue 12"); }
-	public void LoadAssembly(string displayName, string location) { throw new NotImplementedException("issue 12"); }
-	public void InstallResolveEventHandler(string displayName) { throw new NotImplementedException("issue 12"); }
-	public void UninstallResolveEventHandler() { throw new NotImplementedException("issue 12"); }
-	public void FreeGCHandle(IntPtr gcHandle) { throw new NotImplementedException("issue 12"); }
-	public string GetTypeNameFromTypeIntPtr(IntPtr type) { throw new NotImplementedException("issue 12"); }
-	public string GetAssemblyQualifiedTypeName(string typeName, string assemblyDisplayName) { throw new NotImplementedException("issue 12"); }
-	public string GetMemberTypeName(string assemblyName, string typeName, string memberName, bool isStaticOnly, bool isMethodOnly) { throw new NotImplementedException("issue 12"); }
+	/// <summary>The assemblies the resolve handler could not find since it was installed.</summary>
+	public ArrayList UnresolvedAssemblies { get { return m_unresolved; } }
+
+	public ManagedAssemblyInfo QueryBasicAssemblyInfoFromFile(string fileName)
+	{
+		return BasicInfo(Load(fileName));
+	}
+
+	/// <summary>The assembly with its namespaces, and its public types, structs and enums with their members.</summary>
+	public ManagedAssemblyInfo QueryAdvancedAssemblyInfo(string displayName, string location)
+	{
+		Assembly assembly = Load(location);
+		ManagedAssemblyInfo info = BasicInfo(assembly);
+		List<ManagedTypeInfo> types = new List<ManagedTypeInfo>(), structs = new List<ManagedTypeInfo>(), enums = new List<ManagedTypeInfo>();
+		info.TopLevelNamespaces = new ArrayList();
+		foreach (Type type in assembly.GetExportedTypes())
+		{
+			if (type.Namespace != null)
+			{
+				string topLevel = type.Namespace.Split('.')[0];
+				if (!info.TopLevelNamespaces.Contains(topLevel))
+					info.TopLevelNamespaces.Add(topLevel);
+			}
+			ManagedTypeInfo typeInfo = new ManagedTypeInfo();
+			typeInfo.FullName = type.FullName;
+			typeInfo.Handle = Handle(type);
+			typeInfo.Members = Members(type);
+			(type.IsEnum ? enums : type.IsValueType ? structs : types).Add(typeInfo);
+		}
+		info.Types = types.ToArray();
+		info.Structs = structs.ToArray();
+		info.Enums = enums.ToArray();
+		return info;
+	}
+
+	/// <summary>
+	/// The assemblies the loaded assembly of that display name refers to, leaving out the
+	/// runtime's own; for an IVI-COM driver only the interop assemblies.
+	/// </summary>
+	public ManagedAssemblyInfo[] QueryBasicReferencedAssemblyInfos(string displayName, bool isIVICOM)
+	{
+		List<ManagedAssemblyInfo> infos = new List<ManagedAssemblyInfo>();
+		foreach (AssemblyName reference in Loaded(displayName).GetReferencedAssemblies())
+		{
+			Assembly referenced = Assembly.Load(reference);
+			ManagedAssemblyInfo info = BasicInfo(referenced);
+			bool runtimes = referenced.GlobalAssemblyCache || Path.GetDirectoryName(referenced.Location) == Path.GetDirectoryName(typeof(object).Assembly.Location);
+			if (!runtimes && (!isIVICOM || info.Guid != null))
+				infos.Add(info);
+		}
+		return infos.ToArray();
+	}
+
+	public void LoadAssembly(string displayName, string location)
+	{
+		Load(location);
+	}
+
+	/// <summary>
+	/// Looks for the assemblies that the assemblies read refer to beside them, and notes the names
+	/// of those it cannot find.
+	/// </summary>
+	public void InstallResolveEventHandler(string displayName)
+	{
+		UninstallResolveEventHandler();
+		m_unresolved.Clear();
+		m_resolver = (sender, e) =>
+		{
+			string simpleName = new AssemblyName(e.Name).Name;
+			foreach (string dir in m_searchDirs)
+			{
+				foreach (string extension in new[] { ".dll", ".exe" })
+				{
+					string file = Path.Combine(dir, simpleName + extension);
+					if (File.Exists(file))
+						return Assembly.LoadFrom(file);
+				}
+			}
+			if (!m_unresolved.Contains(e.Name))
+				m_unresolved.Add(e.Name);
+			return null;
+		};
+		AppDomain.CurrentDomain.AssemblyResolve += m_resolver;
+	}
+
+	public void UninstallResolveEventHandler()
+	{
+		if (m_resolver != null)
+			AppDomain.CurrentDomain.AssemblyResolve -= m_resolver;
+		m_resolver = null;
+	}
+
+	public void FreeGCHandle(IntPtr gcHandle)
+	{
+		GCHandle.FromIntPtr(gcHandle).Free();
+	}
+
+	public string GetTypeNameFromTypeIntPtr(IntPtr type)
+	{
+		return ((Type)GCHandle.FromIntPtr(type).Target).FullName;
+	}
+
+	/// <summary>The assembly-qualified name of the type in the loaded assembly, or null when it has none such.</summary>
+	public string GetAssemblyQualifiedTypeName(string typeName, string assemblyDisplayName)
+	{
+		Type type = Loaded(assemblyDisplayName).GetType(typeName);
+		return type == null ? null : type.AssemblyQualifiedName;
+	}
+
+	/// <summary>The type of a field or property, or a method's return type, by the member's name.</summary>
+	public string GetMemberTypeName(string assemblyName, string typeName, string memberName, bool isStaticOnly, bool isMethodOnly)
+	{
+		Type type = Loaded(assemblyName).GetType(typeName, true);
+		BindingFlags flags = BindingFlags.Public | BindingFlags.Static | (isStaticOnly ? 0 : BindingFlags.Instance);
+		foreach (MemberInfo member in type.GetMember(memberName, flags))
+		{
+			if (member is MethodInfo)
+				return ((MethodInfo)member).ReturnType.FullName;
+			if (isMethodOnly)
+				continue;
+			if (member is FieldInfo)
+				return ((FieldInfo)member).FieldType.FullName;
+			if (member is PropertyInfo)
+				return ((PropertyInfo)member).PropertyType.FullName;
+		}
+		return null;
+	}
+
 	public string QueryMemberTypeString(IntPtr member, tagBROWSEKIND browseKind) { throw new NotImplementedException("issue 13"); }
 	public string QueryDeclaringType(IntPtr member) { throw new NotImplementedException("issue 13"); }
 	public string QueryMemberType(IntPtr member) { throw new NotImplementedException("issue 13"); }
@@ -27,6 +152,99 @@ public class AssemblyReflector : MarshalByRefObject
 	public string GetValueFromDotNetObject(IntPtr pIUnk, string restOfPath, string pathSeparator) { throw new NotImplementedException("issue 14"); }
 	public int SetValueToDotNetObject(IntPtr pIUnk, string restOfPath, string value) { throw new NotImplementedException("issue 14"); }
 	public string[] GetEnumNames(IntPtr pIUnk, string restOfPath) { throw new NotImplementedException("issue 14"); }
+
+	/// <summary>Loads the assembly from the file; the files beside it are searched for what it refers to.</summary>
+	private Assembly Load(string location)
+	{
+		string dir = Path.GetDirectoryName(Path.GetFullPath(location));
+		if (!m_searchDirs.Contains(dir))
+			m_searchDirs.Add(dir);
+		return Assembly.LoadFrom(location);
+	}
+
+	/// <summary>The loaded assembly of that display name, or else of that simple name.</summary>
+	static internal Assembly Loaded(string name)
+	{
+		Assembly bySimpleName = null;
+		foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+		{
+			if (assembly.FullName == name)
+				return assembly;
+			if (assembly.GetName().Name == name)
+				bySimpleName = assembly;
+		}
+		return bySimpleName ?? Assembly.Load(name);
+	}
+
+	static private IntPtr Handle(object target)
+	{
+		return GCHandle.ToIntPtr(GCHandle.Alloc(target));
+	}
+
+	static private ManagedAssemblyInfo BasicInfo(Assembly assembly)
+	{
+		AssemblyName name = assembly.GetName();
+		ManagedAssemblyInfo info = new ManagedAssemblyInfo();
+		info.Name = name.Name;
+		info.DisplayName = name.FullName;
+		info.FileName = assembly.Location;
+		info.Version = name.Version;
+		info.Culture = name.CultureInfo.Name;
+		if (assembly.IsDefined(typeof(ImportedFromTypeLibAttribute), false))
+		{
+			object[] guid = assembly.GetCustomAttributes(typeof(GuidAttribute), false);
+			info.Guid = guid.Length > 0 ? "{" + ((GuidAttribute)guid[0]).Value + "}" : null;
+		}
+		info.IsPrimaryInterop = assembly.IsDefined(typeof(PrimaryInteropAssemblyAttribute), false);
+		object[] description = assembly.GetCustomAttributes(typeof(AssemblyDescriptionAttribute), false);
+		info.Description = description.Length > 0 ? ((AssemblyDescriptionAttribute)description[0]).Description : null;
+		return info;
+	}
+
+	static private ManagedMemberInfo[] Members(Type type)
+	{
+		List<ManagedMemberInfo> members = new List<ManagedMemberInfo>();
+		foreach (MemberInfo member in type.GetMembers(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly))
+		{
+			int kinds = Kinds(type, member);
+			if (kinds != 0)
+			{
+				ManagedMemberInfo info = new ManagedMemberInfo();
+				info.Name = member.Name;
+				info.Handle = Handle(member);
+				info.Kinds = kinds;
+				members.Add(info);
+			}
+		}
+		return members.ToArray();
+	}
+
+	/// <summary>The member's kind bits, as ManagedMemberInfo tells them; 0 for a member not shown.</summary>
+	static private int Kinds(Type type, MemberInfo member)
+	{
+		FieldInfo field = member as FieldInfo;
+		if (field != null)
+		{
+			if (type.IsEnum)
+				return field.IsLiteral ? 0x02 : 0;
+			return (field.IsInitOnly || field.IsLiteral ? 0x08 : 0x04) | (field.IsStatic ? 0x10 : 0);
+		}
+		PropertyInfo property = member as PropertyInfo;
+		if (property != null)
+		{
+			MethodInfo accessor = property.GetGetMethod() ?? property.GetSetMethod();
+			return (property.GetGetMethod() != null ? 0x80 : 0) | (property.GetSetMethod() != null ? 0x100 : 0) | (accessor.IsStatic ? 0x10 : 0);
+		}
+		EventInfo eventInfo = member as EventInfo;
+		if (eventInfo != null)
+			return 0x01 | (eventInfo.GetAddMethod().IsStatic ? 0x10 : 0);
+		if (member is ConstructorInfo)
+			return ((ConstructorInfo)member).IsStatic ? 0 : 0x20;
+		MethodInfo method = member as MethodInfo;
+		if (method != null && !method.IsSpecialName)
+			return 0x40 | (method.IsStatic ? 0x10 : 0);
+		return 0;
+	}
 }
 
 /// <summary>How the engine asks for a member's text; the engine passes the number.</summary>

@@ -7,9 +7,21 @@ using System.Drawing;
 /// </summary>
 public class Vee2Net : MarshalByRefObject
 {
-	public AssemblyReflector GetAssemblyReflector() { throw new NotImplementedException("issue 12"); }
+	private readonly AssemblyReflector m_reflector = new AssemblyReflector();
+
+	public AssemblyReflector GetAssemblyReflector() { return m_reflector; }
 	public XMLDocParser GetXMLDocParser() { throw new NotImplementedException("issue 13"); }
-	public string GetAssemblyQualifiedName(string typeName) { throw new NotImplementedException("issue 12"); }
+	/// <summary>The assembly-qualified name of the type, looked for in the loaded assemblies; null for none.</summary>
+	public string GetAssemblyQualifiedName(string typeName)
+	{
+		foreach (System.Reflection.Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+		{
+			Type type = assembly.GetType(typeName);
+			if (type != null)
+				return type.AssemblyQualifiedName;
+		}
+		return null;
+	}
 	public bool ShowPropertyDialog(IntPtr pIUnk, string objectName) { throw new NotImplementedException("issue 14"); }
 	public IntPtr CreateContainerControl() { throw new NotImplementedException("issue 14"); }
 	public bool AddControlToContainer(IntPtr pIUnkContainer, IntPtr pIUnkControl) { throw new NotImplementedException("issue 14"); }

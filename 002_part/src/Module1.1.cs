@@ -1,7 +1,9 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using System.Security;
 using Microsoft.Win32;
+using Agilent.Vee.VeerunInterop;
 using vee = Veemix85.VeeDefs.vee;
 
 internal partial class Module1
@@ -46,39 +48,225 @@ internal partial class Module1
 		throw new NotImplementedException("issue 13");
 	}
 
+	/// <summary>
+	/// Fills the record from what the reflector read: the version, locale and description where
+	/// the record has none, and the lists of types, structs and enums with their member records.
+	/// </summary>
 	internal static unsafe void ManagedToUnmanagedAssemblyInfo(ManagedAssemblyInfo mai, vee.tagASSEMBLYINFO* pAssemblyInfo)
 	{
-		throw new NotImplementedException("issue 12");
+		pAssemblyInfo->wMajorVersion = (ushort)mai.Version.Major;
+		pAssemblyInfo->wMinorVersion = (ushort)mai.Version.Minor;
+		pAssemblyInfo->wBuildNumber = (ushort)mai.Version.Build;
+		if (pAssemblyInfo->szLocale == null)
+			pAssemblyInfo->szLocale = MarshalAndCopyStringToAnsi(mai.Culture);
+		if (pAssemblyInfo->szDescription == null)
+			pAssemblyInfo->szDescription = MarshalAndCopyStringToAnsi(mai.Description);
+		freeAssemblyTypeList(pAssemblyInfo->pTypes);
+		freeAssemblyTypeList(pAssemblyInfo->pStructs);
+		freeAssemblyTypeList(pAssemblyInfo->pEnums);
+		pAssemblyInfo->pTypes = unmanagedTypeList(mai.Types);
+		pAssemblyInfo->pStructs = unmanagedTypeList(mai.Structs);
+		pAssemblyInfo->pEnums = unmanagedTypeList(mai.Enums);
 	}
 
+	internal static unsafe vee.tagASSEMTYPEINFO* unmanagedTypeList(ManagedTypeInfo[] types)
+	{
+		vee.tagASSEMTYPEINFO* pFirst = null;
+		vee.tagASSEMTYPEINFO** ppNext = &pFirst;
+		foreach (ManagedTypeInfo type in types)
+		{
+			vee.tagASSEMTYPEINFO* pType = (vee.tagASSEMTYPEINFO*)calloc(1, (ulong)sizeof(vee.tagASSEMTYPEINFO));
+			if (pType == null) throw new OutOfMemoryException();
+			pType->pszTypeAQN = MarshalAndCopyStringToAnsi(type.FullName);
+			pType->GcHandle = type.Handle.ToPointer();
+			vee.tagASSEMBROWSEINFO** ppMember = &pType->BITable;
+			foreach (ManagedMemberInfo member in type.Members)
+			{
+				vee.tagASSEMBROWSEINFO* pMember = (vee.tagASSEMBROWSEINFO*)calloc(1, (ulong)sizeof(vee.tagASSEMBROWSEINFO));
+				if (pMember == null) throw new OutOfMemoryException();
+				pMember->pszMemberName = MarshalAndCopyStringToAnsi(member.Name);
+				pMember->pMemberInfo = member.Handle.ToPointer();
+				pMember->uTypeKinds = member.Kinds;
+				*ppMember = pMember;
+				ppMember = &pMember->pNext;
+			}
+			*ppNext = pType;
+			ppNext = &pType->pNext;
+		}
+		return pFirst;
+	}
+
+	/// <summary>
+	/// Rebuilds the record's sorted tree of the namespaces its types are in, and their count.
+	/// </summary>
 	internal static unsafe void updateNamespaceTree(vee.tagASSEMBLYINFO* pAssemblyInfo)
 	{
-		throw new NotImplementedException("issue 12");
+		freeNameTreeNode(pAssemblyInfo->pNamespaceTree);
+		pAssemblyInfo->pNamespaceTree = null;
+		pAssemblyInfo->uTotalNamespaces = 0;
+		foreach (IntPtr list in new[] { (IntPtr)pAssemblyInfo->pTypes, (IntPtr)pAssemblyInfo->pStructs, (IntPtr)pAssemblyInfo->pEnums })
+		{
+			for (vee.tagASSEMTYPEINFO* pType = (vee.tagASSEMTYPEINFO*)list; pType != null; pType = pType->pNext)
+			{
+				string typeName = new string(pType->pszTypeAQN);
+				int lastDot = typeName.LastIndexOf('.');
+				if (lastDot > 0)
+					pAssemblyInfo->pNamespaceTree = insertNameTreeNode(pAssemblyInfo->pNamespaceTree, typeName.Substring(0, lastDot), &pAssemblyInfo->uTotalNamespaces);
+			}
+		}
 	}
 
+	internal static unsafe vee.tagNameTreeNode* insertNameTreeNode(vee.tagNameTreeNode* pNode, string name, uint* pCount)
+	{
+		if (pNode == null)
+		{
+			pNode = (vee.tagNameTreeNode*)calloc(1, (ulong)sizeof(vee.tagNameTreeNode));
+			if (pNode == null) throw new OutOfMemoryException();
+			pNode->textName = MarshalAndCopyStringToAnsi(name);
+			(*pCount)++;
+			return pNode;
+		}
+		int order = string.CompareOrdinal(name, new string(pNode->textName));
+		if (order < 0)
+			pNode->szLeftName = insertNameTreeNode(pNode->szLeftName, name, pCount);
+		else if (order > 0)
+			pNode->szRightName = insertNameTreeNode(pNode->szRightName, name, pCount);
+		return pNode;
+	}
+
+	/// <summary>
+	/// Reads a type library's registration under its HKCR\TypeLib\{GUID} key: the version
+	/// subkey at the index, its description, and the locale and path of its first Win32 file.
+	/// False when the key has no such version.
+	/// </summary>
 	internal static unsafe bool getBasicInteropAssemblyInfoFromRegKey(RegistryKey typelibKey, vee.tagASSEMBLYINFO* pAssemblyInfo, int index)
 	{
-		throw new NotImplementedException("issue 12");
+		string[] versions = typelibKey.GetSubKeyNames();
+		if (index >= versions.Length)
+			return false;
+		using (RegistryKey versionKey = typelibKey.OpenSubKey(versions[index]))
+		{
+			string[] numbers = versions[index].Split('.');
+			pAssemblyInfo->wMajorVersion = Convert.ToUInt16(numbers[0], 16);
+			pAssemblyInfo->wMinorVersion = numbers.Length > 1 ? Convert.ToUInt16(numbers[1], 16) : (ushort)0;
+			pAssemblyInfo->szDescription = MarshalAndCopyStringToAnsi(versionKey.GetValue("") as string);
+			foreach (string locale in versionKey.GetSubKeyNames())
+			{
+				using (RegistryKey win32Key = versionKey.OpenSubKey(locale + "\\win32"))
+				{
+					if (win32Key != null && pAssemblyInfo->szFullPath == null)
+					{
+						pAssemblyInfo->szLocale = MarshalAndCopyStringToAnsi(locale);
+						pAssemblyInfo->szFullPath = MarshalAndCopyStringToAnsi(win32Key.GetValue("") as string);
+					}
+				}
+			}
+		}
+		return true;
 	}
 
+	/// <summary>
+	/// Appends to the direct assembly's list each record of the other list that it does not hold
+	/// yet, by display name; the others are freed, and named in a caution when asked.
+	/// </summary>
 	internal static unsafe void mergeAssemblyInfo(vee.tagASSEMBLYINFO* pDirectAssembly, vee.tagASSEMBLYINFO* pIndirectAssemblies, bool bReportCaution)
 	{
-		throw new NotImplementedException("issue 12");
+		vee.tagASSEMBLYINFO* pTail = pDirectAssembly;
+		while (pTail->pNext != null)
+			pTail = pTail->pNext;
+		bool bSkipped = false;
+		vee.tagASSEMBLYINFO* pNext;
+		for (vee.tagASSEMBLYINFO* pCur = pIndirectAssemblies; pCur != null; pCur = pNext)
+		{
+			pNext = pCur->pNext;
+			pCur->pNext = null;
+			if (isAssemblyPresent(pDirectAssembly, pCur) != null)
+			{
+				if (bReportCaution)
+					VeerunNativeMethods.addCautionInfo(new string(pCur->pszDisplayName));
+				bSkipped = true;
+				freeAssemblyInfo(pCur);
+			}
+			else
+			{
+				pTail->pNext = pCur;
+				pTail = pCur;
+			}
+		}
+		if (bReportCaution && bSkipped)
+			VeerunNativeMethods.reportCaution("These assemblies are referenced already:");
 	}
 
+	/// <summary>
+	/// Frees what the record points to and nulls it: its strings, its type lists with their member
+	/// records, and its namespace tree. The record itself stays.
+	/// </summary>
 	internal static unsafe void freeAssemblyInfoGuts(vee.tagASSEMBLYINFO* pAssemblyInfo)
 	{
-		throw new NotImplementedException("issue 12");
+		if (pAssemblyInfo == null)
+			return;
+		free(pAssemblyInfo->pszName);
+		free(pAssemblyInfo->pszDisplayName);
+		free(pAssemblyInfo->pszAsmyLocation);
+		free(pAssemblyInfo->pszGuid);
+		free(pAssemblyInfo->pszFullAsmyLocation);
+		free(pAssemblyInfo->pszFullHelpFilename);
+		free(pAssemblyInfo->szLocale);
+		free(pAssemblyInfo->szDescription);
+		pAssemblyInfo->pszName = pAssemblyInfo->pszDisplayName = pAssemblyInfo->pszAsmyLocation = null;
+		pAssemblyInfo->pszGuid = pAssemblyInfo->pszFullAsmyLocation = pAssemblyInfo->pszFullHelpFilename = null;
+		pAssemblyInfo->szLocale = pAssemblyInfo->szDescription = null;
+		freeAssemblyTypeList(pAssemblyInfo->pTypes);
+		freeAssemblyTypeList(pAssemblyInfo->pStructs);
+		freeAssemblyTypeList(pAssemblyInfo->pEnums);
+		pAssemblyInfo->pTypes = pAssemblyInfo->pStructs = pAssemblyInfo->pEnums = null;
+		freeNameTreeNode(pAssemblyInfo->pNamespaceTree);
+		pAssemblyInfo->pNamespaceTree = null;
+		pAssemblyInfo->uTotalNamespaces = 0;
+	}
+
+	/// <summary>Frees a list of type records with their names and member records.</summary>
+	internal static unsafe void freeAssemblyTypeList(vee.tagASSEMTYPEINFO* pType)
+	{
+		vee.tagASSEMTYPEINFO* pNext;
+		for (; pType != null; pType = pNext)
+		{
+			pNext = pType->pNext;
+			free(pType->pszTypeAQN);
+			freeAssemblyBrowseInfoList(pType->BITable);
+			freeAssemblyTypeInfo(pType);
+		}
 	}
 
 	internal static unsafe void freeAssemblyClassInfo(void* pAssemblyClassInfo)
 	{
-		throw new NotImplementedException("issue 12");
+		free(pAssemblyClassInfo);
 	}
 
+	/// <summary>
+	/// Copies each assembly file of the list into the folder, unless a file of its name is there
+	/// already; a failure is reported as a caution and the next file is tried.
+	/// </summary>
 	internal static unsafe void copyAssembliesToDirectory(vee.tagASSEMBLYINFO* pHead, sbyte* pszDirectory)
 	{
-		throw new NotImplementedException("issue 12");
+		string dirPath = new string(pszDirectory);
+		for (vee.tagASSEMBLYINFO* pCur = pHead; pCur != null; pCur = pCur->pNext)
+		{
+			sbyte* pszFileName = pCur->pszGuid != null ? pCur->pszFullAsmyLocation : pCur->pszAsmyLocation;
+			if (pszFileName == null)
+				continue;
+			try
+			{
+				string source = new string(pszFileName);
+				string destination = Path.Combine(dirPath, Path.GetFileName(source));
+				if (!File.Exists(destination))
+					File.Copy(source, destination);
+			}
+			catch (Exception e)
+			{
+				reportAssemblyCopyCaution(e, dirPath, pszFileName);
+			}
+		}
 	}
 
 	/// <summary>
