@@ -144,10 +144,76 @@ public class AssemblyReflector : MarshalByRefObject
 		return null;
 	}
 
-	public string QueryMemberTypeString(IntPtr member, tagBROWSEKIND browseKind) { throw new NotImplementedException("issue 13"); }
-	public string QueryDeclaringType(IntPtr member) { throw new NotImplementedException("issue 13"); }
-	public string QueryMemberType(IntPtr member) { throw new NotImplementedException("issue 13"); }
-	public string AddVariantSupportFunctions(IntPtr member) { throw new NotImplementedException("issue 13"); }
+	/// <summary>The member's name, or its signature: the name with the parameter list of a method or indexer.</summary>
+	public string QueryMemberTypeString(IntPtr member, tagBROWSEKIND browseKind)
+	{
+		return Signature(Member(member), browseKind == tagBROWSEKIND.BK_SIGNATURE);
+	}
+
+	public string QueryDeclaringType(IntPtr member)
+	{
+		return Member(member).DeclaringType.FullName;
+	}
+
+	/// <summary>A field's or property's type, an event's handler type, a method's return type, a constructor's type.</summary>
+	public string QueryMemberType(IntPtr member)
+	{
+		return MemberType(Member(member)).FullName;
+	}
+
+	/// <summary>
+	/// "VARIANT " when a parameter or the result of the method or constructor is an object, which
+	/// the engine passes as a variant; empty when none is.
+	/// </summary>
+	public string AddVariantSupportFunctions(IntPtr member)
+	{
+		MethodBase method = Member(member) as MethodBase;
+		if (method == null)
+			return String.Empty;
+		List<Type> types = new List<Type>();
+		foreach (ParameterInfo parameter in method.GetParameters())
+			types.Add(parameter.ParameterType);
+		if (method is MethodInfo)
+			types.Add(((MethodInfo)method).ReturnType);
+		return types.Exists(t => t == typeof(object) || t == typeof(object[])) ? "VARIANT " : String.Empty;
+	}
+
+	static internal MemberInfo Member(IntPtr member)
+	{
+		return (MemberInfo)GCHandle.FromIntPtr(member).Target;
+	}
+
+	static internal Type MemberType(MemberInfo member)
+	{
+		if (member is FieldInfo)
+			return ((FieldInfo)member).FieldType;
+		if (member is PropertyInfo)
+			return ((PropertyInfo)member).PropertyType;
+		if (member is EventInfo)
+			return ((EventInfo)member).EventHandlerType;
+		if (member is MethodInfo)
+			return ((MethodInfo)member).ReturnType;
+		return member.DeclaringType;
+	}
+
+	/// <summary>The member's name, with its parameters when asked: "Add(Int32 a, Int32 b)", "Item[Int32 index]".</summary>
+	static internal string Signature(MemberInfo member, bool withParameters)
+	{
+		bool constructor = member is ConstructorInfo;
+		string name = constructor ? member.DeclaringType.Name : member.Name;
+		ParameterInfo[] parameters = null;
+		if (member is MethodBase)
+			parameters = ((MethodBase)member).GetParameters();
+		else if (member is PropertyInfo && ((PropertyInfo)member).GetIndexParameters().Length > 0)
+			parameters = ((PropertyInfo)member).GetIndexParameters();
+		if (!withParameters || parameters == null)
+			return name;
+		List<string> list = new List<string>();
+		foreach (ParameterInfo parameter in parameters)
+			list.Add(parameter.ParameterType.Name + " " + parameter.Name);
+		bool indexer = member is PropertyInfo;
+		return name + (indexer ? "[" : "(") + String.Join(", ", list.ToArray()) + (indexer ? "]" : ")");
+	}
 	public ArrayList GetDotNetObjectPropertiesFromNativeInterface(IntPtr pIUnk) { throw new NotImplementedException("issue 14"); }
 	public string GetValueFromDotNetObject(IntPtr pIUnk, string restOfPath, string pathSeparator) { throw new NotImplementedException("issue 14"); }
 	public int SetValueToDotNetObject(IntPtr pIUnk, string restOfPath, string value) { throw new NotImplementedException("issue 14"); }
@@ -247,9 +313,11 @@ public class AssemblyReflector : MarshalByRefObject
 	}
 }
 
-/// <summary>How the engine asks for a member's text; the engine passes the number.</summary>
+/// <summary>How the engine asks for a member's text: its name, or its signature.</summary>
 public enum tagBROWSEKIND
 {
+	BK_NAME,
+	BK_SIGNATURE
 }
 
 public enum MemberKind

@@ -43,9 +43,14 @@ internal partial class Module1
 	internal static unsafe _IntelliPromptMemberListPoolItem* fw;
 	internal static int fy;
 
+	/// <summary>
+	/// The member's string: its signature when decorated, else its name. The caller owns the
+	/// returned copy.
+	/// </summary>
 	internal static unsafe sbyte* stringForAssemblyMember(vee.tagASSEMTYPEINFO* pAssemblyTypeInfo, vee.tagASSEMBROWSEINFO* pAssemblyBI, bool bDecorated)
 	{
-		throw new NotImplementedException("issue 13");
+		AssemblyReflector ar = Agilent.Vee.Vee2NetInterop.Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
+		return MarshalAndCopyStringToAnsi(ar.QueryMemberTypeString((IntPtr)pAssemblyBI->pMemberInfo, bDecorated ? tagBROWSEKIND.BK_SIGNATURE : tagBROWSEKIND.BK_NAME));
 	}
 
 	/// <summary>

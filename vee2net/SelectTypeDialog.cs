@@ -1,0 +1,45 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using Veemix85.VeeDefs;
+
+/// <summary>Lists the namespaces and public types of the engine's referenced assemblies, to pick a type.</summary>
+public class SelectTypeDialog : Form
+{
+	public readonly TreeView Types = new TreeView();
+
+	public unsafe SelectTypeDialog(IntPtr assemblyRefs, string selectedDotNetPath)
+	{
+		Text = "Select .NET Type";
+		Size = new Size(420, 460);
+		Types.Dock = DockStyle.Fill;
+		Types.HideSelection = false;
+		for (vee.tagASSEMBLYINFO* record = (vee.tagASSEMBLYINFO*)assemblyRefs; record != null; record = record->pNext)
+		{
+			string file = new string(record->pszGuid != null ? record->pszFullAsmyLocation : record->pszAsmyLocation);
+			Assembly assembly = Assembly.LoadFrom(file);
+			TreeNode assemblyNode = Types.Nodes.Add(assembly.GetName().Name);
+			foreach (Type type in assembly.GetExportedTypes())
+			{
+				string ns = type.Namespace ?? "";
+				TreeNode nsNode = assemblyNode.Nodes[ns] ?? assemblyNode.Nodes.Add(ns, ns);
+				TreeNode typeNode = nsNode.Nodes.Add(type.Name);
+				typeNode.Tag = new[] { type.AssemblyQualifiedName, file };
+				if (type.AssemblyQualifiedName == selectedDotNetPath || type.FullName == selectedDotNetPath)
+					Types.SelectedNode = typeNode;
+			}
+		}
+		Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+		Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+		AcceptButton = ok;
+		CancelButton = cancel;
+		Controls.AddRange(new Control[] { Types, ok, cancel });
+	}
+
+	/// <summary>The chosen type's assembly-qualified name and its assembly's file, or null when no type is chosen.</summary>
+	public string[] Chosen
+	{
+		get { return Types.SelectedNode == null ? null : Types.SelectedNode.Tag as string[]; }
+	}
+}
