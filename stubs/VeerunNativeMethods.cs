@@ -226,6 +226,21 @@ internal static class VeerunNativeMethods {
         return picture;
     }
 
+    /// <summary>A call of one of the program's event handler functions.</summary>
+    internal class EventCall {
+        internal IntPtr NPort;
+        internal string Handler;
+        internal object Sender;
+        internal EventArgs Args;
+    }
+
+    /// <summary>The event handler functions the engine was asked to call, in order.</summary>
+    static internal readonly List<EventCall> EventCalls = new List<EventCall>();
+
+    static internal void veerunCallEventHandler(IntPtr nport, string handler, object sender, EventArgs e) {
+        EventCalls.Add(new EventCall { NPort = nport, Handler = handler, Sender = sender, Args = e });
+    }
+
     /// <summary>The recent control the user chose: its name, selector and arguments.</summary>
     static internal string[] SelectedMruControl { get; private set; }
 

@@ -72,4 +72,18 @@ internal static class Gui
 			Marshal.FreeHGlobal(native);
 		}
 	}
+
+	/// <summary>Edits the node's label as the user does; gives the text the edit started with.</summary>
+	internal static string EditLabel(TreeView view, TreeNode node, string typed)
+	{
+		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+		typeof(TreeView).GetMethod("BeginEdit", flags).Invoke(view, new object[] { node });
+		TextBox box = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OfType<TextBox>(view.Controls), t => t.Visible);
+		if (box == null)
+			return null;
+		string started = box.Text;
+		box.Text = typed;
+		typeof(TreeView).GetMethod("EndEdit", flags).Invoke(view, new object[] { node });
+		return started;
+	}
 }

@@ -22,20 +22,6 @@ public unsafe class WatchWindowTests
 		return node;
 	}
 
-	/// <summary>Edits the node's label as the user does; gives the text the edit started with.</summary>
-	static string EditLabel(TreeView view, TreeNode node, string typed)
-	{
-		System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
-		typeof(TreeView).GetMethod("BeginEdit", flags).Invoke(view, new object[] { node });
-		TextBox box = view.Controls.OfType<TextBox>().FirstOrDefault(t => t.Visible);
-		if (box == null)
-			return null;
-		string started = box.Text;
-		box.Text = typed;
-		typeof(TreeView).GetMethod("EndEdit", flags).Invoke(view, new object[] { node });
-		return started;
-	}
-
 	static string[] Texts(TreeNodeCollection nodes)
 	{
 		return nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
@@ -130,12 +116,12 @@ public unsafe class WatchWindowTests
 			Gui.Ansi("v", r => Gui.Ansi("", c => Module1.WatchWindowHighLightItem(0, (sbyte*)r, (sbyte*)c)));
 			Assert.Same(watch.Views[0].Nodes[0], watch.Views[0].SelectedNode);
 			TreeNode selected = watch.Views[0].SelectedNode;
-			Assert.NotNull(EditLabel(watch.Views[0], selected, "5"));
+			Assert.NotNull(Gui.EditLabel(watch.Views[0], selected, "5"));
 			Assert.Equal((IntPtr)value, VeerunNativeMethods.EditedWatchNode);
 			Assert.Equal("5", VeerunNativeMethods.EditedWatchValue);
 			Assert.Equal("v = 5  (Int32)", selected.Text);
 			((WatchNode)watch.Views[1].Nodes[0].Tag).ReadOnly = true;
-			Assert.Null(EditLabel(watch.Views[1], watch.Views[1].Nodes[0], "6"));
+			Assert.Null(Gui.EditLabel(watch.Views[1], watch.Views[1].Nodes[0], "6"));
 			Assert.Equal("Terminal = 0  (Int32)", watch.Views[1].Nodes[0].Text);
 
 			Module1.WatchWindowDisableWhenRunning(1);

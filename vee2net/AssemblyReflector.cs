@@ -214,10 +214,73 @@ public class AssemblyReflector : MarshalByRefObject
 		bool indexer = member is PropertyInfo;
 		return name + (indexer ? "[" : "(") + String.Join(", ", list.ToArray()) + (indexer ? "]" : ")");
 	}
-	public ArrayList GetDotNetObjectPropertiesFromNativeInterface(IntPtr pIUnk) { throw new NotImplementedException("issue 14"); }
-	public string GetValueFromDotNetObject(IntPtr pIUnk, string restOfPath, string pathSeparator) { throw new NotImplementedException("issue 14"); }
-	public int SetValueToDotNetObject(IntPtr pIUnk, string restOfPath, string value) { throw new NotImplementedException("issue 14"); }
-	public string[] GetEnumNames(IntPtr pIUnk, string restOfPath) { throw new NotImplementedException("issue 14"); }
+	/// <summary>The object's public properties and fields, each as its name, its value's text and its type's name.</summary>
+	public ArrayList GetDotNetObjectPropertiesFromNativeInterface(IntPtr pIUnk)
+	{
+		object target = Marshal.GetObjectForIUnknown(pIUnk);
+		ArrayList properties = new ArrayList();
+		foreach (MemberInfo member in target.GetType().GetMembers(BindingFlags.Public | BindingFlags.Instance))
+		{
+			PropertyInfo property = member as PropertyInfo;
+			if (member is FieldInfo || (property != null && property.CanRead && property.GetIndexParameters().Length == 0))
+			{
+				object value = ValueOf(target, member);
+				properties.Add(new string[] { member.Name, value == null ? null : value.ToString(), MemberType(member).FullName });
+			}
+		}
+		return properties;
+	}
+
+	/// <summary>The text of the value at the member path, such as "Size.Width" with the separator "."; null for none.</summary>
+	public string GetValueFromDotNetObject(IntPtr pIUnk, string restOfPath, string pathSeparator)
+	{
+		object value = Marshal.GetObjectForIUnknown(pIUnk);
+		foreach (string name in restOfPath.Split(new[] { pathSeparator }, StringSplitOptions.RemoveEmptyEntries))
+			value = ValueOf(value, MemberAt(value.GetType(), name));
+		return value == null ? null : value.ToString();
+	}
+
+	/// <summary>
+	/// Converts the text to the type of the member at the path ("." between names) and sets it;
+	/// gives the value's place among an enum's names, else 0.
+	/// </summary>
+	public int SetValueToDotNetObject(IntPtr pIUnk, string restOfPath, string value)
+	{
+		object owner = Marshal.GetObjectForIUnknown(pIUnk);
+		string[] names = restOfPath.Split('.');
+		for (int i = 0; i < names.Length - 1; i++)
+			owner = ValueOf(owner, MemberAt(owner.GetType(), names[i]));
+		MemberInfo member = MemberAt(owner.GetType(), names[names.Length - 1]);
+		Type type = MemberType(member);
+		object converted = System.ComponentModel.TypeDescriptor.GetConverter(type).ConvertFromInvariantString(value);
+		if (member is FieldInfo)
+			((FieldInfo)member).SetValue(owner, converted);
+		else
+			((PropertyInfo)member).SetValue(owner, converted, null);
+		return type.IsEnum ? Array.IndexOf(Enum.GetNames(type), converted.ToString()) : 0;
+	}
+
+	/// <summary>The names of the enum type of the member at the path ("." between names), or null when it is no enum.</summary>
+	public string[] GetEnumNames(IntPtr pIUnk, string restOfPath)
+	{
+		Type type = Marshal.GetObjectForIUnknown(pIUnk).GetType();
+		foreach (string name in restOfPath.Split('.'))
+			type = MemberType(MemberAt(type, name));
+		return type.IsEnum ? Enum.GetNames(type) : null;
+	}
+
+	static private MemberInfo MemberAt(Type type, string name)
+	{
+		MemberInfo[] members = type.GetMember(name, MemberTypes.Field | MemberTypes.Property, BindingFlags.Public | BindingFlags.Instance);
+		if (members.Length == 0)
+			throw new MissingMemberException(type.FullName, name);
+		return members[0];
+	}
+
+	static private object ValueOf(object target, MemberInfo member)
+	{
+		return member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target, null);
+	}
 
 	/// <summary>Loads the assembly from the file; the files beside it are searched for what it refers to.</summary>
 	private Assembly Load(string location)

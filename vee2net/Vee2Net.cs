@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 /// <summary>
 /// The .NET side of the engine: hands out the reflector and the XML documentation parser, and
@@ -22,16 +24,91 @@ public class Vee2Net : MarshalByRefObject
 		}
 		return null;
 	}
-	public bool ShowPropertyDialog(IntPtr pIUnk, string objectName) { throw new NotImplementedException("issue 14"); }
-	public IntPtr CreateContainerControl() { throw new NotImplementedException("issue 14"); }
-	public bool AddControlToContainer(IntPtr pIUnkContainer, IntPtr pIUnkControl) { throw new NotImplementedException("issue 14"); }
-	public bool RemoveControlFromContainer(IntPtr pIUnkContainer, IntPtr pIUnkControl) { throw new NotImplementedException("issue 14"); }
-	public void SetControlDesignMode(bool designMode) { throw new NotImplementedException("issue 14"); }
-	public Size GetControlExtent(IntPtr pIUnkControl) { throw new NotImplementedException("issue 14"); }
-	public void UpdateControlExtent(IntPtr pIUnkContainer, IntPtr pIUnkControl) { throw new NotImplementedException("issue 14"); }
-	public void DisposeDotNetControl(IntPtr pIUnkControl) { throw new NotImplementedException("issue 14"); }
-	public void TryDisposeDotNetObject(IntPtr pIUnk) { throw new NotImplementedException("issue 14"); }
-	public string GetAssemblyQualifiedNameFromIUnknown(IntPtr pIUnk) { throw new NotImplementedException("issue 14"); }
+	// The containers made for the engine, whose controls design mode disables.
+	private readonly System.Collections.Generic.List<Control> m_containers = new System.Collections.Generic.List<Control>();
+	private bool m_designMode;
+
+	static private object Target(IntPtr pIUnk)
+	{
+		return Marshal.GetObjectForIUnknown(pIUnk);
+	}
+
+	/// <summary>A dialog with a property grid on the object, titled with the name; true when the user confirms.</summary>
+	public bool ShowPropertyDialog(IntPtr pIUnk, string objectName)
+	{
+		using (Form dialog = new Form())
+		{
+			dialog.Text = objectName;
+			dialog.Size = new Size(360, 420);
+			PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = Target(pIUnk) };
+			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+			dialog.AcceptButton = ok;
+			dialog.CancelButton = cancel;
+			dialog.Controls.AddRange(new Control[] { grid, ok, cancel });
+			return dialog.ShowDialog() == DialogResult.OK;
+		}
+	}
+
+	/// <summary>A control that hosts .NET controls in the engine, as a COM pointer.</summary>
+	public IntPtr CreateContainerControl()
+	{
+		Panel container = new Panel();
+		m_containers.Add(container);
+		return Marshal.GetIUnknownForObject(container);
+	}
+
+	public bool AddControlToContainer(IntPtr pIUnkContainer, IntPtr pIUnkControl)
+	{
+		Control control = (Control)Target(pIUnkControl);
+		control.Enabled = !m_designMode;
+		((Control)Target(pIUnkContainer)).Controls.Add(control);
+		return true;
+	}
+
+	public bool RemoveControlFromContainer(IntPtr pIUnkContainer, IntPtr pIUnkControl)
+	{
+		((Control)Target(pIUnkContainer)).Controls.Remove((Control)Target(pIUnkControl));
+		return true;
+	}
+
+	/// <summary>While design mode is on, the hosted controls take no input.</summary>
+	public void SetControlDesignMode(bool designMode)
+	{
+		m_designMode = designMode;
+		foreach (Control container in m_containers)
+			foreach (Control control in container.Controls)
+				control.Enabled = !designMode;
+	}
+
+	public Size GetControlExtent(IntPtr pIUnkControl)
+	{
+		return ((Control)Target(pIUnkControl)).Size;
+	}
+
+	/// <summary>Fits the container to the control.</summary>
+	public void UpdateControlExtent(IntPtr pIUnkContainer, IntPtr pIUnkControl)
+	{
+		((Control)Target(pIUnkContainer)).Size = ((Control)Target(pIUnkControl)).Size;
+	}
+
+	public void DisposeDotNetControl(IntPtr pIUnkControl)
+	{
+		((Control)Target(pIUnkControl)).Dispose();
+	}
+
+	public void TryDisposeDotNetObject(IntPtr pIUnk)
+	{
+		IDisposable disposable = Target(pIUnk) as IDisposable;
+		if (disposable != null)
+			disposable.Dispose();
+	}
+
+	public string GetAssemblyQualifiedNameFromIUnknown(IntPtr pIUnk)
+	{
+		return Target(pIUnk).GetType().AssemblyQualifiedName;
+	}
+
 	/// <summary>Lets the user pick a type of the assemblies in the record list; true on OK with a type picked.</summary>
 	public bool ShowDotNetSelectTypeDlg(IntPtr assemblyRefs, string selectedDotNetPath, ref string assemblyQualifiedName, ref string assemblyFilePath)
 	{
@@ -76,9 +153,45 @@ public class Vee2Net : MarshalByRefObject
 			return System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(dialog.Chosen));
 		}
 	}
-	public bool IsConvertToClrTypeSupported(IntPtr clrTypeIUnknown, bool isTypeObject) { throw new NotImplementedException("issue 14"); }
-	public bool CompareTypeWithNativeInterface(IntPtr typeLHS, IntPtr pIUnknownRHS, IntPtr pIDispatchRHS) { throw new NotImplementedException("issue 14"); }
-	public string GetTypeNameFromNativeInterface(string declaredType, string reflectionType, IntPtr pIUnknown, IntPtr pIDispatch) { throw new NotImplementedException("issue 14"); }
-	public IntPtr GetIUnknownFromType(IntPtr type) { throw new NotImplementedException("issue 14"); }
-	public bool CastComObjToDotNetObj(IntPtr pIUnknown, IntPtr type) { throw new NotImplementedException("issue 14"); }
+	/// <summary>
+	/// Whether the engine converts values of the type (the object's own type, or the type object
+	/// itself when isTypeObject) to its own: primitives, strings, decimals, dates, enums and
+	/// one-dimensional arrays of them.
+	/// </summary>
+	public bool IsConvertToClrTypeSupported(IntPtr clrTypeIUnknown, bool isTypeObject)
+	{
+		object target = Target(clrTypeIUnknown);
+		Type type = isTypeObject ? (Type)target : target.GetType();
+		if (type.IsArray && type.GetArrayRank() == 1)
+			type = type.GetElementType();
+		return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal) || type == typeof(DateTime);
+	}
+
+	/// <summary>Whether the object behind the IUnknown, or else the IDispatch, pointer is of exactly the type.</summary>
+	public bool CompareTypeWithNativeInterface(IntPtr typeLHS, IntPtr pIUnknownRHS, IntPtr pIDispatchRHS)
+	{
+		object target = Target(pIUnknownRHS != IntPtr.Zero ? pIUnknownRHS : pIDispatchRHS);
+		return target.GetType() == (Type)GCHandle.FromIntPtr(typeLHS).Target;
+	}
+
+	/// <summary>The full name of the object's type; without an object, the reflection type, else the declared one.</summary>
+	public string GetTypeNameFromNativeInterface(string declaredType, string reflectionType, IntPtr pIUnknown, IntPtr pIDispatch)
+	{
+		IntPtr pointer = pIUnknown != IntPtr.Zero ? pIUnknown : pIDispatch;
+		if (pointer != IntPtr.Zero)
+			return Target(pointer).GetType().FullName;
+		return String.IsNullOrEmpty(reflectionType) ? declaredType : reflectionType;
+	}
+
+	/// <summary>The type object behind the type handle, as a COM pointer.</summary>
+	public IntPtr GetIUnknownFromType(IntPtr type)
+	{
+		return Marshal.GetIUnknownForObject(GCHandle.FromIntPtr(type).Target);
+	}
+
+	/// <summary>Whether the object behind the pointer can be used as the type.</summary>
+	public bool CastComObjToDotNetObj(IntPtr pIUnknown, IntPtr type)
+	{
+		return ((Type)GCHandle.FromIntPtr(type).Target).IsInstanceOfType(Target(pIUnknown));
+	}
 }

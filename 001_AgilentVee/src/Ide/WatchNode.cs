@@ -21,6 +21,8 @@ internal class WatchNode {
     internal int IconType;
     internal int DataType;
     internal bool NeedUpdateChildren;
+    // The names the value may take, when it is an enum's.
+    internal string[] EnumNames;
 
     internal WatchNode(string name, string value, string type, bool readOnly) {
         Name = name;

@@ -56,11 +56,11 @@ internal class WatchWindow : IWatchWindowInternal {
         }
     }
 
-    /// <summary>Hands the value the user typed to the engine, and shows the node again.</summary>
+    /// <summary>Hands the value the user typed to the engine, one of its enum names where it has them, and shows the node again.</summary>
     internal void OnAfterLabelEdit(object sender, NodeLabelEditEventArgs e) {
         e.CancelEdit = true;
         WatchNode node = (WatchNode)e.Node.Tag;
-        if (e.Label != null) {
+        if (e.Label != null && (node.EnumNames == null || Array.IndexOf(node.EnumNames, e.Label) >= 0)) {
             node.Value = e.Label;
             VeerunNativeMethods.veerunSetWatchValue(node.Handle, e.Label);
         }
@@ -129,12 +129,23 @@ internal class WatchWindow : IWatchWindowInternal {
         }
     }
 
+    /// <summary>Shows the .NET object's properties as the node's children: name, value text and type each.</summary>
     public void ModifyDotNetObject(int treeGridView, IntPtr node, ArrayList properties) {
-        throw new NotImplementedException("issue 14");
+        DeleteChildNodes(node);
+        TreeNodeCollection children = WatchNode.FromHandle(node).TreeNode.Nodes;
+        foreach (string[] property in properties) {
+            children.Add(new WatchNode(property[0], property[1], property[2], false).TreeNode);
+        }
     }
 
+    /// <summary>The value of the view's selected node may only be one of the names; false when none is selected.</summary>
     public bool SetValueLimitsOfEnum(string[] enumNames, int treeGridView) {
-        throw new NotImplementedException("issue 14");
+        TreeNode selected = Views[treeGridView].SelectedNode;
+        if (selected == null || selected.Tag == null) {
+            return false;
+        }
+        ((WatchNode)selected.Tag).EnumNames = enumNames;
+        return true;
     }
 
     /// <summary>Adds one child per element, named by its index in each dimension, such as "[1,2]".</summary>
