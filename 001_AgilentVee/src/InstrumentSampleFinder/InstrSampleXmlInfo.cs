@@ -1,8 +1,16 @@
-using System;
-
 namespace Agilent.Vee.InstrumentSampleFinder {
-/// <summary>One instrument sample entry of the sample index.</summary>
+/// <summary>How loading an instrument sample went.</summary>
+internal enum LoadResults {
+    LOAD_OK,
+    LOAD_ERR,
+    LOAD_ERR_SILENTLY_IGNORED
+}
+
+/// <summary>One instrument sample of the sample index, and how loading it went.</summary>
 internal class InstrSampleXmlInfo {
-    internal string LogicalInstrName { get { throw new NotImplementedException("issue 15"); } }
+    internal string LogicalInstrName { get; set; }
+    internal string SampleProgram { get; set; }
+    internal string IOConfig { get; set; }
+    internal LoadResults LoadResult { get; set; }
 }
 }
