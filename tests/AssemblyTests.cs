@@ -35,15 +35,6 @@ public unsafe class AssemblyTests
 		return Module1.getBasicAssemblyInfoFromFile(file);
 	}
 
-	static string Caution(Action action)
-	{
-		StringWriter stderr = new StringWriter();
-		TextWriter saved = Console.Error;
-		Console.SetError(stderr);
-		try { action(); } finally { Console.SetError(saved); }
-		return stderr.ToString();
-	}
-
 	static List<string> Names(vee.tagASSEMTYPEINFO* list)
 	{
 		List<string> names = new List<string>();
@@ -120,11 +111,11 @@ public unsafe class AssemblyTests
 		Assert.True(Module1.freeAssemblyInfoList(record) == null);
 
 		vee.tagASSEMBLYINFO* orphan = Basic(LibC);
-		string caution = Caution(() => Assert.False(Module1.getAdvancedAssemblyInfo(orphan, true)));
+		string caution = Gui.Stderr(() => Assert.False(Module1.getAdvancedAssemblyInfo(orphan, true)));
 		Assert.Contains("Could not find the following dependent assemblies:", caution);
 		Assert.Contains("LibD", caution);
-		Assert.Equal("", Caution(() => Module1.getAdvancedAssemblyInfo(orphan, false)));
-		Assert.Contains("LibD", Caution(() => Module1.getAdvancedAssemblyInfos(orphan)));
+		Assert.Equal("", Gui.Stderr(() => Module1.getAdvancedAssemblyInfo(orphan, false)));
+		Assert.Contains("LibD", Gui.Stderr(() => Module1.getAdvancedAssemblyInfos(orphan)));
 		Module1.freeAssemblyInfo(orphan);
 	}
 
@@ -190,7 +181,7 @@ public unsafe class AssemblyTests
 		Assert.True(File.Exists(Path.Combine(appBase, "LibB.dll")));
 		interop->pszFullAsmyLocation = Module1.MarshalAndCopyStringToAnsi("/no/such/LibZ.dll");
 		interop->pNext = null;
-		Assert.Contains("Could not copy /no/such/LibZ.dll", Caution(() => Module1.copyAssembliesToAppBase(interop)));
+		Assert.Contains("Could not copy /no/such/LibZ.dll", Gui.Stderr(() => Module1.copyAssembliesToAppBase(interop)));
 		Gui.Ansi(Path.GetDirectoryName(typeof(Module1).Assembly.Location), d => Module1.Vee2NetWrapperSetAppBaseDir((sbyte*)d));
 
 		VeerunNativeMethods.ReferencedAssemblies = (IntPtr)libA;
@@ -245,14 +236,14 @@ public unsafe class AssemblyTests
 		Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\IVI", false);
 
 		Registry.LocalMachine.DeleteSubKeyTree(@"Software\Agilent", false);
-		Assert.Contains("Failed to launch", Caution(Module1.OpenToolkitInstrumentExplorer));
+		Assert.Contains("Failed to launch", Gui.Stderr(Module1.OpenToolkitInstrumentExplorer));
 		string installDir = Path.Combine(Fixture.Dir, "toolkit");
 		string marker = Path.Combine(Fixture.Dir, "explorer-ran");
 		Directory.CreateDirectory(Path.Combine(installDir, "bin"));
 		Fixture.Compile(Path.Combine("toolkit", "bin", "InstrumentExplorer.exe"),
 			"class P { static void Main() { System.IO.File.WriteAllText(@\"" + marker + "\", \"ran\"); } }");
 		Registry.LocalMachine.CreateSubKey(@"Software\Agilent\TMToolkit\2.1").SetValue("InstallDir", installDir);
-		Assert.Equal("", Caution(Module1.OpenToolkitInstrumentExplorer));
+		Assert.Equal("", Gui.Stderr(Module1.OpenToolkitInstrumentExplorer));
 		for (int i = 0; i < 100 && !File.Exists(marker); i++)
 			Thread.Sleep(100);
 		Assert.True(File.Exists(marker));

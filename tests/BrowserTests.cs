@@ -96,11 +96,6 @@ public unsafe class BrowserTests
 		});
 	}
 
-	static void Accept()
-	{
-		Gui.Later(() => ((IButtonControl)Application.OpenForms.Cast<Form>().Last().AcceptButton).PerformClick());
-	}
-
 	[Fact]
 	public void ButtonsTitleContextMenuAndMessages()
 	{
@@ -129,9 +124,9 @@ public unsafe class BrowserTests
 			Assert.True(Module1.SFOBInternal_RaiseContextMenuIsClicked());
 			Assert.False(browser.Tree.ContextMenuStrip.Visible);
 
-			Accept();
+			Gui.InDialog(d => { }, true);
 			Assert.True(Module1.SFOBInternal_ShowEventHandlerMessageEvent());
-			Accept();
+			Gui.InDialog(d => { }, true);
 			Gui.Ansi("sin", n => Module1.SFOBInternal_ShowAlreadyExistsMessageEvent((sbyte*)n));
 		});
 	}

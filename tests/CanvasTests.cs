@@ -17,11 +17,6 @@ using Xunit;
 
 public unsafe class CanvasTests
 {
-	static T Target<T>(void* handle)
-	{
-		return (T)GCHandle.FromIntPtr((IntPtr)handle).Target;
-	}
-
 	[Fact]
 	public void TheMiniMapShowsAFreshPictureOfTheView()
 	{
@@ -32,7 +27,7 @@ public unsafe class CanvasTests
 			controller.MainForm.ClientView.Controls.Add(view);
 			void* window = null;
 			void* map = Module1.CreateMiniMapWindow(&window, controller.MainForm.ClientView.Handle.ToPointer(), view.Handle.ToPointer(), 100, 0, 40, 20);
-			Agilent.Vee.MiniMapWindow.MiniMapWindow mini = Target<Agilent.Vee.MiniMapWindow.MiniMapWindow>(map);
+			Agilent.Vee.MiniMapWindow.MiniMapWindow mini = Gui.Target<Agilent.Vee.MiniMapWindow.MiniMapWindow>(map);
 			Assert.True(Module1.GetMiniMapWndHandle(map) == window);
 			Assert.Equal(new Rectangle(100, 0, 40, 20), mini.Bounds);
 			Module1.InformMiniMapToGetBMP(map);
@@ -64,7 +59,7 @@ public unsafe class CanvasTests
 			Define((IntPtr)42, "Count", "Int32", "5");
 			void* window = null;
 			void* grid = Module1.CreateVeePropertyGrid(&window, controller.MainForm.ClientView.Handle.ToPointer(), (void*)1, 0, 0, 200, 300);
-			PropertyGrid propertyGrid = Target<PropertyGrid>(grid);
+			PropertyGrid propertyGrid = Gui.Target<PropertyGrid>(grid);
 			Assert.True(Module1.GetVeePropertyGridWindowHandle(grid) == window);
 			Module1.SetVeePropertyGridBounds(grid, 5, 5, 210, 310);
 			Assert.Equal(new Rectangle(5, 5, 210, 310), propertyGrid.Bounds);

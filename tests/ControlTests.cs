@@ -13,11 +13,6 @@ using Xunit;
 
 public unsafe class ControlTests
 {
-	static T Target<T>(void* handle)
-	{
-		return (T)GCHandle.FromIntPtr((IntPtr)handle).Target;
-	}
-
 	static void* Parent()
 	{
 		return Gui.Start().MainForm.ClientView.Handle.ToPointer();
@@ -36,7 +31,7 @@ public unsafe class ControlTests
 			void* parent = Parent();
 			void* window = null;
 			void* box = Module1.DotNetComboBoxCreate(&window, parent, (void*)5, 10, 20, 120, 25);
-			DotNetComboBox combo = Target<DotNetComboBox>(box);
+			DotNetComboBox combo = Gui.Target<DotNetComboBox>(box);
 			Assert.Same(Control.FromHandle((IntPtr)parent), combo.Parent);
 			Assert.True(Module1.DotNetComboBoxGetHandle(box) == window);
 			Module1.DotNetComboBoxSetBounds(box, 1, 2, 130, 26);
@@ -66,7 +61,7 @@ public unsafe class ControlTests
 		{
 			void* window = null;
 			void* list = Module1.GetDotNetListView(&window, Parent(), (void*)6, 0, 0, 200, 120, false);
-			DotNetListView view = Target<DotNetListView>(list);
+			DotNetListView view = Gui.Target<DotNetListView>(list);
 			Assert.True(Module1.GetDotNetWindowHandle(list) == window);
 			foreach (string line in new[] { "READ X", "WRITE Y", "" })
 				Gui.Ansi(line, l => Module1.InsertItemAtIndex(list, Module1.GetDotNetListViewSize(list), (sbyte*)l));
@@ -125,7 +120,7 @@ public unsafe class ControlTests
 		{
 			void* window = null;
 			void* box = Module1.GetDotNetTextBox(&window, Parent(), (void*)7, 0, 0, 200, 100, false, false, false, false);
-			DotNetTextBox text = Target<DotNetTextBox>(box);
+			DotNetTextBox text = Gui.Target<DotNetTextBox>(box);
 			Gui.Ansi(@"{\rtf1\ansi Hello \b bold\b0}", t => Module1.SetDotNetWindowText(box, (sbyte*)t));
 			Assert.False(text.IsOldStyle);
 			Assert.Equal("Hello bold", text.Text.TrimEnd());
@@ -203,7 +198,7 @@ public unsafe class ControlTests
 		{
 			void* window = null;
 			void* box = Module1.GetDotNetFormulaBox(&window, Parent(), (void*)8, 0, 0, 200, 100, false, true, false, false);
-			DotNetFormulaBox formula = Target<DotNetFormulaBox>(box);
+			DotNetFormulaBox formula = Gui.Target<DotNetFormulaBox>(box);
 			Gui.Ansi("a+b", t => Module1.SetDotNetFormulaText(box, (sbyte*)t));
 			Gui.Ansi("a+b*2", t => Module1.SetDotNetFormulaText(box, (sbyte*)t));
 			Assert.True(Module1.GetDotNetFormulaCanUndo(box));

@@ -59,6 +59,45 @@ internal static class Gui
 		timer.Start();
 	}
 
+	internal static T Service<T>(Type key)
+	{
+		return (T)Agilent.Vee.Services.ServiceManager.Instance.GetService(key);
+	}
+
+	/// <summary>The object a GC handle the program gave holds.</summary>
+	internal static unsafe T Target<T>(void* handle)
+	{
+		return (T)GCHandle.FromIntPtr((IntPtr)handle).Target;
+	}
+
+	/// <summary>What the action writes to stderr.</summary>
+	internal static string Stderr(Action action)
+	{
+		System.IO.StringWriter stderr = new System.IO.StringWriter();
+		System.IO.TextWriter saved = Console.Error;
+		Console.SetError(stderr);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetError(saved);
+		}
+		return stderr.ToString();
+	}
+
+	/// <summary>Runs the action in the dialog the next call opens, then presses its OK or Cancel.</summary>
+	internal static void InDialog(Action<Form> action, bool confirm)
+	{
+		Later(() =>
+		{
+			Form dialog = System.Linq.Enumerable.Last(System.Linq.Enumerable.Cast<Form>(Application.OpenForms), f => f.Visible);
+			action(dialog);
+			((IButtonControl)(confirm ? dialog.AcceptButton : dialog.CancelButton)).PerformClick();
+		});
+	}
+
 	/// <summary>Calls the entry point with the text as a native string.</summary>
 	internal static unsafe void Ansi(string text, Action<IntPtr> call)
 	{

@@ -23,17 +23,6 @@ public unsafe class InstrumentManagerTests
 		return item;
 	}
 
-	/// <summary>Runs the action in the dialog the call opens, then presses its OK or Cancel.</summary>
-	static void InDialog(Action<Form> action, bool confirm)
-	{
-		Gui.Later(() =>
-		{
-			Form dialog = Application.OpenForms.Cast<Form>().Last();
-			action(dialog);
-			((IButtonControl)(confirm ? dialog.AcceptButton : dialog.CancelButton)).PerformClick();
-		});
-	}
-
 	[Fact]
 	public void TheTreeIsBuiltWalkedReadAndPrinted()
 	{
@@ -99,7 +88,7 @@ public unsafe class InstrumentManagerTests
 
 			bool disabled = false;
 			Module1.SInstrumentManagerInternal_RaiseIOIntfDisableEvent();
-			InDialog(d => { disabled = !manager.InterfaceDialog.BoardNumber.Enabled; manager.InterfaceDialog.BoardNumber.Value = 8; }, true);
+			Gui.InDialog(d => { disabled = !manager.InterfaceDialog.BoardNumber.Enabled; manager.InterfaceDialog.BoardNumber.Value = 8; }, true);
 			Assert.Equal((int)DialogResult.OK, Module1.SInstrumentManagerInternal_RaiseIOIntfEditDlgEvent());
 			Assert.True(disabled);
 			Assert.True(Module1.SInstrumentManagerInternal_RaiseIOInterfaceEditIsEditedEvent());
@@ -107,7 +96,7 @@ public unsafe class InstrumentManagerTests
 			Assert.Equal(8, Module1.SInstrumentManagerInternal_RaiseIOInterfaceEditGetBoardNumberEvent());
 			Assert.Equal("gw1", new string(Module1.SInstrumentManagerInternal_RaiseIOInterfaceEditGetGatewayEvent()));
 
-			InDialog(d => manager.InterfaceDialog.BoardNumber.Value = 9, false);
+			Gui.InDialog(d => manager.InterfaceDialog.BoardNumber.Value = 9, false);
 			Module1.SInstrumentManagerInternal_RaiseIOInterfaceEditShowDialogEvent();
 			Assert.False(Module1.SInstrumentManagerInternal_RaiseIOInterfaceEditIsEditedEvent());
 			Assert.True(manager.InterfaceDialog.BoardNumber.Enabled);
@@ -146,7 +135,7 @@ public unsafe class InstrumentManagerTests
 			Module1.SInstrumentManagerInternal_RaiseIOInstrEnableFieldControlEvent(2, false);
 			Assert.False(dialog.SiclAddress.Enabled);
 
-			InDialog(d => dialog.Devices.SelectedIndex = 0, true);
+			Gui.InDialog(d => dialog.Devices.SelectedIndex = 0, true);
 			Assert.True(Module1.SInstrumentManagerInternal_RaiseIOInstrPropEditDlgEvent());
 			Assert.Equal("scope", new string(Module1.SInstrumentManagerInternal_RaiseIOInstrGetInstrNameEvent()));
 			Assert.Equal(new[] { "scope" }, dialog.Devices.Items.Cast<string>().ToArray());
@@ -165,7 +154,7 @@ public unsafe class InstrumentManagerTests
 			Assert.Equal(3, Module1.SInstrumentManagerInternal_RaiseIOInstrGetBoardNumberEvent());
 
 			Module1.SInstrumentManagerInternal_RaiseIOInstrPropDisableEvent();
-			InDialog(d => { }, false);
+			Gui.InDialog(d => { }, false);
 			Assert.False(Module1.SInstrumentManagerInternal_RaiseIOInstrPropEditDlgEvent());
 		});
 	}
@@ -177,25 +166,25 @@ public unsafe class InstrumentManagerTests
 		{
 			Gui.Start();
 			InstrumentManager manager = Manager();
-			InDialog(d => ((CheckBox)((FieldsDialog)d).Fields[1]).Checked = true, true);
+			Gui.InDialog(d => ((CheckBox)((FieldsDialog)d).Fields[1]).Checked = true, true);
 			Assert.True(Module1.SInstrumentManagerInternal_RaiseShowAutoConfig(true, false));
 			Assert.True(Module1.SInstrumentManagerInternal_RaiseGetAutoConfigCheckIDNResultEvent());
 			Assert.True(Module1.SInstrumentManagerInternal_RaiseGetAutoConfigMultiDetectResultEvent());
 
 			Gui.Ansi("gw1", v => Module1.SInstrumentManagerInternal_RaiseIOInstrAddGatewayEvent((sbyte*)v));
-			InDialog(d => ((ListBox)((FieldsDialog)d).Fields[0]).SelectedIndex = 0, true);
+			Gui.InDialog(d => ((ListBox)((FieldsDialog)d).Fields[0]).SelectedIndex = 0, true);
 			Assert.True(Module1.SInstrumentManagerInternal_RaiseShowGatewaySelectionDialogEvent());
 			Assert.Equal("gw1", manager.InstrumentDialog.Gateway.SelectedItem);
-			InDialog(d => { }, false);
+			Gui.InDialog(d => { }, false);
 			Assert.False(Module1.SInstrumentManagerInternal_RaiseShowGatewaySelectionDialogEvent());
 
-			InDialog(d => { }, true);
+			Gui.InDialog(d => { }, true);
 			Gui.Ansi("Replace?", m => Gui.Ansi("I/O", t => Assert.Equal((int)DialogResult.Yes,
 				Module1.SInstrumentManagerInternal_RaiseShowMessageBoxEvent((sbyte*)m, (sbyte*)t, (int)MessageBoxButtons.YesNo, (int)MessageBoxIcon.Question, 0))));
 
 			void* gpib = Insert("GPIB0", 1, null, 0);
 			Module1.SInstrumentManagerInternal_RaiseSelectItemEvent(gpib);
-			InDialog(d => manager.InterfaceDialog.Gateway.Text = "gw9", true);
+			Gui.InDialog(d => manager.InterfaceDialog.Gateway.Text = "gw9", true);
 			Module1.SInstrumentManagerInternal_RaiseIOIntfEditDlgEvent();
 			Module1.SDockableInstrumentManagerInternal_RaiseSaveIOSettingsEvent();
 			string saved = File.ReadAllText(manager.IOSettingsFile);

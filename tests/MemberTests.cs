@@ -91,16 +91,6 @@ public unsafe class MemberTests
 		Module1.freeAssemblyInfo(record);
 	}
 
-	static void InDialog(Action<Form> action, bool confirm)
-	{
-		Gui.Later(() =>
-		{
-			Form dialog = Application.OpenForms.Cast<Form>().Last(f => f.Visible);
-			action(dialog);
-			((IButtonControl)(confirm ? dialog.AcceptButton : dialog.CancelButton)).PerformClick();
-		});
-	}
-
 	[Fact]
 	public void TypesAndMembersArePicked()
 	{
@@ -117,7 +107,7 @@ public unsafe class MemberTests
 		{
 			vee.tagASSEMBLYINFO* record = Record();
 			sbyte* aqn = null, file = null;
-			InDialog(d => { }, true);
+			Gui.InDialog(d => { }, true);
 			Assert.True(Module1.ShowDotNetSelectTypeDlg(record, Ansi("Fixture.Members.Counter"), &aqn, &file));
 			Assert.StartsWith("Fixture.Members.Counter, LibM", new string(aqn));
 			Assert.Equal(LibM, new string(file));
@@ -125,7 +115,7 @@ public unsafe class MemberTests
 			void* handle = null;
 			sbyte* member = null, prefix = null;
 			bool isSet = false, isStatic = false;
-			InDialog(d =>
+			Gui.InDialog(d =>
 			{
 				SelectMemberDialog dialog = (SelectMemberDialog)d;
 				dialog.Members.SelectedIndex = dialog.Members.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "Scale");
@@ -137,17 +127,19 @@ public unsafe class MemberTests
 			Assert.True(Module1.IsPrefixIviSession(prefix));
 			Assert.True(isSet && isStatic);
 			Assert.Equal("Fixture.Members.Counter", new string(Module1.getDeclaringTypeByMI(handle)));
-			InDialog(d => Assert.Equal("Scale", ((SelectMemberDialog)d).Members.SelectedItem.ToString()), false);
+			Gui.InDialog(d => Assert.Equal("Scale", ((SelectMemberDialog)d).Members.SelectedItem.ToString()), false);
 			Assert.False(Module1.ShowDotNetSelectMemberDlg(&handle, aqn, file, true, &member, &prefix, &isSet, &isStatic));
 
-			StringWriter stderr = new StringWriter();
-			TextWriter saved = Console.Error;
-			Console.SetError(stderr);
-			Assert.False(Module1.ShowDotNetSelectMemberDlg(&handle, Ansi("Nowhere.Gone, Missing, Version=1.0.0.0"), null, false, &member, &prefix, &isSet, &isStatic));
-			Console.SetError(saved);
-			Assert.Contains("System.IO.FileNotFoundException", stderr.ToString());
-			Assert.Contains("Failed to select a member from: Nowhere.Gone, Missing", stderr.ToString());
-			InDialog(d => { }, false);
+			bool picked = true;
+			void** pHandle = &handle;
+			sbyte** pMember = &member, pPrefix = &prefix;
+			bool* pIsSet = &isSet, pIsStatic = &isStatic;
+			sbyte* missing = Ansi("Nowhere.Gone, Missing, Version=1.0.0.0");
+			string stderr = Gui.Stderr(() => picked = Module1.ShowDotNetSelectMemberDlg(pHandle, missing, null, false, pMember, pPrefix, pIsSet, pIsStatic));
+			Assert.False(picked);
+			Assert.Contains("System.IO.FileNotFoundException", stderr);
+			Assert.Contains("Failed to select a member from: Nowhere.Gone, Missing", stderr);
+			Gui.InDialog(d => { }, false);
 			Assert.False(Module1.ShowDotNetSelectTypeDlg(record, Ansi(""), &aqn, &file));
 			Assert.True(aqn == null);
 			Module1.freeAssemblyInfo(record);

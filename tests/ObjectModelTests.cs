@@ -7,18 +7,13 @@ using Xunit;
 
 public unsafe class ObjectModelTests
 {
-	static T Service<T>(Type key)
-	{
-		return (T)ServiceManager.Instance.GetService(key);
-	}
-
 	[Fact]
 	public void SolutionEventsAreHeardWhileTheSolutionIsOpen()
 	{
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			IApplication app = Service<IApplication>(typeof(SApplication));
+			IApplication app = Gui.Service<IApplication>(typeof(SApplication));
 			List<string> heard = new List<string>();
 			app.SolutionOpening += delegate { heard.Add("opening " + (app.Solution != null)); };
 			app.SolutionOpened += delegate { heard.Add("opened"); };
@@ -50,7 +45,7 @@ public unsafe class ObjectModelTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			IApplication app = Service<IApplication>(typeof(SApplication));
+			IApplication app = Gui.Service<IApplication>(typeof(SApplication));
 			Module1.SCodeModel_NPortDeviceDescriptionChanged((void*)0x10);
 			Module1.SApplication_RaiseSolutionOpeningEvent();
 			List<string> heard = new List<string>();
@@ -84,19 +79,14 @@ public unsafe class ObjectModelTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			IDebugger debugger = Service<IDebugger>(typeof(SDebugger));
+			IDebugger debugger = Gui.Service<IDebugger>(typeof(SDebugger));
 			RunState? heard = null;
 			debugger.RunStateChanged += (s, e) => heard = e.RunState;
 			Module1.SDebugger_RaiseRunStateChangedEvent(1);
 			Assert.Equal(RunState.Running, heard);
 			Assert.Equal(RunState.Running, debugger.RunState);
 
-			StringWriter stderr = new StringWriter();
-			TextWriter saved = Console.Error;
-			Console.SetError(stderr);
-			Module1.SDebugger_CheckDiskSpaceForMinidump();
-			Console.SetError(saved);
-			Assert.Equal("", stderr.ToString());
+			Assert.Equal("", Gui.Stderr(Module1.SDebugger_CheckDiskSpaceForMinidump));
 		});
 	}
 
@@ -106,7 +96,7 @@ public unsafe class ObjectModelTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			IHttpServer server = Service<IHttpServer>(typeof(SHttpServer));
+			IHttpServer server = Gui.Service<IHttpServer>(typeof(SHttpServer));
 			List<string> heard = new List<string>();
 			server.Started += delegate { heard.Add("started"); };
 			server.Stopped += delegate { heard.Add("stopped"); };
@@ -114,7 +104,7 @@ public unsafe class ObjectModelTests
 			server.ProcessingWebRequest += (s, e) => heard.Add(e.Timestamp + " " + e.ClientName + " " + e.ClientIp + " " + e.Url);
 			server.ProcessingViewRequest += (s, e) => heard.Add("view " + e.Name);
 			server.ProcessedViewRequest += delegate { heard.Add("viewed"); };
-			Service<ITrackSelection>(typeof(STrackSelection)).SelectionChanged += (s, e) => heard.Add("selected " + e.SelectionType);
+			Gui.Service<ITrackSelection>(typeof(STrackSelection)).SelectionChanged += (s, e) => heard.Add("selected " + e.SelectionType);
 
 			Module1.SHttpServer_RaiseStartedEvent();
 			Gui.Ansi("12:00", t => Gui.Ansi("host", n => Gui.Ansi("127.0.0.1", i => Gui.Ansi("/Main", u =>

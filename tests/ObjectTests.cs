@@ -22,25 +22,15 @@ public unsafe class ObjectTests
 		return GCHandle.ToIntPtr(GCHandle.Alloc(type)).ToPointer();
 	}
 
-	static void Close(bool confirm)
-	{
-		Gui.Later(() =>
-		{
-			Form dialog = Application.OpenForms.Cast<Form>().Last(f => f.Visible);
-			Assert.Equal("button1", dialog.Text);
-			((IButtonControl)(confirm ? dialog.AcceptButton : dialog.CancelButton)).PerformClick();
-		});
-	}
-
 	[Fact]
 	public void ThePropertyDialogShowsTheObject()
 	{
 		Gui.Run(() =>
 		{
 			void* button = Com(new Button { Text = "Go" });
-			Close(true);
+			Gui.InDialog(d => Assert.Equal("button1", d.Text), true);
 			Gui.Ansi("button1", n => Assert.True(Module1.ShowDotNetObjPropertyDialog(button, (sbyte*)n)));
-			Close(false);
+			Gui.InDialog(d => Assert.Equal("button1", d.Text), false);
 			Gui.Ansi("button1", n => Assert.False(Module1.ShowDotNetObjPropertyDialog(button, (sbyte*)n)));
 			Assert.False(Module1.ShowDotNetObjPropertyDialog(null, null));
 			GCHandle view = GCHandle.Alloc(new object());

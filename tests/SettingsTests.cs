@@ -68,15 +68,6 @@ public unsafe class SettingsTests
 		});
 	}
 
-	static void AcceptDialog()
-	{
-		Gui.Later(() =>
-		{
-			Form dialog = Application.OpenForms.Cast<Form>().Last();
-			((IButtonControl)dialog.AcceptButton).PerformClick();
-		});
-	}
-
 	[Fact]
 	public void ColourCodingIsChangedResetExportedAndImported()
 	{
@@ -104,14 +95,14 @@ public unsafe class SettingsTests
 			Assert.Equal(4, Module1.GetChangedDeviceColorIndexAt(0));
 			Assert.Equal("Counter", new string(Module1.GetChangedDeviceNameAt(0)));
 
-			AcceptDialog();
+			Gui.InDialog(d => { }, true);
 			Module1.SColorCodingSettings_Export();
 			Module1.SColorCodingSettings_Reset();
 			Assert.Equal(9, colorCoding.Nodes[2].ColorIndex);
 			Gui.Ansi("Counter", n => Gui.Ansi("Green", c => Module1.SColorCodingSettings_SetDeviceColor((sbyte*)n, (sbyte*)c, 2, 0, 255, 0)));
 			Gui.Ansi("Formula", n => Module1.SColorCodingSettings_SetSelectedColor((sbyte*)n, 5, 1, 2, 3));
 			Assert.Equal("Green", colorCoding.Nodes[2].ColorName);
-			AcceptDialog();
+			Gui.InDialog(d => { }, true);
 			Module1.SColorCodingSettings_Import();
 			Assert.Equal(4, colorCoding.Nodes[2].ColorIndex);
 			Assert.Equal(4, colorCoding.Nodes[1].ColorIndex);

@@ -10,11 +10,6 @@ using Xunit;
 
 public unsafe class ShellTests
 {
-	static T Service<T>(Type key)
-	{
-		return (T)ServiceManager.Instance.GetService(key);
-	}
-
 	[Fact]
 	public void RunOpensTheProgramAndEndsWhenTheWindowCloses()
 	{
@@ -28,43 +23,33 @@ public unsafe class ShellTests
 			Gui.Later(() =>
 			{
 				Module1.dotnetApplicationDoEvents();
-				solutionOpen = Service<IApplication>(typeof(SApplication)).Solution != null;
+				solutionOpen = Gui.Service<IApplication>(typeof(SApplication)).Solution != null;
 				title = controller.MainForm.Text;
-				status = Service<IStatusBar>(typeof(SStatusBar)).CurrentStatusMessage;
+				status = Gui.Service<IStatusBar>(typeof(SStatusBar)).CurrentStatusMessage;
 				Module1.dotnetApplicationExit();
 			});
 			Assert.Equal(0, controller.Run(Flavor.VeeRunOnly, new[] { "-batch", program }));
 			Assert.Equal("shell-test.vee", title);
 			Assert.True(solutionOpen);
-			Assert.Null(Service<IApplication>(typeof(SApplication)).Solution);
+			Assert.Null(Gui.Service<IApplication>(typeof(SApplication)).Solution);
 			Assert.Contains(program, status);
-			Assert.True(Service<IApplication>(typeof(SApplication)).BatchMode);
-			Assert.Equal(program, Service<MruFiles>(typeof(SMruFiles)).Menu.DropDownItems[0].Text);
+			Assert.True(Gui.Service<IApplication>(typeof(SApplication)).BatchMode);
+			Assert.Equal(program, Gui.Service<MruFiles>(typeof(SMruFiles)).Menu.DropDownItems[0].Text);
 		});
 	}
 
 	[Fact]
 	public void AMissingProgramIsReportedAndTheRuntimeStillStarts()
 	{
-		StringWriter stderr = new StringWriter();
-		TextWriter saved = Console.Error;
-		Console.SetError(stderr);
-		try
+		string stderr = Gui.Stderr(() => Gui.Run(() =>
 		{
-			Gui.Run(() =>
-			{
-				AppController controller = AppController.CreateController(Flavor.VeeRunOnly);
-				Gui.Later(() => controller.MainForm.Close());
-				Assert.Equal(0, controller.Run(Flavor.VeeRunOnly, new[] { "/no/such/program.vee" }));
-				Assert.False(Service<IApplication>(typeof(SApplication)).BatchMode);
-			});
-		}
-		finally
-		{
-			Console.SetError(saved);
-		}
-		Assert.Contains("Error 2", stderr.ToString());
-		Assert.Contains("/no/such/program.vee", stderr.ToString());
+			AppController controller = AppController.CreateController(Flavor.VeeRunOnly);
+			Gui.Later(() => controller.MainForm.Close());
+			Assert.Equal(0, controller.Run(Flavor.VeeRunOnly, new[] { "/no/such/program.vee" }));
+			Assert.False(Gui.Service<IApplication>(typeof(SApplication)).BatchMode);
+		}));
+		Assert.Contains("Error 2", stderr);
+		Assert.Contains("/no/such/program.vee", stderr);
 	}
 
 	[Fact]
@@ -133,7 +118,7 @@ public unsafe class ShellTests
 		Gui.Run(() =>
 		{
 			AppController controller = Gui.Start();
-			IWindowManager windowManager = Service<IWindowManager>(typeof(SWindowManager));
+			IWindowManager windowManager = Gui.Service<IWindowManager>(typeof(SWindowManager));
 			int viewChanges = 0;
 			windowManager.ClientViewChanged += delegate { viewChanges++; };
 			Module1.SWindowManager_RaiseClientViewChangedEvent();
@@ -164,7 +149,7 @@ public unsafe class ShellTests
 		Gui.Run(() =>
 		{
 			AppController controller = Gui.Start();
-			ICommandBarManager commandBars = Service<ICommandBarManager>(typeof(SCommandBarManager));
+			ICommandBarManager commandBars = Gui.Service<ICommandBarManager>(typeof(SCommandBarManager));
 			Module1.SWindowManager_ActivateToolWindow_FindResults();
 			Module1.SetupCallableServerWindow();
 

@@ -10,11 +10,6 @@ using Xunit;
 
 public unsafe class ToolWindowTests
 {
-	static T Service<T>(Type key)
-	{
-		return (T)ServiceManager.Instance.GetService(key);
-	}
-
 	static string[] MenuTexts(MruMenu list)
 	{
 		return list.Menu.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
@@ -26,7 +21,7 @@ public unsafe class ToolWindowTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			IOutputWindow output = Service<IOutputWindow>(typeof(SOutputWindow));
+			IOutputWindow output = Gui.Service<IOutputWindow>(typeof(SOutputWindow));
 			Gui.Ansi("General", name => Gui.Ansi("a", text => Module1.SOutputWindow_Write((sbyte*)name, (sbyte*)text)));
 			Gui.Ansi("General", name => Gui.Ansi("b", text => Module1.SOutputWindow_WriteLine((sbyte*)name, (sbyte*)text)));
 			Gui.Ansi("Debug", name => Gui.Ansi("c", text => Module1.SOutputWindow_WriteLine((sbyte*)name, (sbyte*)text)));
@@ -50,7 +45,7 @@ public unsafe class ToolWindowTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			FindResultsWindow find = Service<FindResultsWindow>(typeof(SFindResultsInternal));
+			FindResultsWindow find = Gui.Service<FindResultsWindow>(typeof(SFindResultsInternal));
 			Assert.False(Module1.SWindowManager_ToolWindowExists_FindResults());
 			Module1.CreateFindResults();
 			Assert.True(Module1.SWindowManager_ToolWindowExists_FindResults());
@@ -80,11 +75,11 @@ public unsafe class ToolWindowTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			CallStackWindow callStack = Service<CallStackWindow>(typeof(SCallStackWindow));
+			CallStackWindow callStack = Gui.Service<CallStackWindow>(typeof(SCallStackWindow));
 			Gui.Ansi("Main", p => Module1.SCallStackWindow_RequestAddOneItem((sbyte*)p, (void*)11));
 			Gui.Ansi("UserFunction1", p => Module1.SCallStackWindow_RequestAddOneItem((sbyte*)p, (void*)22));
 			Module1.SCallStackWindow_ShowCallStackWindow();
-			Assert.True(Service<IWindowManager>(typeof(SWindowManager)).GetToolWindow(ToolWindowId.CallStackWindow).Active);
+			Assert.True(Gui.Service<IWindowManager>(typeof(SWindowManager)).GetToolWindow(ToolWindowId.CallStackWindow).Active);
 			CallStackWindow.Item second = (CallStackWindow.Item)callStack.Items.Items[1];
 			Assert.Equal("UserFunction1", second.Text);
 			Assert.Equal((IntPtr)22, second.Device);
@@ -97,12 +92,12 @@ public unsafe class ToolWindowTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			ProfilerWindow profiler = Service<ProfilerWindow>(typeof(SProfilerInternal));
+			ProfilerWindow profiler = Gui.Service<ProfilerWindow>(typeof(SProfilerInternal));
 			Gui.Ansi("UF1", p => Module1.SProfilerInternal_SetProfilerData((sbyte*)p, 0, 0, 2, (void*)7));
 			Gui.Ansi("12", p => Module1.SProfilerInternal_SetProfilerData((sbyte*)p, 0, 1, 2, (void*)7));
 			Gui.Ansi("UF2", p => Module1.SProfilerInternal_SetProfilerData((sbyte*)p, 1, 0, 3, (void*)8));
 			Module1.SProfilerInternal_UpdateProfilerState();
-			Assert.True(Service<IWindowManager>(typeof(SWindowManager)).GetToolWindow(ToolWindowId.ProfilerWindow).Active);
+			Assert.True(Gui.Service<IWindowManager>(typeof(SWindowManager)).GetToolWindow(ToolWindowId.ProfilerWindow).Active);
 			Assert.Equal("12", profiler.Table.Items[0].SubItems[1].Text);
 			Assert.Equal(3, profiler.Table.Items[1].ImageIndex);
 
@@ -115,7 +110,7 @@ public unsafe class ToolWindowTests
 			Module1.SProfilerInternal_EnableProfiler(false);
 			Assert.False(profiler.Table.Enabled);
 			Module1.SProfilerInternal_ProfilerClosed();
-			Assert.False(Service<IWindowManager>(typeof(SWindowManager)).ToolWindowExists(ToolWindowId.ProfilerWindow));
+			Assert.False(Gui.Service<IWindowManager>(typeof(SWindowManager)).ToolWindowExists(ToolWindowId.ProfilerWindow));
 		});
 	}
 
@@ -125,15 +120,15 @@ public unsafe class ToolWindowTests
 		Gui.Run(() =>
 		{
 			Gui.Start();
-			MruFiles files = Service<MruFiles>(typeof(SMruFiles));
+			MruFiles files = Gui.Service<MruFiles>(typeof(SMruFiles));
 			Gui.Ansi("a.vee", p => Module1.SMruFiles_Add((sbyte*)p, 0));
 			Gui.Ansi("b.vee", p => Module1.SMruFiles_Add((sbyte*)p, 1));
 			Gui.Ansi("a.vee", p => Module1.SMruFiles_Add((sbyte*)p, 0));
 			Assert.Equal(new[] { "a.vee", "b.vee (merged)" }, MenuTexts(files));
 
-			MruControls builtIn = Service<MruControls>(typeof(SMruBuiltInDotNetControls));
-			MruControls dotNet = Service<MruControls>(typeof(SMruDotNetControls));
-			MruControls activeX = Service<MruControls>(typeof(SMruActiveXControls));
+			MruControls builtIn = Gui.Service<MruControls>(typeof(SMruBuiltInDotNetControls));
+			MruControls dotNet = Gui.Service<MruControls>(typeof(SMruDotNetControls));
+			MruControls activeX = Gui.Service<MruControls>(typeof(SMruActiveXControls));
 			Gui.Ansi("Chart", n => Gui.Ansi("sel", s => Module1.SMruBuiltInDotNetControls_Add((sbyte*)n, (sbyte*)s, (sbyte*)s, (sbyte*)s)));
 			Gui.Ansi("Grid", n => Gui.Ansi("sel", s => Module1.SMruDotNetControls_Add((sbyte*)n, (sbyte*)s, (sbyte*)s, (sbyte*)s)));
 			Gui.Ansi("Gauge", n => Gui.Ansi("sel", s => Module1.SMruActiveXControls_Add((sbyte*)n, (sbyte*)s, (sbyte*)s)));
@@ -145,7 +140,7 @@ public unsafe class ToolWindowTests
 			Assert.Empty(MenuTexts(dotNet));
 			Assert.Empty(MenuTexts(activeX));
 
-			MruWindows windows = Service<MruWindows>(typeof(SMruWindowsInternal));
+			MruWindows windows = Gui.Service<MruWindows>(typeof(SMruWindowsInternal));
 			Module1.SMruWindowsInternal_Add(0, (void*)100);
 			Module1.SMruWindowsInternal_Add(1, (void*)200);
 			Module1.SMruWindowsInternal_Add(1, (void*)100);
@@ -164,7 +159,7 @@ public unsafe class ToolWindowTests
 		{
 			Gui.Start();
 			bool? heard = null;
-			Service<IModalBehavior>(typeof(SModalBehavior)).ModalBehaviorChanged += (s, e) => heard = e.IsModal;
+			Gui.Service<IModalBehavior>(typeof(SModalBehavior)).ModalBehaviorChanged += (s, e) => heard = e.IsModal;
 			Module1.IModalBehaviorInternal_RaiseModalBehavoirChangedEvent(true);
 			Assert.True(heard);
 		});

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Drawing;
 using System.Windows.Forms;
 
 namespace Agilent.Vee.Ide {
@@ -7,19 +6,14 @@ namespace Agilent.Vee.Ide {
 /// The colour-coding dialog: the tree of nodes, and for the selected node the colours the tree
 /// uses to choose from.
 /// </summary>
-internal class ColorCodingDialog : Form {
+internal class ColorCodingDialog : FieldsDialog {
 
-    internal readonly TreeView Tree = new TreeView();
-    internal readonly ComboBox Colors = new ComboBox();
+    internal readonly TreeView Tree;
+    internal readonly ComboBox Colors;
 
-    internal ColorCodingDialog(List<ColorCodingSettings.Node> nodes) {
-        Text = "Color Coding";
-        Size = new Size(420, 420);
-        Tree.Dock = DockStyle.Fill;
-        Tree.HideSelection = false;
-        Colors.Dock = DockStyle.Bottom;
-        Colors.DropDownStyle = ComboBoxStyle.DropDownList;
-        Colors.Enabled = false;
+    internal ColorCodingDialog(List<ColorCodingSettings.Node> nodes) : base("Color Coding") {
+        Tree = Add("Devices", new TreeView { HideSelection = false, Height = 340 });
+        Colors = Add("Color", new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Enabled = false });
 
         Dictionary<string, TreeNode> byName = new Dictionary<string, TreeNode>();
         foreach (ColorCodingSettings.Node node in nodes) {
@@ -49,14 +43,6 @@ internal class ColorCodingDialog : Form {
             node.SetColor(palette[Colors.SelectedIndex]);
             Tree.SelectedNode.ForeColor = node.Color;
         };
-
-        Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Right };
-        Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Right };
-        Panel buttons = new Panel { Dock = DockStyle.Bottom, Height = 30 };
-        buttons.Controls.AddRange(new Control[] { ok, cancel });
-        AcceptButton = ok;
-        CancelButton = cancel;
-        Controls.AddRange(new Control[] { Tree, Colors, buttons });
     }
 }
 }

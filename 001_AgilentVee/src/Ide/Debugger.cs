@@ -15,10 +15,7 @@ internal class Debugger : IDebugger, IDebuggerInternal {
 
     public void RaiseRunStateChangedEvent(RunState newRunState) {
         RunState = newRunState;
-        EventHandler<RunStateChangedEventArgs> handler = RunStateChanged;
-        if (handler != null) {
-            handler(this, new RunStateChangedEventArgs(newRunState));
-        }
+        Events.Raise(RunStateChanged, this, new RunStateChangedEventArgs(newRunState));
     }
 
     /// <summary>

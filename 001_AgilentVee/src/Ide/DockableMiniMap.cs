@@ -21,10 +21,7 @@ internal class DockableMiniMap : IDockableMiniMap, IDockableMiniMapInternal {
     public event EventHandler UpdateMiniMap;
 
     public void RaiseUpdateMiniMapEvent() {
-        EventHandler handler = UpdateMiniMap;
-        if (handler != null) {
-            handler(this, EventArgs.Empty);
-        }
+        Events.Raise(UpdateMiniMap, this);
     }
 }
 }

@@ -14,39 +14,27 @@ internal class HttpServer : IHttpServer, IHttpServerInternal {
     public event EventHandler ProcessedViewRequest;
 
     public void RaiseStartedEvent() {
-        Raise(Started, EventArgs.Empty);
+        Events.Raise(Started, this);
     }
 
     public void RaiseStoppedEvent() {
-        Raise(Stopped, EventArgs.Empty);
+        Events.Raise(Stopped, this);
     }
 
     public void RaiseErrorOccurredEvent() {
-        Raise(ErrorOccurred, EventArgs.Empty);
+        Events.Raise(ErrorOccurred, this);
     }
 
     public void RaiseProcessingWebRequestEvent(HttpProcessingWebRequestEventArgs e) {
-        Raise(ProcessingWebRequest, e);
+        Events.Raise(ProcessingWebRequest, this, e);
     }
 
     public void RaiseProcessingViewRequestEvent(HttpProcessingViewRequestEventArgs e) {
-        Raise(ProcessingViewRequest, e);
+        Events.Raise(ProcessingViewRequest, this, e);
     }
 
     public void RaiseProcessedViewRequestEvent() {
-        Raise(ProcessedViewRequest, EventArgs.Empty);
-    }
-
-    private void Raise<T>(EventHandler<T> handler, T e) where T : EventArgs {
-        if (handler != null) {
-            handler(this, e);
-        }
-    }
-
-    private void Raise(EventHandler handler, EventArgs e) {
-        if (handler != null) {
-            handler(this, e);
-        }
+        Events.Raise(ProcessedViewRequest, this);
     }
 }
 }

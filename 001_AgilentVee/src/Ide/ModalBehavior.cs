@@ -9,10 +9,7 @@ internal class ModalBehavior : IModalBehavior, IModalBehaviorInternal {
     public event EventHandler<ModalBehaviorChangedEventArgs> ModalBehaviorChanged;
 
     public void RaiseModalBehavoirChangedEvent(bool isModal) {
-        EventHandler<ModalBehaviorChangedEventArgs> handler = ModalBehaviorChanged;
-        if (handler != null) {
-            handler(this, new ModalBehaviorChangedEventArgs(isModal));
-        }
+        Events.Raise(ModalBehaviorChanged, this, new ModalBehaviorChangedEventArgs(isModal));
     }
 }
 }

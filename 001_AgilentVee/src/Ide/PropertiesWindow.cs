@@ -28,24 +28,15 @@ internal class PropertiesWindow : IPropertiesWindow, IPropertiesWindowInternal {
     public event EventHandler SetFocusToDefaultProperty;
 
     public void RaiseUpdatePropertyDescriptorsEvent() {
-        Raise(UpdatePropertyDescriptors);
+        Events.Raise(UpdatePropertyDescriptors, this);
     }
 
     public void RaiseUpdateCarrierRClickContextProperty(IntPtr carrier) {
-        EventHandler<CarrierEventArgs> handler = UpdateCarrierRClickContextProperty;
-        if (handler != null) {
-            handler(this, new CarrierEventArgs(carrier));
-        }
+        Events.Raise(UpdateCarrierRClickContextProperty, this, new CarrierEventArgs(carrier));
     }
 
     public void RaiseSetFocusToDefaultPropertyEvent() {
-        Raise(SetFocusToDefaultProperty);
-    }
-
-    private void Raise(EventHandler handler) {
-        if (handler != null) {
-            handler(this, EventArgs.Empty);
-        }
+        Events.Raise(SetFocusToDefaultProperty, this);
     }
 
     /// <summary>The first property of the grid the item belongs to.</summary>

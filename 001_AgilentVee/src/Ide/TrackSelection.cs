@@ -9,10 +9,7 @@ internal class TrackSelection : ITrackSelection, ITrackSelectionInternal {
     public event EventHandler<SelectionChangedEventArgs> SelectionChanged;
 
     public void RaiseSelectionChangedEvent(SelectionType selectionType) {
-        EventHandler<SelectionChangedEventArgs> handler = SelectionChanged;
-        if (handler != null) {
-            handler(this, new SelectionChangedEventArgs(selectionType));
-        }
+        Events.Raise(SelectionChanged, this, new SelectionChangedEventArgs(selectionType));
     }
 }
 }

@@ -10,17 +10,11 @@ internal class UserFunctionLibrary : IUserFunctionLibrary, IUserFunctionLibraryI
     public event EventHandler<UserFunctionEventArgs> LocalUserFunctionDeleted;
 
     public void RaiseLocalUserFunctionAddedEvent(IntPtr userFunction) {
-        Raise(LocalUserFunctionAdded, userFunction);
+        Events.Raise(LocalUserFunctionAdded, this, new UserFunctionEventArgs(userFunction));
     }
 
     public void RaiseLocalUserFunctionDeletedEvent(IntPtr userFunction) {
-        Raise(LocalUserFunctionDeleted, userFunction);
-    }
-
-    private void Raise(EventHandler<UserFunctionEventArgs> handler, IntPtr userFunction) {
-        if (handler != null) {
-            handler(this, new UserFunctionEventArgs(userFunction));
-        }
+        Events.Raise(LocalUserFunctionDeleted, this, new UserFunctionEventArgs(userFunction));
     }
 }
 }

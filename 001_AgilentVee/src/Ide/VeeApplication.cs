@@ -26,40 +26,31 @@ internal class VeeApplication : IApplication, IIdeApplicationInternal {
 
     public void RaiseSolutionOpeningEvent() {
         m_solution = new VeeSolution();
-        Raise(SolutionOpening);
+        Events.Raise(SolutionOpening, this);
     }
 
     public void RaiseSolutionOpenedEvent() {
-        Raise(SolutionOpened);
+        Events.Raise(SolutionOpened, this);
     }
 
     public void RaiseSolutionClosingEvent() {
-        Raise(SolutionClosing);
+        Events.Raise(SolutionClosing, this);
     }
 
     public void RaiseSolutionClosedEvent() {
-        Raise(SolutionClosed);
+        Events.Raise(SolutionClosed, this);
         m_solution = null;
     }
 
     public void RaiseSolutionNameChangedEvent() {
-        Raise(SolutionNameChanged);
+        Events.Raise(SolutionNameChanged, this);
     }
 
     /// <summary>The text the handlers hand back to print, or null when none does.</summary>
     public string RaiseSolutionPrintRequestedEvent() {
         SolutionPrintRequestedEventArgs e = new SolutionPrintRequestedEventArgs();
-        EventHandler<SolutionPrintRequestedEventArgs> handler = SolutionPrintRequested;
-        if (handler != null) {
-            handler(this, e);
-        }
+        Events.Raise(SolutionPrintRequested, this, e);
         return e.Text;
-    }
-
-    private void Raise(EventHandler handler) {
-        if (handler != null) {
-            handler(this, EventArgs.Empty);
-        }
     }
 }
 }

@@ -17,21 +17,15 @@ internal class VeeObject : IVeeObject, IVeeObjectInternal {
     public event EventHandler HighlightRequested;
 
     void IVeeObjectInternal.DescriptionChanged() {
-        Raise(DescriptionChanged);
+        Events.Raise(DescriptionChanged, this);
     }
 
     void IVeeObjectInternal.OnTitleChanged() {
-        Raise(TitleChanged);
+        Events.Raise(TitleChanged, this);
     }
 
     void IVeeObjectInternal.NPortDeviceHightlight() {
-        Raise(HighlightRequested);
-    }
-
-    private void Raise(EventHandler handler) {
-        if (handler != null) {
-            handler(this, EventArgs.Empty);
-        }
+        Events.Raise(HighlightRequested, this);
     }
 }
 }

@@ -19,10 +19,7 @@ internal class VeeProject : ICodeProject, ICodeProjectInternal, ICodeModel {
     public event EventHandler<ExecutionModeChangedEventArgs> ExecutionModeChanged;
 
     public void RaiseExecutionModeChangedEvent(ExecutionMode newMode) {
-        EventHandler<ExecutionModeChangedEventArgs> handler = ExecutionModeChanged;
-        if (handler != null) {
-            handler(this, new ExecutionModeChangedEventArgs(newMode));
-        }
+        Events.Raise(ExecutionModeChanged, this, new ExecutionModeChangedEventArgs(newMode));
     }
 }
 }

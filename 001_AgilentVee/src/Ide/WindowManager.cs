@@ -56,10 +56,7 @@ internal class WindowManager : IWindowManager, IWindowManagerInternal {
     }
 
     public void RaiseClientViewChangedEvent() {
-        EventHandler handler = ClientViewChanged;
-        if (handler != null) {
-            handler(this, EventArgs.Empty);
-        }
+        Events.Raise(ClientViewChanged, this);
     }
 
     public void UpdateWindowsTitleFromPP(string newTitle) {
