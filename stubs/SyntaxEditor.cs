@@ -142,7 +142,7 @@ public class MemberListPopup {
 
 /// <summary>The parameter tip: its lines, shown above the text as they are added.</summary>
 public class ParameterInfoPopup {
-    internal readonly Label Tip = new Label { Dock = DockStyle.Top, Visible = false, AutoSize = true };
+    internal readonly Label Tip = new Label { Dock = DockStyle.Top, Visible = false, AutoSize = true, UseMnemonic = false };
 
     public ParameterInfoPopup(SyntaxEditor editor) {
         Info = new InfoLines(this);
@@ -166,9 +166,10 @@ public class InfoLines {
         m_popup = popup;
     }
 
+    /// <summary>Adds a line of markup, and shows the tip with the lines as text.</summary>
     public void Add(string line) {
         Lines.Add(line);
-        m_popup.Tip.Text = String.Join(Environment.NewLine, Lines.ToArray());
+        m_popup.Tip.Text = String.Join(Environment.NewLine, Lines.ToArray()).Replace("&lt;", "<").Replace("&gt;", ">").Replace("&amp;", "&");
         m_popup.Tip.Visible = true;
     }
 }

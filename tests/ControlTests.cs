@@ -229,7 +229,7 @@ public unsafe class ControlTests
 			Module1.AddIntelliPromptMemberList(box);
 
 			Gui.Ansi("sin(x <radians>)", d => Module1.AddIntelliPromptInfoTip(box, (sbyte*)d));
-			Assert.Equal("sin(x &lt;radians&gt;)", formula.IntelliPrompt.ParameterInfo.Tip.Text);
+			Assert.Equal("sin(x &lt;radians&gt;)", formula.IntelliPrompt.ParameterInfo.Info.Lines.Single());
 			Module1.HideDotNetFormulaIntelliWindows(box);
 			Assert.False(formula.IntelliPrompt.ParameterInfo.Tip.Visible);
 			Assert.False(formula.IntelliPrompt.MemberList.List.Visible);

@@ -78,7 +78,7 @@ internal class FunctionBrowser : IFOBInternal {
         m_view.Panel2.Controls.AddRange(new Control[] { FunctionList, Description, buttons, Title });
         m_view.Dock = DockStyle.Fill;
 
-        windowManager.RegisterToolWindow(ToolWindowId.FOBWindow, "Function & Object Browser", () => m_view);
+        windowManager.RegisterToolWindow(ToolWindowId.FOBWindow, "Function and Object Browser", () => m_view);
         commandBars.GetCommand("Device.FunctionObjectBrowser").Executed += delegate { Open(Lists.All); };
         commandBars.GetCommand("Internal.UserFunctionBrowser").Executed += delegate { Open(Lists.UserFunctions); };
         commandBars.GetCommand("Internal.EventBrowser").Executed += delegate { Open(Lists.Events); };
