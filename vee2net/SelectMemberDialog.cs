@@ -30,11 +30,7 @@ public class SelectMemberDialog : Form
 		}
 		Prefix.Dock = DockStyle.Top;
 		IsSet.Dock = DockStyle.Top;
-		Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-		Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
-		AcceptButton = ok;
-		CancelButton = cancel;
-		Controls.AddRange(new Control[] { Members, IsSet, Prefix, ok, cancel });
+		Vee2Net.AddOkCancel(this, Members, IsSet, Prefix);
 	}
 
 	/// <summary>The chosen member, or null.</summary>

@@ -30,11 +30,7 @@ public class SelectTypeDialog : Form
 					Types.SelectedNode = typeNode;
 			}
 		}
-		Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-		Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
-		AcceptButton = ok;
-		CancelButton = cancel;
-		Controls.AddRange(new Control[] { Types, ok, cancel });
+		Vee2Net.AddOkCancel(this, Types);
 	}
 
 	/// <summary>The chosen type's assembly-qualified name and its assembly's file, or null when no type is chosen.</summary>

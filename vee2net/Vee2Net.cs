@@ -33,6 +33,17 @@ public class Vee2Net : MarshalByRefObject
 		return Marshal.GetObjectForIUnknown(pIUnk);
 	}
 
+	/// <summary>Fills the dialog with its controls, with OK and Cancel buttons at the bottom.</summary>
+	static internal void AddOkCancel(Form dialog, params Control[] controls)
+	{
+		Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+		Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
+		dialog.AcceptButton = ok;
+		dialog.CancelButton = cancel;
+		dialog.Controls.AddRange(controls);
+		dialog.Controls.AddRange(new Control[] { ok, cancel });
+	}
+
 	/// <summary>A dialog with a property grid on the object, titled with the name; true when the user confirms.</summary>
 	public bool ShowPropertyDialog(IntPtr pIUnk, string objectName)
 	{
@@ -41,11 +52,7 @@ public class Vee2Net : MarshalByRefObject
 			dialog.Text = objectName;
 			dialog.Size = new Size(360, 420);
 			PropertyGrid grid = new PropertyGrid { Dock = DockStyle.Fill, SelectedObject = Target(pIUnk) };
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
-			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Dock = DockStyle.Bottom };
-			dialog.AcceptButton = ok;
-			dialog.CancelButton = cancel;
-			dialog.Controls.AddRange(new Control[] { grid, ok, cancel });
+			AddOkCancel(dialog, grid);
 			return dialog.ShowDialog() == DialogResult.OK;
 		}
 	}
