@@ -46,7 +46,8 @@ public unsafe class FileTests
 			Assert.Equal(0, Module1.veezipValidateHeader(other, 5));
 
 		void* reader = Open(file, FileMode.Open, FileAccess.Read, "RB");
-		byte[] read = new byte[data.Length + 10];
+		// Each read fills the whole count it is given, past the bytes it reports.
+		byte[] read = new byte[data.Length + 1000];
 		int total = 0, count;
 		fixed (byte* bytes = read)
 			while ((count = Module1.veezipRead(reader, bytes + total, 1000)) > 0)
