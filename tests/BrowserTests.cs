@@ -105,6 +105,8 @@ public unsafe class BrowserTests
 			FunctionBrowser browser = Browser();
 			Module1.SFOBInternal_SetStatusOfButtons(5);
 			Assert.Equal(new[] { true, false, true, false }, browser.Buttons.Select(b => b.Checked).ToArray());
+			Assert.All(browser.Buttons, b => Assert.True(b.Width > TextRenderer.MeasureText(b.Text, b.Font).Width + SystemInformation.MenuCheckSize.Width));
+			Assert.False(browser.Title.UseMnemonic);
 			Gui.Ansi("Builtin Functions", t => Module1.SFOBInternal_SetTitle((sbyte*)t));
 			Assert.Equal("Builtin Functions", browser.Title.Text);
 

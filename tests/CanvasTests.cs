@@ -96,6 +96,10 @@ public unsafe class CanvasTests
 			Define((IntPtr)41, "Count", "Int32", "7", "Title", "String", "Scope", "Rate", "Double", "2.5");
 			Module1.SPropertiesWindowInternal_RaiseUpdatePropertyDescriptorsEvent();
 			Assert.Equal(2.5, TypeDescriptor.GetProperties(properties.Grid.SelectedObject)["Rate"].GetValue(properties.Grid.SelectedObject));
+			GridItem root = properties.Grid.SelectedGridItem;
+			while (root.Parent != null)
+				root = root.Parent;
+			Assert.Contains("Rate", root.GridItems.Cast<GridItem>().SelectMany(c => c.GridItems.Cast<GridItem>()).Select(i => i.Label));
 		});
 	}
 
@@ -118,6 +122,10 @@ public unsafe class CanvasTests
 			Assert.Equal(Color.Red.ToArgb(), trace.Color.ToArgb());
 			Assert.Equal("Trace1", trace.Name);
 			Assert.Equal(2, trace.PointType);
+			VeerunNativeMethods.Traces[(IntPtr)9] = new VeerunNativeMethods.Trace { Name = "Trace1", Color = Color.FromArgb(10, 20, 30) };
+			Gui.Later(() => Application.OpenForms.OfType<DotNetXyTraceEditor>().Single().AcceptButton.PerformClick());
+			Module1.ShowTraceEditor((void*)9, null);
+			Assert.Equal(Color.FromArgb(10, 20, 30).ToArgb(), VeerunNativeMethods.Traces[(IntPtr)9].Color.ToArgb());
 			Module1.ShowTraceEditor(null, null);
 		});
 	}

@@ -58,6 +58,9 @@ public unsafe class InstrumentManagerTests
 			Assert.False(manager.Buttons[3].Enabled);
 			manager.Buttons[1].PerformClick();
 			Assert.Equal(1, VeerunNativeMethods.InstrumentManagerCommand);
+			Gui.Service<ICommandBarManager>(typeof(SCommandBarManager)).RaiseCommand("IO.InstrumentManager");
+			Button close = manager.Buttons.Last();
+			Assert.True(close.Bottom <= close.Parent.ClientSize.Height && close.Right <= close.Parent.ClientSize.Width);
 
 			Module1.SInstrumentManagerInternal_RaiseIOContextMenuEvent();
 			Assert.Equal(0, Module1.SInstrumentManagerInternal_RaiseIOContextMenuIsClicked());

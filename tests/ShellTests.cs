@@ -168,6 +168,8 @@ public unsafe class ShellTests
 			Assert.All(commandBars.Toolbars.SelectMany(t => t.CommandLinks), l => Assert.False(l.Visible));
 			Module1.ShowCallableServerWindow(true);
 			Assert.True(controller.MainForm.Visible);
+			Assert.All(commandBars.Toolbars, t => Assert.True(t.Visible && ((CommandBarToolBar)t).Strip.Visible));
+			Assert.True(controller.MainForm.ToolBarPanel.Height > 0);
 			Assert.All(commandBars.Toolbars.SelectMany(t => t.CommandLinks), l => Assert.True(l.Visible));
 			Module1.SetAllCommandsInToolbarsEnabledProperty(false);
 			Assert.All(commandBars.Toolbars.SelectMany(t => t.CommandLinks), l => Assert.False(l.Command.Enabled));

@@ -23,6 +23,8 @@ public unsafe class ToolWindowTests
 			Gui.Start();
 			IOutputWindow output = Gui.Service<IOutputWindow>(typeof(SOutputWindow));
 			Gui.Ansi("General", name => Gui.Ansi("a", text => Module1.SOutputWindow_Write((sbyte*)name, (sbyte*)text)));
+			Assert.True(Module1.SWindowManager_ToolWindowExists_OutputWindow());
+			Assert.Equal("General", output.GetActivePane().Name);
 			Gui.Ansi("General", name => Gui.Ansi("b", text => Module1.SOutputWindow_WriteLine((sbyte*)name, (sbyte*)text)));
 			Gui.Ansi("Debug", name => Gui.Ansi("c", text => Module1.SOutputWindow_WriteLine((sbyte*)name, (sbyte*)text)));
 			Gui.Ansi("Nowhere", name => Gui.Ansi("d", text => Module1.SOutputWindow_WriteLine((sbyte*)name, (sbyte*)text)));
@@ -95,6 +97,7 @@ public unsafe class ToolWindowTests
 			ProfilerWindow profiler = Gui.Service<ProfilerWindow>(typeof(SProfilerInternal));
 			Gui.Ansi("UF1", p => Module1.SProfilerInternal_SetProfilerData((sbyte*)p, 0, 0, 2, (void*)7));
 			Gui.Ansi("12", p => Module1.SProfilerInternal_SetProfilerData((sbyte*)p, 0, 1, 2, (void*)7));
+			Gui.Ansi("UF3", p => Module1.SProfilerInternal_SetProfilerData((sbyte*)p, 3, 0, 3, (void*)9));
 			Gui.Ansi("UF2", p => Module1.SProfilerInternal_SetProfilerData((sbyte*)p, 1, 0, 3, (void*)8));
 			Module1.SProfilerInternal_UpdateProfilerState();
 			Assert.True(Gui.Service<IWindowManager>(typeof(SWindowManager)).GetToolWindow(ToolWindowId.ProfilerWindow).Active);
@@ -106,7 +109,7 @@ public unsafe class ToolWindowTests
 			Module1.SProfilerInternal_HighlightLastSelectedItem();
 			Assert.True(profiler.Table.Items[1].Selected);
 			Module1.SProfilerInternal_RemoveProfilerData(7);
-			Assert.Equal("UF2", profiler.Table.Items.Cast<ListViewItem>().Single().Text);
+			Assert.Equal(new[] { "UF2", "", "UF3" }, profiler.Table.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
 			Module1.SProfilerInternal_EnableProfiler(false);
 			Assert.False(profiler.Table.Enabled);
 			Module1.SProfilerInternal_ProfilerClosed();
@@ -147,6 +150,8 @@ public unsafe class ToolWindowTests
 			Assert.Equal(new[] { "Window 2" }, MenuTexts(windows).Skip(1).ToArray());
 			windows.Menu.DropDownItems[1].PerformClick();
 			Assert.Equal((IntPtr)100, VeerunNativeMethods.ActiveWindow);
+			Module1.SMruWindowsInternal_Add(0, (void*)300);
+			Assert.Equal(new[] { "Window 1", "Window 2", "Window 3" }, MenuTexts(windows));
 			Module1.SMruWindowsInternal_RemoveAll();
 			Assert.Empty(MenuTexts(windows));
 		});

@@ -116,7 +116,7 @@ public unsafe class WatchWindowTests
 			Gui.Ansi("v", r => Gui.Ansi("", c => Module1.WatchWindowHighLightItem(0, (sbyte*)r, (sbyte*)c)));
 			Assert.Same(watch.Views[0].Nodes[0], watch.Views[0].SelectedNode);
 			TreeNode selected = watch.Views[0].SelectedNode;
-			Assert.NotNull(Gui.EditLabel(watch.Views[0], selected, "5"));
+			Assert.Equal("1", Gui.EditLabel(watch.Views[0], selected, "5"));
 			Assert.Equal((IntPtr)value, VeerunNativeMethods.EditedWatchNode);
 			Assert.Equal("5", VeerunNativeMethods.EditedWatchValue);
 			Assert.Equal("v = 5  (Int32)", selected.Text);

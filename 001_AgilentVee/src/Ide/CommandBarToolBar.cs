@@ -43,8 +43,9 @@ internal class CommandBarToolBar : ICommandBarToolBar {
         }
     }
 
-    /// <summary>Docks the toolbar at the top, after the others, on a new row when asked.</summary>
+    /// <summary>Shows the toolbar docked at the top, after the others, on a new row when asked.</summary>
     public void DockTo(ToolBarDockPosition position, int row, int column, bool newRow) {
+        Visible = true;
         int last = m_panel.Controls.Count - 1;
         m_panel.Controls.SetChildIndex(Strip, last);
         if (newRow && last > 0) {

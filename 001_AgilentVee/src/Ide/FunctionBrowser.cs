@@ -72,8 +72,12 @@ internal class FunctionBrowser : IFOBInternal {
         Description.ReadOnly = true;
         Description.Height = 60;
         FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+        foreach (CheckBox button in Buttons) {
+            button.AutoSize = true;
+        }
         buttons.Controls.AddRange(Buttons);
         Title.Dock = DockStyle.Top;
+        Title.UseMnemonic = false;
         m_view.Panel1.Controls.Add(Tree);
         m_view.Panel2.Controls.AddRange(new Control[] { FunctionList, Description, buttons, Title });
         m_view.Dock = DockStyle.Fill;

@@ -53,7 +53,8 @@ internal class InstrumentManager : IInstrumentManagerInternal {
         FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Right, FlowDirection = FlowDirection.TopDown, Width = 130 };
         for (int i = 0; i < s_commands.Length; i++) {
             int command = i;
-            Buttons[i] = new Button { Text = s_commands[i], Width = 120 };
+            // Close margins, so all seven fit the height of the tool-window area.
+            Buttons[i] = new Button { Text = s_commands[i], Width = 120, Margin = new Padding(3, 1, 3, 1) };
             Buttons[i].Click += delegate { VeerunNativeMethods.veerunInstrumentManagerCommand(command); };
             buttons.Controls.Add(Buttons[i]);
             Tree.ContextMenuStrip.Items.Add(s_commands[i]).Click += delegate {

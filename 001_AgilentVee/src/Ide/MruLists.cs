@@ -41,8 +41,12 @@ internal class MruWindows : MruMenu, IMruWindowsInternal {
         : base(parent, "&Recent Windows", window => VeerunNativeMethods.veerunActivateWindow((IntPtr)window)) {
     }
 
+    /// <summary>Each label tells the place its item has after the insert.</summary>
     public void Add(int index, IntPtr veeWindow) {
-        Add(index, veeWindow.ToString(), "Window " + (index + 1), veeWindow);
+        Add(index, veeWindow.ToString(), null, veeWindow);
+        for (int i = 0; i < Menu.DropDownItems.Count; i++) {
+            Menu.DropDownItems[i].Text = "Window " + (i + 1);
+        }
     }
 }
 }

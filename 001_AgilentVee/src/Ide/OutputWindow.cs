@@ -48,6 +48,8 @@ internal class OutputWindow : IOutputWindow {
     private readonly ComboBox m_paneList = new ComboBox();
     private readonly WindowManager m_windowManager;
     private OutputWindowPane m_active;
+    // What GetActivePane gives while the window is closed: no pane is visible then.
+    private readonly OutputWindowPane m_noPane = new OutputWindowPane("");
 
     internal OutputWindow(WindowManager windowManager) {
         m_windowManager = windowManager;
@@ -68,8 +70,9 @@ internal class OutputWindow : IOutputWindow {
         return m_panes.Find(pane => pane.Name == name);
     }
 
+    /// <summary>The pane shown while the window is open; while it is closed, none of the named panes.</summary>
     public IOutputWindowPane GetActivePane() {
-        return m_active;
+        return m_windowManager.ToolWindowExists(ToolWindowId.OutputWindow) ? m_active : m_noPane;
     }
 
     /// <summary>Opens the output window on the pane of that name.</summary>

@@ -53,9 +53,10 @@ internal class ProfilerWindow : IProfilerInternal {
         item.Tag = tag;
     }
 
+    /// <summary>Removes the rows of that tag; rows added only to reach a later one have none.</summary>
     public void RemoveProfilerData(int tag) {
         for (int i = Table.Items.Count - 1; i >= 0; i--) {
-            if (((IntPtr)Table.Items[i].Tag).ToInt64() == tag) {
+            if (Table.Items[i].Tag != null && ((IntPtr)Table.Items[i].Tag).ToInt64() == tag) {
                 Table.Items.RemoveAt(i);
             }
         }

@@ -12,7 +12,7 @@ internal class PropertiesWindow : IPropertiesWindow, IPropertiesWindowInternal {
 
     internal PropertiesWindow(WindowManager windowManager) {
         windowManager.RegisterToolWindow(ToolWindowId.PropertyGridWindow, "Properties", () => Grid);
-        UpdatePropertyDescriptors += delegate { Grid.SelectedObject = Grid.SelectedObject; };
+        UpdatePropertyDescriptors += delegate { Grid.Refresh(); };
         UpdateCarrierRClickContextProperty += (sender, e) => Grid.SelectedObject = new VeePropertyProxy(e.Carrier);
         SetFocusToDefaultProperty += delegate {
             GridItem first = FirstProperty(Grid.SelectedGridItem);

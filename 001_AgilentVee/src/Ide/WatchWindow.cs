@@ -52,7 +52,12 @@ internal class WatchWindow : IWatchWindowInternal {
         WatchNode node = (WatchNode)e.Node.Tag;
         e.CancelEdit = node == null || node.ReadOnly;
         if (!e.CancelEdit) {
-            e.Node.Text = node.Value;
+            // The tree filled its edit box from the node's whole line before this event.
+            foreach (Control box in ((TreeView)sender).Controls) {
+                if (box is TextBox) {
+                    box.Text = node.Value;
+                }
+            }
         }
     }
 

@@ -12,6 +12,8 @@ internal class DotNetXyTraceEditor : FieldsDialog {
     static private readonly string[] s_pointTypes = { "None", "Dot", "Circle", "Square", "Cross" };
 
     private readonly IntPtr m_trace;
+    // The trace's own colour, kept when none of the list's is chosen.
+    private readonly Color m_color;
 
     internal readonly TextBox TraceName;
     internal readonly ComboBox TraceColor;
@@ -21,6 +23,7 @@ internal class DotNetXyTraceEditor : FieldsDialog {
     internal DotNetXyTraceEditor(IntPtr trace, IntPtr xyDisplay) : base("Trace") {
         m_trace = trace;
         VeerunNativeMethods.Trace current = VeerunNativeMethods.veerunGetTrace(trace);
+        m_color = current.Color;
         TraceName = Add("Name", new TextBox { Text = current.Name });
         TraceColor = Add("Color", new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList });
         foreach (Color color in EngineControl.Palette) {
@@ -40,7 +43,7 @@ internal class DotNetXyTraceEditor : FieldsDialog {
         if (DialogResult == DialogResult.OK) {
             VeerunNativeMethods.veerunSetTrace(m_trace, new VeerunNativeMethods.Trace {
                 Name = TraceName.Text,
-                Color = Color.FromName((string)TraceColor.SelectedItem),
+                Color = TraceColor.SelectedItem == null ? m_color : Color.FromName((string)TraceColor.SelectedItem),
                 LineType = LineType.SelectedIndex,
                 PointType = PointType.SelectedIndex });
         }
