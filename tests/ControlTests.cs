@@ -47,7 +47,18 @@ public unsafe class ControlTests
 			Assert.False(combo.Enabled);
 			Module1.SetDotNetComboBoxBackgroundColor(box, 1, 2, 3);
 			Assert.Equal(Color.FromArgb(1, 2, 3), combo.BackColor);
-			Module1.RenderDotNetComboBoxToDC(box, null, null);
+			using (Bitmap bitmap = new Bitmap(150, 40))
+			using (Graphics graphics = Graphics.FromImage(bitmap))
+			{
+				graphics.Clear(Color.White);
+				RECT rect = new RECT { left = 0, top = 0, right = 130, bottom = 26 };
+				IntPtr hdc = graphics.GetHdc();
+				Module1.RenderDotNetComboBoxToDC(box, hdc.ToPointer(), &rect);
+				graphics.ReleaseHdc(hdc);
+				Assert.Equal(Color.FromArgb(1, 2, 3).ToArgb(), bitmap.GetPixel(90, 13).ToArgb());
+				Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(140, 13).ToArgb());
+			}
+			Assert.Throws<ArgumentNullException>(() => Module1.RenderDotNetComboBoxToDC(null, null, null));
 			Module1.DotNetComboBoxClearAllValues(box);
 			Assert.Empty(combo.Items);
 			Assert.Throws<ArgumentNullException>(() => Module1.DotNetComboBoxSetBounds(null, 0, 0, 1, 1));

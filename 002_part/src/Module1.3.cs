@@ -326,6 +326,13 @@ internal partial class Module1
 			throw new ArgumentNullException("aComboBox");
 		}
 		object target = ((GCHandle)(IntPtr)aComboBox).Target;
+		try
+		{
+			((Agilent.Vee.UIControls.DotNetComboBox)target).RenderToDC(*(Agilent.Vee.Win32Interop.RECT*)pRect, (IntPtr)aDC);
+		}
+		catch (Exception)
+		{
+		}
 	}
 
 	internal unsafe static void* dotNetEventNew(sbyte* pszVarName, void* idNPort, void* pAssemTypeInfopType, IUnknown* pIUnknown, int nEventHandlers, sbyte** eventHandlerNames)
