@@ -116,7 +116,10 @@ public unsafe class ControlTests
 			Module1.RefreshDotNetListView(list);
 			Module1.SetFocusToDotNetListView(list);
 			using (Bitmap bitmap = Image.FromHbitmap((IntPtr)Module1.DotNetListViewPrintToBitmap(list)))
+			{
 				Assert.Equal(new Size(150, 100), bitmap.Size);
+				Assert.Equal(SystemColors.Highlight.ToArgb(), bitmap.GetPixel(140, 2 * view.ItemHeight + 1).ToArgb());
+			}
 			Module1.DeleteItemAtIndex(list, 0);
 			Assert.Equal(2, Module1.GetDotNetListViewSize(list));
 			Assert.True(Module1.DotNetListViewPrintToBitmap(null) == null);

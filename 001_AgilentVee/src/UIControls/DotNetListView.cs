@@ -110,14 +110,15 @@ internal class DotNetListView : ListBox {
         }
     }
 
-    /// <summary>Draws a line, in the highlight colours when it is the highlighted one.</summary>
+    /// <summary>Draws a line, in the highlight colours when it is the highlighted one, else in the selection colours when it is selected.</summary>
     private void Draw(Graphics graphics, Rectangle bounds, int index) {
         bool highlighted = index == LastHighlightItem;
-        using (Brush back = new SolidBrush(highlighted ? EngineControl.Palette[m_highlightBack] : BackColor)) {
+        bool selected = !highlighted && GetSelected(index);
+        using (Brush back = new SolidBrush(highlighted ? EngineControl.Palette[m_highlightBack] : selected ? SystemColors.Highlight : BackColor)) {
             graphics.FillRectangle(back, bounds);
         }
         TextRenderer.DrawText(graphics, (string)Items[index], Font, bounds,
-            highlighted ? EngineControl.Palette[m_highlightFore] : ForeColor, TextFormatFlags.Left);
+            highlighted ? EngineControl.Palette[m_highlightFore] : selected ? SystemColors.HighlightText : ForeColor, TextFormatFlags.Left);
     }
 }
 }
