@@ -151,6 +151,9 @@ public unsafe class ControlTests
 			Assert.Contains("plain words from a file", text.Text);
 			Module1.DotNetTextBoxUpdateVEEModel(box);
 			Assert.Contains("from a file", VeerunNativeMethods.TextModel((IntPtr)7));
+			Gui.Ansi("\nC:\\x", t => Module1.InsertDotNetTextBox(box, (sbyte*)t));
+			Assert.Contains("\nC:\\x", text.Text);
+			Gui.Ansi(@"{\rtf1\ansi \b bold\b0}", t => Module1.InsertDotNetTextBox(box, (sbyte*)t));
 
 			Gui.Later(() => ((IButtonControl)Application.OpenForms.Cast<Form>().Last().AcceptButton).PerformClick());
 			Module1.SetDotNetTextBoxFontAndColor(box);
@@ -158,6 +161,8 @@ public unsafe class ControlTests
 			Module1.SetDotNetTextBoxReadonly(box, true, 9, 9, 9, 200, 0, 0);
 			Assert.True(text.ReadOnly);
 			Assert.Equal(Color.FromArgb(200, 0, 0), text.ForeColor);
+			text.Select(text.Text.IndexOf("bold"), 4);
+			Assert.True(text.SelectionFont.Bold);
 			Module1.SetDotNetTextBoxBackgroundColor(box, 250, 250, 250);
 			Assert.Equal(Color.FromArgb(250, 250, 250), text.BackColor);
 			Module1.ShowDotNetTextBoxHScrollBar(box, true);
@@ -175,9 +180,11 @@ public unsafe class ControlTests
 				Assert.Equal(Color.FromArgb(250, 250, 250).ToArgb(), bitmap.GetPixel(219, 109).ToArgb());
 			}
 
-			string converted = ToRtf("line one");
+			string converted = ToRtf("line one\nC:\\temp");
 			Assert.StartsWith(@"{\rtf", converted);
-			Assert.Contains("line one", converted);
+			Assert.Contains(@"\red0\green0\blue255", converted);
+			text.Rtf = converted;
+			Assert.Equal("line one\nC:\\temp", text.Text.TrimEnd());
 			converted = ToRtf(@"{\rtf1\ansi rich}");
 			Assert.DoesNotContain(@"{\rtf1\ansi rich}", converted);
 			Assert.Contains("rich", converted);

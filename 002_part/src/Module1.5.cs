@@ -22,7 +22,7 @@ internal partial class Module1
     {
         if ((text != null) && (pRTF != null))
         {
-            RichTextBox rtBox = new RichTextBox();
+            Agilent.Vee.UIControls.DotNetTextBox rtBox = new Agilent.Vee.UIControls.DotNetTextBox(IntPtr.Zero, IntPtr.Zero, 0, 0, 0, 0, false, false, false, false);
             string textStr, plainStr, rtf;
             Font font = Font.FromHfont(new IntPtr((void*) hFont));
             Color color = Color.FromArgb(r, g, b);
@@ -41,7 +41,8 @@ internal partial class Module1
             // Font and colour are applied after the content is loaded, so they override any
             // formatting the incoming RTF carried.
             rtBox.Font = font;
-            rtBox.ForeColor = color;
+            rtBox.Select(0, rtBox.TextLength);
+            rtBox.SelectionColor = color;
             // Reading Rtf back serialises the control's current content with the font and colour
             // just applied.
             textStr = rtBox.Rtf;

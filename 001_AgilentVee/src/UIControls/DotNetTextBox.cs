@@ -41,6 +41,30 @@ internal class DotNetTextBox : RichTextBox {
         }
     }
 
+    /// <summary>The formatted text at the selection; text that is not RTF is refused, as by Rtf.</summary>
+    public new string SelectedRtf {
+        get { return base.SelectedRtf; }
+        set {
+            if (!value.TrimStart().StartsWith(@"{\rtf")) {
+                throw new ArgumentException("The text is not RTF.", "value");
+            }
+            base.SelectedRtf = value;
+        }
+    }
+
+    /// <summary>
+    /// Colours all the text in the new colour and keeps its fonts, as .NET's rich text box does.
+    /// Mono's base would set every run to the box's font, and again whenever the window is
+    /// re-created (as for a border change), which can throw after heavy editing.
+    /// </summary>
+    protected override void OnForeColorChanged(EventArgs e) {
+        int start = SelectionStart, length = SelectionLength;
+        Select(0, TextLength);
+        SelectionColor = ForeColor;
+        Select(start, length);
+        Invalidate();
+    }
+
     /// <summary>Hands the box's content to the engine, for the view it belongs to.</summary>
     internal void UpdateVEEModel() {
         VeerunNativeMethods.veerunUpdateTextModel(ViewId, TextOnly ? Text : Rtf);
