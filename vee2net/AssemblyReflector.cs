@@ -60,7 +60,7 @@ public class AssemblyReflector : MarshalByRefObject
 		List<ManagedAssemblyInfo> infos = new List<ManagedAssemblyInfo>();
 		foreach (AssemblyName reference in Loaded(displayName).GetReferencedAssemblies())
 		{
-			Assembly referenced = Assembly.Load(reference);
+			Assembly referenced = Beside(reference.Name) ?? Assembly.Load(reference);
 			ManagedAssemblyInfo info = BasicInfo(referenced);
 			bool runtimes = referenced.GlobalAssemblyCache || Path.GetDirectoryName(referenced.Location) == Path.GetDirectoryName(typeof(object).Assembly.Location);
 			if (!runtimes && (!isIVICOM || info.Guid != null))
@@ -84,21 +84,27 @@ public class AssemblyReflector : MarshalByRefObject
 		m_unresolved.Clear();
 		m_resolver = (sender, e) =>
 		{
-			string simpleName = new AssemblyName(e.Name).Name;
-			foreach (string dir in m_searchDirs)
-			{
-				foreach (string extension in new[] { ".dll", ".exe" })
-				{
-					string file = Path.Combine(dir, simpleName + extension);
-					if (File.Exists(file))
-						return Assembly.LoadFrom(file);
-				}
-			}
-			if (!m_unresolved.Contains(e.Name))
+			Assembly found = Beside(new AssemblyName(e.Name).Name);
+			if (found == null && !m_unresolved.Contains(e.Name))
 				m_unresolved.Add(e.Name);
-			return null;
+			return found;
 		};
 		AppDomain.CurrentDomain.AssemblyResolve += m_resolver;
+	}
+
+	/// <summary>The assembly of that simple name beside the assemblies read, or null.</summary>
+	private Assembly Beside(string simpleName)
+	{
+		foreach (string dir in m_searchDirs)
+		{
+			foreach (string extension in new[] { ".dll", ".exe" })
+			{
+				string file = Path.Combine(dir, simpleName + extension);
+				if (File.Exists(file))
+					return Assembly.LoadFrom(file);
+			}
+		}
+		return null;
 	}
 
 	public void UninstallResolveEventHandler()

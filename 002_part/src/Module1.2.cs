@@ -66,7 +66,9 @@ internal partial class Module1
 		AssemblyReflector reflector = TryAndGetAssemblyReflector(Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject());
 		try {
 			// Any exception, including out of memory, is swallowed below and the records linked so
-			// far are returned, so callers can get a partial list.
+			// far are returned, so callers can get a partial list. The assembly is loaded from its
+			// file first, so that what it refers to is looked for beside it.
+			reflector.LoadAssembly(new String(pDirectAssembly->szDisplayName), new String(pDirectAssembly->szPublicKey != null ? pDirectAssembly->szOriginatorRegKeyName : pDirectAssembly->szFullPath));
 			ManagedAssemblyInfo[] assemblyInfos = reflector.QueryBasicReferencedAssemblyInfos(new String(pDirectAssembly->szDisplayName), isIVICOM);
 			if(assemblyInfos == null) return null;
 			ManagedAssemblyInfo assemblyInfo;
@@ -149,6 +151,7 @@ internal partial class Module1
 
 		AssemblyReflector reflector = TryAndGetAssemblyReflector(Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject());
 		try {
+			reflector.LoadAssembly(new String(pDirectAssembly->szDisplayName), new String(pDirectAssembly->szPublicKey != null ? pDirectAssembly->szOriginatorRegKeyName : pDirectAssembly->szFullPath));
 			ManagedAssemblyInfo[] assemblyInfos = reflector.QueryBasicReferencedAssemblyInfos(new String(pDirectAssembly->szDisplayName), false);
 			if(assemblyInfos == null) return;
 			ManagedAssemblyInfo assemblyInfo;
