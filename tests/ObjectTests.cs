@@ -107,10 +107,18 @@ public unsafe class ObjectTests
 			Gui.Ansi("b", n => Gui.Ansi("", v => Gui.Ansi("Button", t => node = Module1.WatchWindowAddRootNode(0, (sbyte*)n, (sbyte*)v, (sbyte*)t, false))));
 			Module1.WatchWindowModifyDotNetObject(0, node, pointer);
 			Assert.Contains("Text = Go  (System.String)", watch.Views[0].Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+			Gui.Ansi("s", n => Gui.Ansi("", v => Gui.Ansi("MemoryStream", t => node = Module1.WatchWindowAddRootNode(0, (sbyte*)n, (sbyte*)v, (sbyte*)t, false))));
+			Module1.WatchWindowModifyDotNetObject(0, node, Com(new MemoryStream()));
+			Assert.Contains("ReadTimeout = Timeouts are not supported on this stream.  (System.Int32)", watch.Views[0].Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
+			Assert.Contains("Length = 0  (System.Int64)", watch.Views[0].Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
 
 			Gui.Ansi("Size.Width", p => Gui.Ansi(".", s => Assert.Equal("75", new string(Module1.WatchWindowGetValueOfDotNetObject(pointer, (sbyte*)p, (sbyte*)s)))));
+			foreach (string path in new[] { "NoSuchMember", "Tag.Length" })
+				Gui.Ansi(path, p => Gui.Ansi(".", s => Assert.True(Module1.WatchWindowGetValueOfDotNetObject(pointer, (sbyte*)p, (sbyte*)s) == null)));
 			Gui.Ansi("Width", p => Gui.Ansi("120", v => Assert.Equal(1, Module1.WatchWindowSetValueToDotNetObject(pointer, (sbyte*)p, (sbyte*)v))));
 			Assert.Equal(120, button.Width);
+			Gui.Ansi("Size.Height", p => Gui.Ansi("40", v => Assert.Equal(1, Module1.WatchWindowSetValueToDotNetObject(pointer, (sbyte*)p, (sbyte*)v))));
+			Assert.Equal(40, button.Height);
 			Gui.Ansi("Width", p => Gui.Ansi("wide", v => Assert.Equal(-1, Module1.WatchWindowSetValueToDotNetObject(pointer, (sbyte*)p, (sbyte*)v))));
 			Gui.Ansi("Dock", p => Gui.Ansi("Fill", v => Assert.Equal(Array.IndexOf(Enum.GetNames(typeof(DockStyle)), "Fill") + 1,
 				Module1.WatchWindowSetValueToDotNetObject(pointer, (sbyte*)p, (sbyte*)v))));

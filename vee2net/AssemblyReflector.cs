@@ -230,7 +230,15 @@ public class AssemblyReflector : MarshalByRefObject
 			PropertyInfo property = member as PropertyInfo;
 			if (member is FieldInfo || (property != null && property.CanRead && property.GetIndexParameters().Length == 0))
 			{
-				object value = ValueOf(target, member);
+				object value;
+				try
+				{
+					value = ValueOf(target, member);
+				}
+				catch (TargetInvocationException e)
+				{
+					value = e.InnerException.Message;
+				}
 				properties.Add(new string[] { member.Name, value == null ? null : value.ToString(), MemberType(member).FullName });
 			}
 		}
@@ -242,27 +250,33 @@ public class AssemblyReflector : MarshalByRefObject
 	{
 		object value = Marshal.GetObjectForIUnknown(pIUnk);
 		foreach (string name in restOfPath.Split(new[] { pathSeparator }, StringSplitOptions.RemoveEmptyEntries))
+		{
+			if (value == null || value.GetType().GetMember(name, MemberTypes.Field | MemberTypes.Property, BindingFlags.Public | BindingFlags.Instance).Length == 0)
+				return null;
 			value = ValueOf(value, MemberAt(value.GetType(), name));
+		}
 		return value == null ? null : value.ToString();
 	}
 
 	/// <summary>
 	/// Converts the text to the type of the member at the path ("." between names) and sets it;
-	/// gives the value's place among an enum's names, else 0.
+	/// an owner on the path that is a value, such as a Size, goes back into its own owner. Gives
+	/// the value's place among an enum's names, else 0.
 	/// </summary>
 	public int SetValueToDotNetObject(IntPtr pIUnk, string restOfPath, string value)
 	{
-		object owner = Marshal.GetObjectForIUnknown(pIUnk);
 		string[] names = restOfPath.Split('.');
+		object[] owners = new object[names.Length];
+		owners[0] = Marshal.GetObjectForIUnknown(pIUnk);
 		for (int i = 0; i < names.Length - 1; i++)
-			owner = ValueOf(owner, MemberAt(owner.GetType(), names[i]));
+			owners[i + 1] = ValueOf(owners[i], MemberAt(owners[i].GetType(), names[i]));
+		object owner = owners[names.Length - 1];
 		MemberInfo member = MemberAt(owner.GetType(), names[names.Length - 1]);
 		Type type = MemberType(member);
 		object converted = System.ComponentModel.TypeDescriptor.GetConverter(type).ConvertFromInvariantString(value);
-		if (member is FieldInfo)
-			((FieldInfo)member).SetValue(owner, converted);
-		else
-			((PropertyInfo)member).SetValue(owner, converted, null);
+		SetTo(owner, member, converted);
+		for (int i = names.Length - 2; i >= 0 && owners[i + 1].GetType().IsValueType; i--)
+			SetTo(owners[i], MemberAt(owners[i].GetType(), names[i]), owners[i + 1]);
 		return type.IsEnum ? Array.IndexOf(Enum.GetNames(type), converted.ToString()) : 0;
 	}
 
@@ -286,6 +300,14 @@ public class AssemblyReflector : MarshalByRefObject
 	static private object ValueOf(object target, MemberInfo member)
 	{
 		return member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target, null);
+	}
+
+	static private void SetTo(object target, MemberInfo member, object value)
+	{
+		if (member is FieldInfo)
+			((FieldInfo)member).SetValue(target, value);
+		else
+			((PropertyInfo)member).SetValue(target, value, null);
 	}
 
 	/// <summary>Loads the assembly from the file; the files beside it are searched for what it refers to.</summary>
