@@ -107,8 +107,8 @@ public unsafe class MemberTests
 		{
 			vee.tagASSEMBLYINFO* record = Record();
 			sbyte* aqn = null, file = null;
-			Gui.InDialog(d => { }, true);
-			Assert.True(Module1.ShowDotNetSelectTypeDlg(record, Ansi("Fixture.Members.Counter"), &aqn, &file));
+			Gui.InDialog(d => { TreeView types = ((SelectTypeDialog)d).Types; types.SelectedNode = types.Nodes[0].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Counter"); }, true);
+			Assert.True(Module1.ShowDotNetSelectTypeDlg(record, Ansi("Fixture.Members.Speed"), &aqn, &file));
 			Assert.StartsWith("Fixture.Members.Counter, LibM", new string(aqn));
 			Assert.Equal(LibM, new string(file));
 

@@ -8,6 +8,8 @@ using Veemix85.VeeDefs;
 public class SelectTypeDialog : Form
 {
 	public readonly TreeView Types = new TreeView();
+	// The node the user selected last: Mono's TreeView gives the first selection back once the window is gone.
+	private TreeNode m_chosen;
 
 	public unsafe SelectTypeDialog(IntPtr assemblyRefs, string selectedDotNetPath)
 	{
@@ -15,6 +17,7 @@ public class SelectTypeDialog : Form
 		Size = new Size(420, 460);
 		Types.Dock = DockStyle.Fill;
 		Types.HideSelection = false;
+		Types.AfterSelect += (sender, e) => m_chosen = e.Node;
 		for (vee.tagASSEMBLYINFO* record = (vee.tagASSEMBLYINFO*)assemblyRefs; record != null; record = record->pNext)
 		{
 			string file = new string(record->pszGuid != null ? record->pszFullAsmyLocation : record->pszAsmyLocation);
@@ -27,7 +30,7 @@ public class SelectTypeDialog : Form
 				TreeNode typeNode = nsNode.Nodes.Add(type.Name);
 				typeNode.Tag = new[] { type.AssemblyQualifiedName, file };
 				if (type.AssemblyQualifiedName == selectedDotNetPath || type.FullName == selectedDotNetPath)
-					Types.SelectedNode = typeNode;
+					Types.SelectedNode = m_chosen = typeNode;
 			}
 		}
 		Vee2Net.AddOkCancel(this, Types);
@@ -36,6 +39,6 @@ public class SelectTypeDialog : Form
 	/// <summary>The chosen type's assembly-qualified name and its assembly's file, or null when no type is chosen.</summary>
 	public string[] Chosen
 	{
-		get { return Types.SelectedNode == null ? null : Types.SelectedNode.Tag as string[]; }
+		get { return m_chosen == null ? null : m_chosen.Tag as string[]; }
 	}
 }
