@@ -7,13 +7,23 @@ using System.Xml;
 /// <summary>Reads member summaries from a .NET XML documentation file.</summary>
 public class XMLDocParser : MarshalByRefObject
 {
-	/// <summary>The summary of the member in the file, by the member's documentation id; null when it has none.</summary>
+	/// <summary>
+	/// The summary of the member in the file, by the member's documentation id, with the names of
+	/// the members and parameters it refers to in its text; null when it has none.
+	/// </summary>
 	public string Query(string xmlFile, IntPtr member)
 	{
 		XmlDocument doc = new XmlDocument();
 		doc.Load(xmlFile);
 		XmlNode summary = doc.SelectSingleNode("/doc/members/member[@name='" + DocumentationId(AssemblyReflector.Member(member)) + "']/summary");
-		return summary == null ? null : Regex.Replace(summary.InnerText, @"\s+", " ").Trim();
+		if (summary == null)
+			return null;
+		foreach (XmlElement reference in summary.SelectNodes(".//see[not(node())] | .//paramref[not(node())]"))
+		{
+			string name = (reference.GetAttribute("cref") + reference.GetAttribute("name")).Split('(')[0];
+			reference.InnerText = name.Substring(name.LastIndexOf('.') + 1);
+		}
+		return Regex.Replace(summary.InnerText, @"\s+", " ").Trim();
 	}
 
 	/// <summary>The documentation id, such as "M:Ns.Type.Add(System.Int32,System.Int32)" or "P:Ns.Type.Name".</summary>
