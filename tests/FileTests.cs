@@ -85,9 +85,11 @@ public unsafe class FileTests
 			string report = Directory.GetDirectories(folder).Single();
 			Assert.Contains("Error 758", File.ReadAllText(Path.Combine(report, "Report.txt")));
 			Assert.Equal("dump", File.ReadAllText(Path.Combine(report, "vee.dmp")));
-			System.Threading.Thread.Sleep(5);
+			// Many reports in quick succession: several fall within one millisecond.
+			for (int i = 0; i < 100; i++)
+				Gui.Ansi(dump, d => Module1.excptnSendErrorReport((sbyte*)d, null, null));
 			Module1.excptnSendErrorReport(null, null, null);
-			Assert.Equal(2, Directory.GetDirectories(folder).Length);
+			Assert.Equal(102, Directory.GetDirectories(folder).Length);
 			settings.Write("ErrorReportFolder", "");
 		});
 	}

@@ -21,7 +21,7 @@ internal static class ErrorReporter {
         if (folder.Length == 0) {
             folder = Path.Combine(((IUserSettingsInternal)settings).VeeUserFolderPath(), "ErrorReports");
         }
-        string report = Path.Combine(folder, "Report-" + DateTime.Now.ToString("yyyyMMdd-HHmmss-fff"));
+        string report = Path.Combine(folder, "Report-" + DateTime.Now.ToString("yyyyMMdd-HHmmss-fff") + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));
         Directory.CreateDirectory(report);
         File.WriteAllLines(Path.Combine(report, "Report.txt"), new[] {
             "Dump: " + pathToMinidump, "Version: " + versionInfo, "Error:", errorInfo });
