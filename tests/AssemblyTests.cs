@@ -1,4 +1,5 @@
 using System;
+using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using System.Runtime.InteropServices;
 using System.Threading;
 using Agilent.Vee.Vee2NetInterop;
 using Agilent.Vee.VeerunInterop;
+using Microsoft.CSharp;
 using Microsoft.Win32;
 using Xunit;
 using vee = Veemix85.VeeDefs.vee;
@@ -51,6 +53,13 @@ public unsafe class AssemblyTests
 		string native = Path.Combine(Path.GetDirectoryName(typeof(Module1).Assembly.Location), "libveecrt.so");
 		Assert.True(Module1.isManaged(LibA));
 		Assert.False(Module1.isManaged(native));
+		CompilerParameters x64 = new CompilerParameters { OutputAssembly = Path.Combine(Fixture.Dir, "Lib64.dll"), CompilerOptions = "/platform:x64" };
+		new CSharpCodeProvider().CompileAssemblyFromSource(x64, "public class Wide { }");
+		byte[] image = File.ReadAllBytes(x64.OutputAssembly);
+		Array.Clear(image, BitConverter.ToInt32(image, 0x3c) + 0xe8, 8);  // no import address table, as csc writes for x64
+		File.WriteAllBytes(x64.OutputAssembly, image);
+		Assert.True(Module1.isManaged(x64.OutputAssembly));
+		Assert.Equal("Lib64", new string(Basic(x64.OutputAssembly)->pszName));
 		Assert.True(Basic(native) == null);
 		Assert.True(Basic(notAssembly) == null);
 
@@ -153,7 +162,10 @@ public unsafe class AssemblyTests
 		Assert.Equal("/help/LibI.chm", new string(interop->pszFullHelpFilename));
 		TypeLibKey(false);
 		vee.tagASSEMBLYINFO* bare = Module1.getIndirectlyReferencedAssemblyInfos(libA, true);
-		Assert.True(bare->szPublicKey == null && bare->szName == null);
+		Assert.Equal("LibI", new string(bare->szName));
+		Assert.StartsWith("LibI, Version=0.0.0.0", new string(bare->szDisplayName));
+		Assert.Equal(Guid, new string(bare->szPublicKey));
+		Assert.Equal(LibI, new string(bare->szOriginatorRegKeyName));
 		Module1.freeAssemblyInfoList(bare);
 
 		vee.tagTYPELIBINFO tlb = new vee.tagTYPELIBINFO { szGuid = interop->szPublicKey, szName = interop->szName, wMajorVersion = 1, dateWritten = 7 };

@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Runtime.InteropServices;
+using System.Threading;
 using Xunit;
 
 public unsafe class Int64MathTests
@@ -22,6 +24,14 @@ public unsafe class Int64MathTests
 		Assert.Equal(-125, result);
 		Assert.Equal(1, Parse((s, r) => Module1.StrtoInt64((sbyte*)s, (long*)r), "12abc", out result));
 		Assert.Equal(12, result);
+		Assert.Equal(1, Parse((s, r) => Module1.StrtoInt64((sbyte*)s, (long*)r), "7d2", out result));
+		Assert.Equal(700, result);
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+		int ok = Parse((s, r) => Module1.StrtoInt64((sbyte*)s, (long*)r), "2.5", out result);
+		Thread.CurrentThread.CurrentCulture = culture;
+		Assert.Equal(1, ok);
+		Assert.Equal(2, result);
 		Assert.Equal(0, Parse((s, r) => Module1.StrtoInt64((sbyte*)s, (long*)r), "9223372036854775808", out result));
 		Assert.Equal(1, Parse((s, r) => Module1.StrtoInt64_B((sbyte*)s, (long*)r), "1011", out result));
 		Assert.Equal(11, result);

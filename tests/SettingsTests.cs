@@ -28,7 +28,8 @@ public unsafe class SettingsTests
 	[Fact]
 	public void SettingsAreKeptFromOneStartToTheNext()
 	{
-		string home = NewUserFolder();
+		string home = NewUserFolder() + "-Grüße";
+		Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
 		Gui.Run(() =>
 		{
 			Gui.Start();
@@ -36,6 +37,7 @@ public unsafe class SettingsTests
 			Gui.Ansi("Flag", p => Module1.SUserSettings_WriteBool((sbyte*)p, -1));
 			Gui.Ansi("Count", p => Module1.SUserSettings_WriteInt((sbyte*)p, 42));
 			Gui.Ansi("Name", p => Gui.Ansi("Scope 1", v => Module1.SUserSettings_WriteString((sbyte*)p, (sbyte*)v)));
+			Gui.Ansi("Word", p => Gui.Ansi("Grüße", v => Module1.SUserSettings_WriteString((sbyte*)p, (sbyte*)v)));
 		});
 		Gui.Run(() =>
 		{
@@ -50,6 +52,9 @@ public unsafe class SettingsTests
 			Assert.Equal("Scope 1", ReadString("Name", 8, out length));
 			Assert.Equal("Scop", ReadString("Name", 5, out length));
 			Assert.Equal(7, length);
+			ReadString("Word", 0, out length);
+			Assert.Equal(7, length);
+			Assert.Equal("Grüße", ReadString("Word", length + 1, out length));
 
 			Gui.Ansi("Missing", p => Assert.Equal(0, Module1.SUserSettings_SettingExists((sbyte*)p)));
 			Gui.Ansi("Missing", p => Assert.Equal(0, Module1.SUserSettings_ReadBool((sbyte*)p)));
@@ -58,7 +63,7 @@ public unsafe class SettingsTests
 			Assert.Equal(0, length);
 
 			string folder = Path.Combine(home, "AgilentVee");
-			Assert.Equal(folder.Length, Module1.SUserSettings_VeeUserFolderPath(null, 0));
+			Assert.Equal(folder.Length + 2, Module1.SUserSettings_VeeUserFolderPath(null, 0));
 			sbyte* path = stackalloc sbyte[256];
 			Module1.SUserSettings_VeeUserFolderPath(path, 256);
 			Assert.Equal(folder, new string(path));

@@ -90,6 +90,8 @@ public unsafe class ShellTests
 			Module1.SStatusBar_UpdateLocationPanel(3, 4);
 			Module1.SStatusBar_UpdateSizePanel(30, 40);
 
+			Gui.Ansi("Grüße", p => Module1.SStatusBar_WriteStatus2((sbyte*)p, (int)StatusBarMessageImportance.High));
+			Assert.Equal(7, Module1.SStatusBar_get_CurrentStatusMessage(null, 0));
 			Gui.Ansi("Running", p => Module1.SStatusBar_WriteStatus2((sbyte*)p, (int)StatusBarMessageImportance.High));
 			Assert.Equal(7, Module1.SStatusBar_get_CurrentStatusMessage(null, 0));
 			sbyte* buffer = stackalloc sbyte[5];

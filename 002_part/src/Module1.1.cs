@@ -296,6 +296,20 @@ internal partial class Module1
 			return null;
 		return windowManager.ApplicationWindowHandle.ToPointer();
 	}
+
+	/// <summary>
+	/// The length in bytes, without the terminator, of the native copy that
+	/// MarshalAndCopyStringToAnsiBuffer writes: one character may take more than one byte.
+	/// </summary>
+	internal static unsafe int ansiByteCount(string managedStr)
+	{
+		IntPtr hGlobal = Marshal.StringToHGlobalAnsi(managedStr);
+		int count = 0;
+		while (((sbyte*)hGlobal)[count] != 0)
+			count++;
+		Marshal.FreeHGlobal(hGlobal);
+		return count;
+	}
 }
 
 /// <summary>One entry of the IntelliPrompt member-list pool, filled by the engine.</summary>

@@ -116,16 +116,16 @@ internal partial class Module1
 								if(pTLibInfo->szName == null) {
 									pTLibInfo->szName = strcopy(pAssemblyInfo->szName);
 								}
+								freeAssemblyInfo(pAssemblyInfo);
+								pAssemblyInfo = pTLibInfo;
 							}
 							typelibKey.Close();
 						}
 						typelibRoot.Close();
 					}
-					// The reflected record is freed and replaced by the registry-based one; when
-					// the TypeLib key or its GUID subkey is missing, the replacement is the zeroed
-					// record holding no strings.
-					freeAssemblyInfo(pAssemblyInfo);
-					pAssemblyInfo = pTLibInfo;
+					// The reflected record is replaced by the registry-based one only when the
+					// registry has the type library; otherwise it is kept and the unused one freed.
+					if(pAssemblyInfo != pTLibInfo) freeAssemblyInfo(pTLibInfo);
 				}
 				if(pAssemblyInfo != null) {
 					if(pPrev != null) pPrev->pNext = pAssemblyInfo;

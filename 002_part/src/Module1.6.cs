@@ -81,9 +81,8 @@ internal partial class Module1
         int upper = ((pStr[0] >= 'a') && (pStr[0] <= 'z')) ? (pStr[0] - ' ') : pStr[0];
         if ((upper == 0x45) || (upper == 0x44))
         {
-            // The exponent letter is copied unchanged. A 'D' exponent reaches decimal.TryParse as
-            // written, so such input is parsed by whatever TryParse accepts.
-            pBuff[0] = pStr[0];
+            // The exponent letter is written as 'E', the only one decimal.TryParse accepts.
+            pBuff[0] = 0x45;
             pBuff++;
             pStr++;
             if ((pStr[0] == 0x2b) || (pStr[0] == 0x2d))
@@ -112,9 +111,8 @@ internal partial class Module1
         string s = new string(destinationPtr);
         bool flag = true;
         decimal value = 0M;
-        // The culture is null, so the current culture's separators apply. A '.' copied from the
-        // input is read through that culture.
-        if (!decimal.TryParse(s, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, null, out value))
+        // The buffer holds '.' as its decimal point, so it is read with the invariant culture.
+        if (!decimal.TryParse(s, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out value))
         {
             flag = false;
         }
@@ -860,9 +858,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Returns the full message length, even when bufferLength is too small to hold it, so a caller
-    /// can pass a null buffer first to ask for the size. Returns 0 when the service or the message
-    /// is missing.
+    /// Returns the full message length in native bytes, even when bufferLength is too small to
+    /// hold it, so a caller can pass a null buffer first to ask for the size. Returns 0 when the
+    /// service or the message is missing.
     /// </summary>
     internal static unsafe int SStatusBar_get_CurrentStatusMessage(sbyte* buffer, int bufferLength)
     {
@@ -873,7 +871,7 @@ internal partial class Module1
             string currentStatusMessage = service.CurrentStatusMessage;
             if (currentStatusMessage != null)
             {
-                length = currentStatusMessage.Length;
+                length = ansiByteCount(currentStatusMessage);
                 if (buffer != null)
                 {
                     MarshalAndCopyStringToAnsiBuffer(currentStatusMessage, buffer, bufferLength);

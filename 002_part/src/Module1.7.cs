@@ -447,9 +447,9 @@ internal partial class Module1
 		userSettings.Write<string>(new string(name), new string(value));
 	}
 	/// <summary>
-	/// The return value is the value's length in managed characters, not the number of bytes
+	/// The return value is the byte length of the value's native string, not the number of bytes
 	/// copied. A null buffer turns the call into a length query, so a caller can ask once with null
-	/// and then call again with a buffer at least that long. For example, a value of "abc" returns
+	/// and then call again with a buffer one byte longer. For example, a value of "abc" returns
 	/// 3 whatever bufferLength is.
 	/// </summary>
 	internal static unsafe int SUserSettings_ReadString(sbyte* name, sbyte* buffer, int bufferLength)
@@ -461,7 +461,7 @@ internal partial class Module1
 		if (!(object.ReferenceEquals(userSettings, null)))
 		{
 			theValue = userSettings.Read<string>(new string(name));
-			dataLen = theValue.Length;
+			dataLen = ansiByteCount(theValue);
 			if (buffer != null)
 				MarshalAndCopyStringToAnsiBuffer(theValue, buffer, bufferLength);
 		}
@@ -481,7 +481,7 @@ internal partial class Module1
 		{
 			theValue = userSettings.VeeUserFolderPath();
 			if (theValue != null)
-				dataLen = theValue.Length;
+				dataLen = ansiByteCount(theValue);
 			if (pathName != null)
 				MarshalAndCopyStringToAnsiBuffer(theValue, pathName, bufferLength);
 		}
@@ -501,8 +501,8 @@ internal partial class Module1
 			return false;
 	}
 	/// <summary>
-	/// Follows the same length-then-copy pattern as the user folder path. The return counts
-	/// characters of the current version's home directory, and is 0 when none is available.
+	/// Follows the same length-then-copy pattern as the user folder path. The return counts the
+	/// native bytes of the current version's home directory, and is 0 when none is available.
 	/// </summary>
 	internal static unsafe int SUserSettings_GetCurrentHomeDir(sbyte* homeDirpath, int bufferLength)
 	{
@@ -514,7 +514,7 @@ internal partial class Module1
 		{
 			theHomeDir = userSettingsInternal.GetCurrentVersionHomeDir();
 			if (theHomeDir != null)
-				dataLen = theHomeDir.Length;
+				dataLen = ansiByteCount(theHomeDir);
 			if (homeDirpath != null)
 				MarshalAndCopyStringToAnsiBuffer(theHomeDir, homeDirpath, bufferLength);
 		}

@@ -525,9 +525,10 @@ internal partial class Module1
 
 	/// <summary>
 	/// Only the first 4096 bytes are read. The file needs "MZ", then "PE\0\0" at the offset stored
-	/// at 0x3C. After that, it needs any nonzero byte among the 8 bytes at PE offset + 0xE8. For
-	/// example, a PE signature at 0x80 means bytes 0x168 to 0x16F are tested. The headers must lie
-	/// inside the buffer, or indexing throws.
+	/// at 0x3C. After that, it needs any nonzero byte among the 8 bytes of the CLR data directory,
+	/// at PE offset + 0xE8 in a PE32 file and 0x10 further on in a PE32+ one (optional-header magic
+	/// 0x20B at PE offset + 0x18). For example, a PE32 signature at 0x80 means bytes 0x168 to 0x16F
+	/// are tested. The headers must lie inside the buffer, or indexing throws.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool isManaged(string sFilename)
@@ -558,7 +559,7 @@ internal partial class Module1
 			peSigOffset = BitConverter.ToInt32(buffer, PESIGOFF);
 			if (BitConverter.ToInt32(buffer, peSigOffset) == PE_SIGNATURE)
 			{
-				offset = peSigOffset + CORHDR_OFFSET;
+				offset = peSigOffset + CORHDR_OFFSET + (BitConverter.ToUInt16(buffer, peSigOffset + 0x18) == 0x20b ? 0x10 : 0);
 				word1 = 0;
 				offsetsEnd = offset + 0x08;
 				word2 = offset;
