@@ -154,6 +154,8 @@ public unsafe class ControlTests
 			Gui.Ansi("\nC:\\x", t => Module1.InsertDotNetTextBox(box, (sbyte*)t));
 			Assert.Contains("\nC:\\x", text.Text);
 			Gui.Ansi(@"{\rtf1\ansi \b bold\b0}", t => Module1.InsertDotNetTextBox(box, (sbyte*)t));
+			Gui.Ansi("!", t => Module1.InsertDotNetTextBox(box, (sbyte*)t));
+			Assert.Contains("\nC:\\xbold!", text.Text);
 
 			Gui.Later(() => ((IButtonControl)Application.OpenForms.Cast<Form>().Last().AcceptButton).PerformClick());
 			Module1.SetDotNetTextBoxFontAndColor(box);

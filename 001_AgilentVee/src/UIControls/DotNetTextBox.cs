@@ -41,14 +41,19 @@ internal class DotNetTextBox : RichTextBox {
         }
     }
 
-    /// <summary>The formatted text at the selection; text that is not RTF is refused, as by Rtf.</summary>
+    /// <summary>
+    /// The formatted text at the selection; text that is not RTF is refused, as by Rtf. The caret
+    /// ends after the inserted text, as in .NET's rich text box (Mono's leaves it one short).
+    /// </summary>
     public new string SelectedRtf {
         get { return base.SelectedRtf; }
         set {
             if (!value.TrimStart().StartsWith(@"{\rtf")) {
                 throw new ArgumentException("The text is not RTF.", "value");
             }
+            int after = TextLength - SelectionStart - SelectionLength;
             base.SelectedRtf = value;
+            Select(TextLength - after, 0);
         }
     }
 
