@@ -33,12 +33,7 @@ internal class DotNetTextBox : RichTextBox {
     /// <summary>The formatted text; text that is not RTF is refused, as .NET's rich text box does.</summary>
     public new string Rtf {
         get { return base.Rtf; }
-        set {
-            if (!value.TrimStart().StartsWith(@"{\rtf")) {
-                throw new ArgumentException("The text is not RTF.", "value");
-            }
-            base.Rtf = value;
-        }
+        set { base.Rtf = RtfOnly(value); }
     }
 
     /// <summary>
@@ -48,13 +43,18 @@ internal class DotNetTextBox : RichTextBox {
     public new string SelectedRtf {
         get { return base.SelectedRtf; }
         set {
-            if (!value.TrimStart().StartsWith(@"{\rtf")) {
-                throw new ArgumentException("The text is not RTF.", "value");
-            }
             int after = TextLength - SelectionStart - SelectionLength;
-            base.SelectedRtf = value;
+            base.SelectedRtf = RtfOnly(value);
             Select(TextLength - after, 0);
         }
+    }
+
+    /// <summary>The text when it is RTF; other text is refused with an ArgumentException.</summary>
+    static private string RtfOnly(string value) {
+        if (!value.TrimStart().StartsWith(@"{\rtf")) {
+            throw new ArgumentException("The text is not RTF.", "value");
+        }
+        return value;
     }
 
     /// <summary>
