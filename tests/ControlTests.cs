@@ -47,14 +47,8 @@ public unsafe class ControlTests
 			Assert.False(combo.Enabled);
 			Module1.SetDotNetComboBoxBackgroundColor(box, 1, 2, 3);
 			Assert.Equal(Color.FromArgb(1, 2, 3), combo.BackColor);
-			using (Bitmap bitmap = new Bitmap(150, 40))
-			using (Graphics graphics = Graphics.FromImage(bitmap))
+			using (Bitmap bitmap = Rendered(150, 40, new RECT { right = 130, bottom = 26 }, (dc, rect) => Module1.RenderDotNetComboBoxToDC(box, dc, rect)))
 			{
-				graphics.Clear(Color.White);
-				RECT rect = new RECT { left = 0, top = 0, right = 130, bottom = 26 };
-				IntPtr hdc = graphics.GetHdc();
-				Module1.RenderDotNetComboBoxToDC(box, hdc.ToPointer(), &rect);
-				graphics.ReleaseHdc(hdc);
 				Assert.Equal(Color.FromArgb(1, 2, 3).ToArgb(), bitmap.GetPixel(90, 13).ToArgb());
 				Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(140, 13).ToArgb());
 			}
@@ -171,16 +165,8 @@ public unsafe class ControlTests
 			Assert.Equal(RichTextBoxScrollBars.Both, text.ScrollBars);
 			Module1.SetDotNetTextBoxBounds(box, 0, 0, 220, 110);
 
-			using (Bitmap bitmap = new Bitmap(220, 110))
-			using (Graphics graphics = Graphics.FromImage(bitmap))
-			{
-				graphics.Clear(Color.White);
-				RECT rect = new RECT { left = 0, top = 0, right = 220, bottom = 110 };
-				IntPtr hdc = graphics.GetHdc();
-				Module1.RenderDotNetTextBoxToDC(box, hdc.ToPointer(), &rect);
-				graphics.ReleaseHdc(hdc);
+			using (Bitmap bitmap = Rendered(220, 110, new RECT { right = 220, bottom = 110 }, (dc, rect) => Module1.RenderDotNetTextBoxToDC(box, dc, rect)))
 				Assert.Equal(Color.FromArgb(250, 250, 250).ToArgb(), bitmap.GetPixel(219, 109).ToArgb());
-			}
 
 			string converted = ToRtf("line one\nC:\\temp");
 			Assert.StartsWith(@"{\rtf", converted);
@@ -191,6 +177,22 @@ public unsafe class ControlTests
 			Assert.DoesNotContain(@"{\rtf1\ansi rich}", converted);
 			Assert.Contains("rich", converted);
 		});
+	}
+
+	delegate void Render(void* dc, RECT* rect);
+
+	/// <summary>A white bitmap of that size, drawn into through its device context within the rectangle.</summary>
+	static Bitmap Rendered(int width, int height, RECT rect, Render render)
+	{
+		Bitmap bitmap = new Bitmap(width, height);
+		using (Graphics graphics = Graphics.FromImage(bitmap))
+		{
+			graphics.Clear(Color.White);
+			IntPtr hdc = graphics.GetHdc();
+			render(hdc.ToPointer(), &rect);
+			graphics.ReleaseHdc(hdc);
+		}
+		return bitmap;
 	}
 
 	static string ToRtf(string text)
