@@ -19,7 +19,7 @@ public unsafe class MemberTests
 		parameters.CompilerOptions = "/doc:" + Xml;
 		System.CodeDom.Compiler.CompilerResults results = new Microsoft.CSharp.CSharpCodeProvider().CompileAssemblyFromSource(parameters,
 			"namespace Fixture.Members { public class Counter { /// <summary>Makes a counter.</summary>\n public Counter(int start) { }"
-			+ " /// <summary>Adds <paramref name=\"b\"/> to\n /// the <see cref=\"Value\"/> count.</summary>\n public int Add(int a, int b) { return a + b; }"
+			+ " /// <summary>Adds <paramref name=\"b\"/> to\n /// the <see cref=\"Value\"/> count, or <see langword=\"null\"/>.</summary>\n public int Add(int a, int b) { return a + b; }"
 			+ " public object Pass(object value) { return value; } public string Name { get { return null; } }"
 			+ " public int Sink { set { } } public static double Scale { get; set; } public event System.EventHandler Changed; public int Value; }"
 			+ " public enum Speed { Slow, Fast } }");
@@ -76,7 +76,7 @@ public unsafe class MemberTests
 		vee.tagASSEMBLYINFO* record = Record();
 		vee.tagASSEMBROWSEINFO* add = (vee.tagASSEMBROWSEINFO*)Members(record->pTypes)["Add"];
 		vee.tagASSEMBROWSEINFO* changed = (vee.tagASSEMBROWSEINFO*)Members(record->pTypes)["Changed"];
-		Assert.Equal("Adds b to the Value count.", new string(Module1.descriptionForAssemblyMember(record, record->pTypes, add)));
+		Assert.Equal("Adds b to the Value count, or null.", new string(Module1.descriptionForAssemblyMember(record, record->pTypes, add)));
 		Assert.True(Module1.descriptionForAssemblyMember(record, record->pTypes, changed) == null);
 		Assert.Equal("Add", new string(Module1.getAssemblyMemberByMI(add->pMemberInfo, tagBROWSEKIND.BK_NAME)));
 		Assert.Equal("Add(Int32 a, Int32 b)", new string(Module1.getAssemblyMemberByMI(add->pMemberInfo, tagBROWSEKIND.BK_SIGNATURE)));

@@ -20,7 +20,7 @@ public class XMLDocParser : MarshalByRefObject
 			return null;
 		foreach (XmlElement reference in summary.SelectNodes(".//see[not(node())] | .//paramref[not(node())]"))
 		{
-			string name = (reference.GetAttribute("cref") + reference.GetAttribute("name")).Split('(')[0];
+			string name = (reference.GetAttribute("cref") + reference.GetAttribute("name") + reference.GetAttribute("langword")).Split('(')[0];
 			reference.InnerText = name.Substring(name.LastIndexOf('.') + 1);
 		}
 		return Regex.Replace(summary.InnerText, @"\s+", " ").Trim();
