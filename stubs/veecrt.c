@@ -20,24 +20,6 @@ int _stricmp(const char *string1, const char *string2)
     return strcasecmp(string1, string2);
 }
 
-int strcpy_s(char *dest, size_t size, const char *src)
-{
-    size_t length;
-    if (dest == NULL || size == 0)
-        return EINVAL;
-    if (src == NULL) {
-        dest[0] = 0;
-        return EINVAL;
-    }
-    length = strlen(src);
-    if (length >= size) {
-        dest[0] = 0;
-        return ERANGE;
-    }
-    memcpy(dest, src, length + 1);
-    return 0;
-}
-
 /* Copies at most count characters and always ends dest with a NUL. */
 int strncpy_s(char *dest, size_t size, const char *src, size_t count)
 {
@@ -56,6 +38,12 @@ int strncpy_s(char *dest, size_t size, const char *src, size_t count)
     memcpy(dest, src, length);
     dest[length] = 0;
     return 0;
+}
+
+/* Copies all of src: strncpy_s with no bound on the count. */
+int strcpy_s(char *dest, size_t size, const char *src)
+{
+    return strncpy_s(dest, size, src, (size_t)-1);
 }
 
 /* The GDI+ library served here cannot turn a font handle back into a font: its own
