@@ -165,7 +165,10 @@ public unsafe class ObjectTests
 			button.PerformClick();
 			button.Text = "again";
 			Assert.Equal(2, VeerunNativeMethods.EventCalls.Count);
+			WeakReference deleted = ((Func<WeakReference>)(() => new WeakReference(GCHandle.FromIntPtr((IntPtr)sink).Target)))();
 			Module1.dotNetEventDelete(sink);
+			GC.Collect();
+			Assert.False(deleted.IsAlive);
 			Assert.Throws<ArgumentNullException>(() => Module1.dotNetEventConnect(null));
 		});
 	}

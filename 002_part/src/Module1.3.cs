@@ -356,12 +356,14 @@ internal partial class Module1
 
 	internal unsafe static void dotNetEventDelete(void* pEventSink)
 	{
-		// The Target is disposed only if it implements IDisposable.
+		// The Target is disposed only if it implements IDisposable. The handle is freed after it,
+		// so the pointer is dead once this returns.
 		IDisposable disposable = ((GCHandle)(IntPtr)pEventSink).Target as IDisposable;
 		if (disposable != null)
 		{
 			disposable.Dispose();
 		}
+		((GCHandle)(IntPtr)pEventSink).Free();
 	}
 
 	internal unsafe static bool dotNetEventConnect(void* pEventSink)
