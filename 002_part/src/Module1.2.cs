@@ -61,7 +61,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe tagASSEMBLYINFO *getIndirectlyReferencedAssemblyInfos(tagASSEMBLYINFO *pDirectAssembly, bool isIVICOM) {
 		tagASSEMBLYINFO *pFirst=null, pPrev=null;
-		tagASSEMBLYINFO *pAssemblyInfo;
+		tagASSEMBLYINFO *pAssemblyInfo = null, pTLibInfo = null;
 
 		AssemblyReflector reflector = TryAndGetAssemblyReflector(Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject());
 		try {
@@ -90,7 +90,7 @@ internal partial class Module1
 				pAssemblyInfo->szName = MarshalAndCopyStringToAnsi(assemblyInfo.Name);
 				pAssemblyInfo->szDescription = MarshalAndCopyStringToAnsi(assemblyInfo.Description);
 				if(pAssemblyInfo->szPublicKey != null) {
-					tagASSEMBLYINFO *pTLibInfo = (tagASSEMBLYINFO *) calloc(1, (uint)sizeof(tagASSEMBLYINFO));
+					pTLibInfo = (tagASSEMBLYINFO *) calloc(1, (uint)sizeof(tagASSEMBLYINFO));
 					if(pTLibInfo == null) throw new System.OutOfMemoryException();
 					RegistryKey typelibKey;
 
@@ -126,6 +126,7 @@ internal partial class Module1
 					// The reflected record is replaced by the registry-based one only when the
 					// registry has the type library; otherwise it is kept and the unused one freed.
 					if(pAssemblyInfo != pTLibInfo) freeAssemblyInfo(pTLibInfo);
+					pTLibInfo = null;
 				}
 				if(pAssemblyInfo != null) {
 					if(pPrev != null) pPrev->pNext = pAssemblyInfo;
@@ -135,6 +136,10 @@ internal partial class Module1
 			}
 		}
 		catch(System.Exception) {
+			// The record being filled is not linked yet, so it and its type library replacement
+			// are freed here.
+			if(pTLibInfo != pAssemblyInfo) freeAssemblyInfo(pTLibInfo);
+			if(pAssemblyInfo != pPrev) freeAssemblyInfo(pAssemblyInfo);
 		}
 
 		return pFirst;
@@ -147,7 +152,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void mergeIndirectlyReferencedAssemblyInfo(tagASSEMBLYINFO *pDirectAssembly) {
 		tagASSEMBLYINFO *pFirst=null, pPrev=null;
-		tagASSEMBLYINFO *pAssemblyInfo;
+		tagASSEMBLYINFO *pAssemblyInfo = null;
 
 		AssemblyReflector reflector = TryAndGetAssemblyReflector(Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject());
 		try {
@@ -177,7 +182,10 @@ internal partial class Module1
 			}
 		}
 		catch(System.Exception) {
-			// On failure nothing is merged, and records already linked are not freed here.
+			// On failure nothing is merged: the records already linked and the one being filled are
+			// freed.
+			if(pAssemblyInfo != pPrev) freeAssemblyInfo(pAssemblyInfo);
+			freeAssemblyInfoList(pFirst);
 			return;
 		}
 
@@ -537,6 +545,7 @@ internal partial class Module1
 
 		if(folderKey != null) {
 			string installPath = folderKey.GetValue("InstallDir") as string;
+			folderKey.Close();
 			if(installPath != null) {
 				string explorerPath = Path.Combine(installPath, @"bin\InstrumentExplorer.exe");
 				try {
@@ -560,8 +569,8 @@ internal partial class Module1
 	/// The URL is only opened after a request to it succeeds; any exception gives false.
 	/// </summary>
 	internal static unsafe bool TestAndOpenURL(sbyte *pszURL) {
-		System.Net.WebRequest req = System.Net.WebRequest.Create(new String(pszURL));
 		try {   
+			System.Net.WebRequest req = System.Net.WebRequest.Create(new String(pszURL));
 			System.Net.WebResponse res = req.GetResponse();
 			res.Close();
 			System.Diagnostics.Process.Start(new String(pszURL));
@@ -597,6 +606,7 @@ internal partial class Module1
 			fxsdk70 = msKey.GetValue("7.0");
 			fxsdk71 = msKey.GetValue("7.1");
 			fxsdk80 = msKey.GetValue("8.0");
+			msKey.Close();
 			if(fxsdk70 == null && fxsdk71 == null && fxsdk80 == null) return false;
 		}
 		catch(System.Exception) {

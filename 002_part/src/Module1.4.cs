@@ -145,8 +145,9 @@ internal partial class Module1
         try
         {
             // The native caller receives a GDI bitmap handle. This pointer is null when the handle
-            // is null or rendering fails.
-            return (((DotNetListView)dotNetObj).RenderToBitmap().GetHbitmap().ToPointer());
+            // is null or rendering fails. The managed bitmap is disposed once the handle is made.
+            using (Bitmap bitmap = ((DotNetListView)dotNetObj).RenderToBitmap())
+                return (bitmap.GetHbitmap().ToPointer());
 
         }
         catch (Exception e)
@@ -670,6 +671,10 @@ internal partial class Module1
                     formula1.IsOldStyle = false;
                 }
             }
+            else
+            {
+                font.Dispose();
+            }
         }
         catch (Exception ex)
         {
@@ -703,6 +708,7 @@ internal partial class Module1
                 Color Red = dialog.Color;
                 dotNetEditorBox.SelectionColor = Red;
             }
+            dialog.Dispose();
         }
         catch (Exception ex)
         {

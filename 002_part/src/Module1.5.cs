@@ -46,6 +46,8 @@ internal partial class Module1
             // Reading Rtf back serialises the control's current content with the font and colour
             // just applied.
             textStr = rtBox.Rtf;
+            rtBox.Dispose();
+            font.Dispose();
             *pRTF = MarshalAndCopyStringToAnsi(textStr);
         }
     }

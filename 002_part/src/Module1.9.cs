@@ -424,8 +424,9 @@ internal unsafe partial class Module1
             System.Windows.Forms.Form traceEditor = new DotNetXyTraceEditor(nptr_aTrace, nptr_aXYDisplay);
 
             traceEditor.StartPosition = FormStartPosition.CenterParent;
-            // ShowDialog blocks until the editor closes. The form is not disposed here.
+            // ShowDialog blocks until the editor closes; the form is then disposed.
             traceEditor.ShowDialog();
+            traceEditor.Dispose();
         }
     }
 
