@@ -165,6 +165,7 @@ public unsafe class ObjectTests
 			button.PerformClick();
 			button.Text = "again";
 			Assert.Equal(2, VeerunNativeMethods.EventCalls.Count);
+			// Taken in a call of its own, so that no slot of this frame still holds the sink.
 			WeakReference deleted = ((Func<WeakReference>)(() => new WeakReference(GCHandle.FromIntPtr((IntPtr)sink).Target)))();
 			Module1.dotNetEventDelete(sink);
 			GC.Collect();
