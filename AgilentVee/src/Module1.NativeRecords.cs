@@ -8,8 +8,8 @@ using vee = Veemix85.VeeDefs.vee;
 
 internal partial class Module1
 {
-	// The C runtime, declared like _get_osfhandle in Module1.5.cs. Sizes are size_t, which is
-	// 64 bits here.
+	// The C runtime, declared like _get_osfhandle in Module1.FilesFindAndFunctionBrowser.cs.
+	// Sizes are size_t, which is 64 bits here.
 	[DllImport("msvcrt.dll", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe void* malloc(ulong size);
 
