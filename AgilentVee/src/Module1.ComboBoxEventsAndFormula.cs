@@ -30,7 +30,7 @@ internal partial class Module1
 		if (iCommandBarManager != null && iCommandBarManager.Toolbars != null)
 		{
 			// This flag marks the first toolbar that gets docked while the links are being shown.
-			bool flag = true;
+			bool firstToolbar = true;
 			foreach (ICommandBarToolBar toolbar in iCommandBarManager.Toolbars)
 			{
 				foreach (ICommandLink commandLink in toolbar.CommandLinks)
@@ -41,10 +41,10 @@ internal partial class Module1
 				{
 					// Only the first toolbar docked is placed on a new row. Every later toolbar is
 					// docked with false, so it shares that row.
-					toolbar.DockTo(ToolBarDockPosition.Top, 1, 0, flag);
-					if (flag)
+					toolbar.DockTo(ToolBarDockPosition.Top, 1, 0, firstToolbar);
+					if (firstToolbar)
 					{
-						flag = false;
+						firstToolbar = false;
 					}
 				}
 			}
@@ -54,7 +54,7 @@ internal partial class Module1
 	internal static void SetupCallableServerWindow()
 	{
 		CloseAllToolWindows();
-		List<ICommandBarToolBar> list = new List<ICommandBarToolBar>();
+		List<ICommandBarToolBar> toolbarsToRemove = new List<ICommandBarToolBar>();
 		ICommandBarManager iCommandBarManager = (ICommandBarManager)ServiceManager.Instance.GetService(typeof(SCommandBarManager));
 		if (iCommandBarManager != null)
 		{
@@ -74,17 +74,17 @@ internal partial class Module1
 				{
 					if (toolbar.Name == "Tools")
 					{
-						List<ICommandLink> list2 = new List<ICommandLink>();
+						List<ICommandLink> linksToRemove = new List<ICommandLink>();
 						foreach (ICommandLink commandLink2 in toolbar.CommandLinks)
 						{
 							// Only these four commands are taken off the Tools toolbar. The
 							// toolbar itself stays registered but is hidden.
 							if (commandLink2.Command.FullName == "File.DefaultPreferences" || commandLink2.Command.FullName == "IO.InstrumentManager" || commandLink2.Command.FullName == "Device.FunctionObjectBrowser" || commandLink2.Command.FullName == "View.DockableMiniMap")
 							{
-								list2.Add(commandLink2);
+								linksToRemove.Add(commandLink2);
 							}
 						}
-						foreach (ICommandLink item in list2)
+						foreach (ICommandLink item in linksToRemove)
 						{
 							// Links are removed in a second pass because removing them from
 							// CommandLinks while enumerating it would invalidate the enumerator.
@@ -103,9 +103,9 @@ internal partial class Module1
 					// Every toolbar other than Tools, Debug and Watch Window is collected and then
 					// removed by name after the loop ends. Removing them inside the foreach would
 					// change the collection being enumerated.
-					list.Add(toolbar);
+					toolbarsToRemove.Add(toolbar);
 				}
-				foreach (ICommandBarToolBar item2 in list)
+				foreach (ICommandBarToolBar item2 in toolbarsToRemove)
 				{
 					iCommandBarManager.Toolbars.RemoveToolBar(item2.Name);
 				}
@@ -129,9 +129,9 @@ internal partial class Module1
 
 	internal unsafe static void ShowCallableServerWindow(bool doShow)
 	{
-		IntPtr intPtr = new IntPtr(SWindowManager_ApplicationWindowHandle());
+		IntPtr windowHandle = new IntPtr(SWindowManager_ApplicationWindowHandle());
 		// Nothing is done when the application window handle is zero.
-		if (intPtr != IntPtr.Zero)
+		if (windowHandle != IntPtr.Zero)
 		{
 			if (doShow)
 			{
@@ -140,24 +140,24 @@ internal partial class Module1
 				// links are hidden.
 				SetAllCommandLinksInToolbarsVisibleProperty(true);
 				// The value 5 is the Win32 SW_SHOW command. The 0 in the branch below is SW_HIDE.
-				Agilent.Vee.Win32Interop.Win32NativeMethods.ShowWindow(intPtr, 5);
+				Agilent.Vee.Win32Interop.Win32NativeMethods.ShowWindow(windowHandle, 5);
 			}
 			else
 			{
 				CloseAllToolWindows();
 				SetAllCommandLinksInToolbarsVisibleProperty(false);
-				Agilent.Vee.Win32Interop.Win32NativeMethods.ShowWindow(intPtr, 0);
+				Agilent.Vee.Win32Interop.Win32NativeMethods.ShowWindow(windowHandle, 0);
 			}
 		}
 	}
 
 	internal unsafe static void SetCallableServerMainFormTitle(sbyte* title)
 	{
-		IntPtr intPtr = new IntPtr(SWindowManager_ApplicationWindowHandle());
-		if (intPtr != IntPtr.Zero)
+		IntPtr windowHandle = new IntPtr(SWindowManager_ApplicationWindowHandle());
+		if (windowHandle != IntPtr.Zero)
 		{
 			// title is read as a null-terminated ANSI string.
-			Agilent.Vee.Win32Interop.Win32NativeMethods.SetWindowText(intPtr, new string(title));
+			Agilent.Vee.Win32Interop.Win32NativeMethods.SetWindowText(windowHandle, new string(title));
 		}
 	}
 
