@@ -163,15 +163,12 @@ internal partial class Module1
 
 	internal unsafe static void* DotNetComboBoxCreate(void** pHandle, void* parentHandle, void* viewId, int a, int b, int c, int d)
 	{
-		IntPtr intPtr = new IntPtr(viewId);
-		IntPtr intPtr2 = new IntPtr(parentHandle);
-		Agilent.Vee.UIControls.DotNetComboBox dotNetComboBox = new Agilent.Vee.UIControls.DotNetComboBox(intPtr, intPtr2, a, b, c, d);
+		Agilent.Vee.UIControls.DotNetComboBox dotNetComboBox = new Agilent.Vee.UIControls.DotNetComboBox(new IntPtr(viewId), new IntPtr(parentHandle), a, b, c, d);
 		*pHandle = dotNetComboBox.Handle.ToPointer();
 		// The GCHandle keeps the combo box reachable while only native code holds a reference to
 		// it. The returned pointer is the handle value that every other DotNetComboBox* function
 		// converts back with (GCHandle)(IntPtr).
-		IntPtr intPtr3 = GCHandle.ToIntPtr(GCHandle.Alloc(dotNetComboBox));
-		return intPtr3.ToPointer();
+		return GCHandle.ToIntPtr(GCHandle.Alloc(dotNetComboBox)).ToPointer();
 	}
 
 	internal unsafe static void* DotNetComboBoxGetHandle(void* aDotNetControl)
@@ -201,7 +198,7 @@ internal partial class Module1
 		// native caller unaffected.
 		try
 		{
-			((Control)(Agilent.Vee.UIControls.DotNetComboBox)target).SetBounds(a, b, c, d);
+			((Agilent.Vee.UIControls.DotNetComboBox)target).SetBounds(a, b, c, d);
 		}
 		catch (Exception)
 		{
@@ -236,8 +233,7 @@ internal partial class Module1
 		try
 		{
 			Agilent.Vee.UIControls.DotNetComboBox dotNetComboBox = (Agilent.Vee.UIControls.DotNetComboBox)((GCHandle)(IntPtr)aComboBox).Target;
-			string text2 = new string(text);
-			dotNetComboBox.Items.Add(text2);
+			dotNetComboBox.Items.Add(new string(text));
 		}
 		catch (Exception)
 		{
@@ -253,8 +249,7 @@ internal partial class Module1
 		try
 		{
 			Agilent.Vee.UIControls.DotNetComboBox dotNetComboBox = (Agilent.Vee.UIControls.DotNetComboBox)((GCHandle)(IntPtr)aComboBox).Target;
-			string text2 = new string(text);
-			dotNetComboBox.SelectedItem = text2;
+			dotNetComboBox.SelectedItem = new string(text);
 		}
 		catch (Exception)
 		{
@@ -277,7 +272,7 @@ internal partial class Module1
 		Font font = Font.FromHfont(new IntPtr(hFont));
 		try
 		{
-			((Control)(Agilent.Vee.UIControls.DotNetComboBox)target).Font = font;
+			((Agilent.Vee.UIControls.DotNetComboBox)target).Font = font;
 		}
 		catch (Exception)
 		{
@@ -293,9 +288,7 @@ internal partial class Module1
 		object target = ((GCHandle)(IntPtr)aComboBox).Target;
 		try
 		{
-			Agilent.Vee.UIControls.DotNetComboBox obj = (Agilent.Vee.UIControls.DotNetComboBox)target;
-			bool enabled = !readOnly;
-			((Control)obj).Enabled = enabled;
+			((Agilent.Vee.UIControls.DotNetComboBox)target).Enabled = !readOnly;
 		}
 		catch (Exception)
 		{
