@@ -331,20 +331,16 @@ internal partial class Module1
 	internal unsafe static void* dotNetEventNew(sbyte* pszVarName, void* idNPort, void* pAssemTypeInfopType, IUnknown* pIUnknown, int nEventHandlers, sbyte** eventHandlerNames)
 	{
 		string varName = new string(pszVarName);
-		string[] array = new string[nEventHandlers];
+		string[] handlerNames = new string[nEventHandlers];
 		// nEventHandlers must not exceed the length of eventHandlerNames, and each name must be a
 		// null-terminated string.
 		for (int i = 0; i < nEventHandlers; i++)
 		{
-			array[i] = new string(eventHandlerNames[i]);
+			handlerNames[i] = new string(eventHandlerNames[i]);
 		}
-		IntPtr intPtr = new IntPtr(idNPort);
-		IntPtr intPtr2 = new IntPtr(pAssemTypeInfopType);
-		IntPtr intPtr3 = new IntPtr(pIUnknown);
 		// The sink is pinned by a GCHandle, and this returns that handle value. dotNetEventDelete
 		// takes the same value.
-		IntPtr intPtr4 = GCHandle.ToIntPtr(GCHandle.Alloc(new Agilent.Vee.UIControls.DotNetEvent(varName, intPtr, intPtr2, intPtr3, nEventHandlers, array)));
-		return intPtr4.ToPointer();
+		return GCHandle.ToIntPtr(GCHandle.Alloc(new Agilent.Vee.UIControls.DotNetEvent(varName, new IntPtr(idNPort), new IntPtr(pAssemTypeInfopType), new IntPtr(pIUnknown), nEventHandlers, handlerNames))).ToPointer();
 	}
 
 	internal unsafe static void dotNetEventDelete(void* pEventSink)
@@ -395,9 +391,9 @@ internal partial class Module1
 		{
 			try
 			{
-				Agilent.Vee.UIControls.DotNetEvent obj = (Agilent.Vee.UIControls.DotNetEvent)target;
+				Agilent.Vee.UIControls.DotNetEvent dotNetEvent = (Agilent.Vee.UIControls.DotNetEvent)target;
 				string varName = new string(pszName);
-				obj.Disconnect(varName);
+				dotNetEvent.Disconnect(varName);
 			}
 			catch (Exception)
 			{
@@ -421,12 +417,12 @@ internal partial class Module1
 			{
 				Agilent.Vee.UIControls.DotNetEvent dotNetEvent = (Agilent.Vee.UIControls.DotNetEvent)target;
 				string varName = new string(pszName);
-				string[] array = new string[nEventHandlers];
+				string[] handlerNames = new string[nEventHandlers];
 				for (int i = 0; i < nEventHandlers; i++)
 				{
-					array[i] = new string(eventHandlerNames[i]);
+					handlerNames[i] = new string(eventHandlerNames[i]);
 				}
-				dotNetEvent.AddEventHandlers(varName, nEventHandlers, array);
+				dotNetEvent.AddEventHandlers(varName, nEventHandlers, handlerNames);
 			}
 			catch (Exception)
 			{
