@@ -434,12 +434,9 @@ internal partial class Module1
 
 	internal unsafe static void* GetDotNetFormulaBox(void** pHandle, void* parentHandle, void* viewId, int a, int b, int c, int d, bool showHScrollBar, bool textOnly, bool isModal, bool ignoreInput)
 	{
-		IntPtr intPtr = new IntPtr(viewId);
-		IntPtr intPtr2 = new IntPtr(parentHandle);
-		Agilent.Vee.UIControls.DotNetFormulaBox dotNetFormulaBox = new Agilent.Vee.UIControls.DotNetFormulaBox(intPtr, intPtr2, a, b, c, d, showHScrollBar, textOnly, isModal, ignoreInput);
+		Agilent.Vee.UIControls.DotNetFormulaBox dotNetFormulaBox = new Agilent.Vee.UIControls.DotNetFormulaBox(new IntPtr(viewId), new IntPtr(parentHandle), a, b, c, d, showHScrollBar, textOnly, isModal, ignoreInput);
 		*pHandle = dotNetFormulaBox.Handle.ToPointer();
-		IntPtr intPtr3 = GCHandle.ToIntPtr(GCHandle.Alloc(dotNetFormulaBox));
-		return intPtr3.ToPointer();
+		return GCHandle.ToIntPtr(GCHandle.Alloc(dotNetFormulaBox)).ToPointer();
 	}
 
 	internal unsafe static void SetDotNetFormulaFont(void* aTextBox, void* hFont)
@@ -564,8 +561,7 @@ internal partial class Module1
 				Agilent.Vee.UIControls.DotNetFormulaBox dotNetFormulaBox = (Agilent.Vee.UIControls.DotNetFormulaBox)target;
 				dotNetFormulaBox.ReadOnly = readOnly;
 				dotNetFormulaBox.BackColor = Color.FromArgb(r, g, b);
-				Color color2 = Color.FromArgb(rText, gText, bText);
-				((ActiproSoftware.SyntaxEditor.SyntaxEditor)dotNetFormulaBox).ForeColor = color2;
+				dotNetFormulaBox.ForeColor = Color.FromArgb(rText, gText, bText);
 			}
 			catch (Exception)
 			{
@@ -618,7 +614,7 @@ internal partial class Module1
 		// This allocates size entries of sizeof(_IntelliPromptMemberListPoolItem) bytes each. The
 		// native caller fills these entries before calling AddIntelliPromptMemberList, which reads
 		// exactly fy of them.
-		fx = (_IntelliPromptMemberListPoolItem*)(void*)malloc((uint)size * (uint)sizeof(_IntelliPromptMemberListPoolItem));
+		fx = (_IntelliPromptMemberListPoolItem*)malloc((uint)size * (uint)sizeof(_IntelliPromptMemberListPoolItem));
 		fw = fx;
 	}
 
@@ -629,7 +625,7 @@ internal partial class Module1
 		if (aTextBox != null && fx != null)
 		{
 			IntelliPromptMemberListItem intelliPromptMemberListItem = null;
-			_IntelliPromptMemberListPoolItem* ptr = null;
+			_IntelliPromptMemberListPoolItem* poolItem = null;
 			object target = ((GCHandle)(IntPtr)aTextBox).Target;
 			try
 			{
@@ -639,22 +635,21 @@ internal partial class Module1
 				SortedDictionary<string, IntelliPromptMemberListItem> sortedDictionary = new SortedDictionary<string, IntelliPromptMemberListItem>(StringComparer.CurrentCultureIgnoreCase);
 				for (int i = 0; i < fy; i++)
 				{
-					IntelliPrompt intelliPrompt = ((ActiproSoftware.SyntaxEditor.SyntaxEditor)dotNetFormulaBox).IntelliPrompt;
 					int index = i * sizeof(_IntelliPromptMemberListPoolItem);
 					// Each pool entry is read at a stride of the entry's size. This stride must
 					// match the per-entry size used by the malloc in SetupIntelliPromptMemberListPool.
-					ptr = (_IntelliPromptMemberListPoolItem*)((long)fx + index);
+					poolItem = (_IntelliPromptMemberListPoolItem*)((long)fx + index);
 					// The description is escaped because IntelliPrompt renders it as markup. A raw
 					// "<" or "&" in a description would otherwise be read as markup.
-					string description = IntelliPrompt.EscapeMarkupText(new string(ptr->pDescription));
-					sbyte* parameterList = ptr->pParamterList;
+					string description = IntelliPrompt.EscapeMarkupText(new string(poolItem->pDescription));
+					sbyte* parameterList = poolItem->pParamterList;
 					if (parameterList != null)
 					{
-						intelliPromptMemberListItem = new IntelliPromptMemberListItem(new string(ptr->pName), ptr->imageIndex, description, new string(parameterList), null);
+						intelliPromptMemberListItem = new IntelliPromptMemberListItem(new string(poolItem->pName), poolItem->imageIndex, description, new string(parameterList), null);
 					}
 					else
 					{
-						intelliPromptMemberListItem = new IntelliPromptMemberListItem(new string(ptr->pName), ptr->imageIndex, description);
+						intelliPromptMemberListItem = new IntelliPromptMemberListItem(new string(poolItem->pName), poolItem->imageIndex, description);
 					}
 					try
 					{
@@ -666,12 +661,12 @@ internal partial class Module1
 					}
 					catch (ArgumentException)
 					{
-						IntelliPromptMemberListItem intelliPromptMemberListItem2 = sortedDictionary[intelliPromptMemberListItem.Text];
+						IntelliPromptMemberListItem storedItem = sortedDictionary[intelliPromptMemberListItem.Text];
 						// Duplicate names are resolved by rule. Keys compare case-insensitively,
 						// so "Sin" and "sin" collide. The newer item replaces the stored one only
 						// when both have image index 4 or 5 and the new text is shorter, or when
 						// the new item has image index 21. Otherwise the first item kept wins.
-						if ((intelliPromptMemberListItem.ImageIndex == 4 || intelliPromptMemberListItem.ImageIndex == 5) && intelliPromptMemberListItem.ImageIndex == intelliPromptMemberListItem2.ImageIndex && intelliPromptMemberListItem.Text.Length < intelliPromptMemberListItem2.Text.Length)
+						if ((intelliPromptMemberListItem.ImageIndex == 4 || intelliPromptMemberListItem.ImageIndex == 5) && intelliPromptMemberListItem.ImageIndex == storedItem.ImageIndex && intelliPromptMemberListItem.Text.Length < storedItem.Text.Length)
 						{
 							sortedDictionary[intelliPromptMemberListItem.Text] = intelliPromptMemberListItem;
 						}
@@ -682,9 +677,9 @@ internal partial class Module1
 						continue;
 					}
 				}
-				IntelliPromptMemberListItem[] array = new IntelliPromptMemberListItem[sortedDictionary.Count];
-				sortedDictionary.Values.CopyTo(array, 0);
-				((ActiproSoftware.SyntaxEditor.SyntaxEditor)dotNetFormulaBox).IntelliPrompt.MemberList.AddRange(array);
+				IntelliPromptMemberListItem[] items = new IntelliPromptMemberListItem[sortedDictionary.Count];
+				sortedDictionary.Values.CopyTo(items, 0);
+				dotNetFormulaBox.IntelliPrompt.MemberList.AddRange(items);
 			}
 			catch (Exception)
 			{
@@ -706,7 +701,6 @@ internal partial class Module1
 			try
 			{
 				Agilent.Vee.UIControls.DotNetFormulaBox dotNetFormulaBox = (Agilent.Vee.UIControls.DotNetFormulaBox)target;
-				IntelliPrompt intelliPrompt = ((ActiproSoftware.SyntaxEditor.SyntaxEditor)dotNetFormulaBox).IntelliPrompt;
 				// The info text is escaped for the same markup reason as member list descriptions.
 				// Each call adds one more entry to ParameterInfo.Info.
 				text = IntelliPrompt.EscapeMarkupText(new string(itemDesc));
