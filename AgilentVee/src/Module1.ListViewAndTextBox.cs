@@ -67,7 +67,6 @@ internal partial class Module1
         try
         {
             dotNetFormulaBox = (DotNetFormulaBox)dotNetObj;
-            var member = dotNetFormulaBox.IntelliPrompt;
             // The description is escaped so that markup characters in the native text show
             // literally instead of being read as IntelliPrompt markup.
             dotNetFormulaBox.IntelliPrompt.MemberList.SelectedItem.Description = ActiproSoftware.SyntaxEditor.IntelliPrompt.EscapeMarkupText(new string(itemDesc));
@@ -83,11 +82,9 @@ internal partial class Module1
     /// <param name="viewId">Pointer to an ICanvasListView object on the C++ side</param> 
     unsafe internal static void* GetDotNetListView(void** pHandle, void* parentHandle, void* viewId, int a, int b, int c, int d, bool showHScrollBar)
     {
-        IntPtr i = (IntPtr)viewId;
-
         // The control is created directly as a child of the native parent window. a, b, c and d
         // are handed unchanged to the control's constructor.
-        DotNetListView listViewBox = new DotNetListView(i, (IntPtr)parentHandle, a, b, c, d, showHScrollBar);
+        DotNetListView listViewBox = new DotNetListView((IntPtr)viewId, (IntPtr)parentHandle, a, b, c, d, showHScrollBar);
 
         *pHandle = listViewBox.Handle.ToPointer();
         // The allocated handle keeps the list view reachable until ReleaseDotNetObject frees it.
@@ -410,15 +407,15 @@ internal partial class Module1
             return;
         }
         GCHandle hndl = (GCHandle)(IntPtr)aListView;
-        DotNetListView dotNetFormulaBox = (DotNetListView)hndl.Target;
+        DotNetListView dotNetListView = (DotNetListView)hndl.Target;
         try
         {
             // ReadOnly is set before BuildColors so that the rebuilt colours reflect the new
             // state.
-            dotNetFormulaBox.ReadOnly = readOnly;
-            dotNetFormulaBox.BuildColors();
-            dotNetFormulaBox.BorderStyle = BorderStyle.Fixed3D;
-            dotNetFormulaBox.Invalidate();
+            dotNetListView.ReadOnly = readOnly;
+            dotNetListView.BuildColors();
+            dotNetListView.BorderStyle = BorderStyle.Fixed3D;
+            dotNetListView.Invalidate();
         }
         catch (Exception e)
         {
@@ -432,10 +429,10 @@ internal partial class Module1
             return;
         }
         GCHandle hndl = (GCHandle)(IntPtr)aListView;
-        DotNetListView dotNetFormulaBox = (DotNetListView)hndl.Target;
+        DotNetListView dotNetListView = (DotNetListView)hndl.Target;
         try
         {
-            dotNetFormulaBox.UpdateColors(backColorIdx, foreColorIdx, hlBackColorIdx, hlForeColorIdx, runBackColorIdx, runForeColorIdx);
+            dotNetListView.UpdateColors(backColorIdx, foreColorIdx, hlBackColorIdx, hlForeColorIdx, runBackColorIdx, runForeColorIdx);
         }
         catch (Exception e)
         {
