@@ -549,9 +549,7 @@ internal partial class Module1
     #region Editor Call
     unsafe internal static void* GetDotNetTextBox(void** pHandle, void* parentHandle, void* viewId, int a, int b, int c, int d, bool showHScrollBar, bool textOnly, bool isModal, bool ignoreInput)
     {
-        IntPtr i = (IntPtr)viewId;
-
-        DotNetTextBox windowTextBox = new DotNetTextBox(i, (IntPtr)parentHandle, a, b, c, d, showHScrollBar, textOnly, isModal, ignoreInput);
+        DotNetTextBox windowTextBox = new DotNetTextBox((IntPtr)viewId, (IntPtr)parentHandle, a, b, c, d, showHScrollBar, textOnly, isModal, ignoreInput);
 
         *pHandle = windowTextBox.Handle.ToPointer();
         // Same ownership rule as the list view: the control stays alive until ReleaseDotNetObject
@@ -690,7 +688,7 @@ internal partial class Module1
         {
             DotNetTextBox dotNetEditorBox = (DotNetTextBox)dotNetObj;
             IntPtr handle = dotNetEditorBox.Handle;
-            IntPtr _result = Win32NativeMethods.SendMessage((IntPtr)handle.ToPointer(), 0x43f, 0, 0);
+            Win32NativeMethods.SendMessage(handle, 0x43f, 0, 0);
 
             FontDialog dialog = new FontDialog();
             dialog.ShowColor = true;
@@ -702,8 +700,7 @@ internal partial class Module1
             if (dialog.ShowDialog() != DialogResult.Cancel)
             {
                 dotNetEditorBox.SelectionFont = dialog.Font;
-                Color Red = dialog.Color;
-                dotNetEditorBox.SelectionColor = Red;
+                dotNetEditorBox.SelectionColor = dialog.Color;
             }
             dialog.Dispose();
         }
@@ -781,7 +778,7 @@ internal partial class Module1
             {
                 IntPtr handle;
                 handle = dotNetFormulaBox.Handle;
-                Win32NativeMethods.SetFocus((IntPtr)handle.ToPointer());
+                Win32NativeMethods.SetFocus(handle);
             }
         }
     }
@@ -851,12 +848,8 @@ internal partial class Module1
             // Each component must be in the range 0 to 255, otherwise FromArgb throws. The
             // exception is swallowed, so ReadOnly and the border are already applied but the
             // colours stay unchanged.
-            Color Red1 = Color.FromArgb(r, g, b);
-            Color Red = Red1;
-            dotNetFormulaBox.BackColor = Red;
-            Color Red2 = Color.FromArgb(rText, gText, bText);
-            Color Black = Red2;
-            dotNetFormulaBox.ForeColor = Black;
+            dotNetFormulaBox.BackColor = Color.FromArgb(r, g, b);
+            dotNetFormulaBox.ForeColor = Color.FromArgb(rText, gText, bText);
         }
         catch (Exception ex)
         {
@@ -876,9 +869,7 @@ internal partial class Module1
             DotNetTextBox dotNetFormulaBox = (DotNetTextBox)dotNetObj;
             // Components outside 0 to 255 make FromArgb throw, which leaves the background
             // unchanged.
-            Color Red2 = Color.FromArgb(r, g, b);
-            Color Red = Red2;
-            dotNetFormulaBox.BackColor = Red;
+            dotNetFormulaBox.BackColor = Color.FromArgb(r, g, b);
         }
         catch (Exception ex)
         {
