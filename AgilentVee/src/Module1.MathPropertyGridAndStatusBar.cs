@@ -232,7 +232,7 @@ internal partial class Module1
     /// keeps precision that a double loses for large values. Example: 7 / 6.2832 ≈ 1.114, which
     /// rounds to 1 turn, leaving 7 - 2π ≈ 0.717.
     /// </summary>
-    internal static double ij(long a64)
+    internal static double ReduceAngle(long a64)
     {
         int factor = 2;
         decimal pi = decimal.Parse("3.1415926535897932384626433832795", CultureInfo.InvariantCulture);
@@ -245,21 +245,21 @@ internal partial class Module1
         return Convert.ToDouble((decimal) (twoPi * fraction));
     }
 
-    internal static double ik(long a64)
+    internal static double Int64Sin(long a64)
     {
-        double d = ij(a64);
+        double d = ReduceAngle(a64);
         return Math.Sin(d);
     }
 
-    internal static double il(long a64)
+    internal static double Int64Cos(long a64)
     {
-        double d = ij(a64);
+        double d = ReduceAngle(a64);
         return Math.Cos(d);
     }
 
-    internal static double im(long a64)
+    internal static double Int64Tan(long a64)
     {
-        double d = ij(a64);
+        double d = ReduceAngle(a64);
         return Math.Tan(d);
     }
 
@@ -267,7 +267,7 @@ internal partial class Module1
     /// Computes ln(a64) as ln(a64 / scale) + ln(scale). Splitting the value keeps each part within
     /// double range with less precision loss. The scale is about the square root of Int64.MaxValue.
     /// </summary>
-    internal static double io(decimal a64)
+    internal static double DecimalLog(decimal a64)
     {
         decimal scale = decimal.Parse("3037000499.9760496922867524030306", CultureInfo.InvariantCulture);
         return (Math.Log(Convert.ToDouble((decimal) (a64 / scale))) + Math.Log(Convert.ToDouble(scale)));
@@ -276,7 +276,7 @@ internal partial class Module1
     /// <summary>
     /// Computes asinh(a64) as ln(x + sqrt(x² + 1)), using odd symmetry for negative inputs.
     /// </summary>
-    internal static double ip(long a64)
+    internal static double Int64Asinh(long a64)
     {
         long minValue = -9223372036854775808L;
         double log2 = Math.Log(2.0);
@@ -298,7 +298,7 @@ internal partial class Module1
         // used instead.
         if (absolute > 3037000499L)
         {
-            value = io((decimal) absolute) + Math.Log(2.0);
+            value = DecimalLog((decimal) absolute) + Math.Log(2.0);
         }
         else
         {
@@ -316,7 +316,7 @@ internal partial class Module1
     /// Computes acosh(a64) as ln(x + sqrt(x-1)·sqrt(x+1)). Above 2^32 it uses the approximation
     /// ln(2x). Inputs below 1 make the square roots NaN.
     /// </summary>
-    internal static double iq(long a64)
+    internal static double Int64Acosh(long a64)
     {
         double value;
         if (a64 > 0x100000000L)
@@ -341,16 +341,16 @@ internal partial class Module1
         switch ((op - 0x1a))
         {
             case 0:
-                return Math.Sin(ij(source));
+                return Math.Sin(ReduceAngle(source));
 
             case 1:
-                return Math.Cos(ij(source));
+                return Math.Cos(ReduceAngle(source));
 
             case 2:
-                return Math.Tan(ij(source));
+                return Math.Tan(ReduceAngle(source));
 
             case 3:
-                return (1.0 / Math.Tan(ij(source)));
+                return (1.0 / Math.Tan(ReduceAngle(source)));
 
             case 4:
             case 5:
@@ -364,10 +364,10 @@ internal partial class Module1
                 break;
 
             case 13:
-                return ip(source);
+                return Int64Asinh(source);
 
             case 14:
-                return iq(source);
+                return Int64Acosh(source);
         }
         return -1.0;
     }
