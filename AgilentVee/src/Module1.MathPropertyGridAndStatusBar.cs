@@ -247,20 +247,17 @@ internal partial class Module1
 
     internal static double Int64Sin(long a64)
     {
-        double d = ReduceAngle(a64);
-        return Math.Sin(d);
+        return Math.Sin(ReduceAngle(a64));
     }
 
     internal static double Int64Cos(long a64)
     {
-        double d = ReduceAngle(a64);
-        return Math.Cos(d);
+        return Math.Cos(ReduceAngle(a64));
     }
 
     internal static double Int64Tan(long a64)
     {
-        double d = ReduceAngle(a64);
-        return Math.Tan(d);
+        return Math.Tan(ReduceAngle(a64));
     }
 
     /// <summary>
