@@ -20,8 +20,6 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int StrtoInt64(sbyte* str, long* result)
     {
-        long ja = 0x7fffffffffffffffL;
-        long jb = -9223372036854775808L;
         sbyte* end = str;
         while (end[0] != 0)
         {
@@ -118,10 +116,10 @@ internal partial class Module1
         }
         else
         {
-            decimal maxValue = (decimal) ja;
+            decimal maxValue = (decimal) long.MaxValue;
             // The range is checked on the decimal before conversion, so out-of-range input such as
             // 9223372036854775808 returns 0 instead of throwing.
-            if ((value > maxValue) || (value < ((decimal) jb)))
+            if ((value > maxValue) || (value < ((decimal) long.MinValue)))
             {
                 flag = false;
             }
@@ -275,7 +273,7 @@ internal partial class Module1
     /// </summary>
     internal static double Int64Asinh(long a64)
     {
-        long minValue = -9223372036854775808L;
+        long minValue = long.MinValue;
         double log2 = Math.Log(2.0);
         // Int64.MinValue cannot be negated in long, so its magnitude is taken through decimal and
         // the result is negated at the end.
@@ -377,8 +375,8 @@ internal partial class Module1
     internal static unsafe int Int64SumFunc(long* arrayData, long* arraySum, int arrayLength)
     {
         int zero = 0;
-        long maxValue = 0x7fffffffffffffffL;
-        long minValue = -9223372036854775808L;
+        long maxValue = long.MaxValue;
+        long minValue = long.MinValue;
         decimal sum = zero;
         int remaining = arrayLength;
         while (0 < remaining)
@@ -403,8 +401,8 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int Int64MathFunc(int aFunc, long source, long operand, long* target)
     {
-        long maxValue = 0x7fffffffffffffffL;
-        long minValue = -9223372036854775808L;
+        long maxValue = long.MaxValue;
+        long minValue = long.MinValue;
         switch (aFunc)
         {
             case 100:
