@@ -232,15 +232,14 @@ internal partial class Module1
     /// </summary>
     internal static double ReduceAngle(long a64)
     {
-        int factor = 2;
         decimal pi = decimal.Parse("3.1415926535897932384626433832795", CultureInfo.InvariantCulture);
-        decimal twoPi = factor * pi;
+        decimal twoPi = 2 * pi;
         decimal turns = Convert.ToDecimal(a64) / twoPi;
         // Convert.ToInt64 rounds to the nearest whole turn rather than truncating, so the
         // remainder can be negative, down to about -π.
         decimal wholeTurns = Convert.ToInt64(turns);
         decimal fraction = turns - wholeTurns;
-        return Convert.ToDouble((decimal) (twoPi * fraction));
+        return Convert.ToDouble(twoPi * fraction);
     }
 
     internal static double Int64Sin(long a64)
@@ -265,7 +264,7 @@ internal partial class Module1
     internal static double DecimalLog(decimal a64)
     {
         decimal scale = decimal.Parse("3037000499.9760496922867524030306", CultureInfo.InvariantCulture);
-        return (Math.Log(Convert.ToDouble((decimal) (a64 / scale))) + Math.Log(Convert.ToDouble(scale)));
+        return (Math.Log(Convert.ToDouble(a64 / scale)) + Math.Log(Convert.ToDouble(scale)));
     }
 
     /// <summary>
@@ -281,7 +280,7 @@ internal partial class Module1
         {
             decimal magnitude = -((decimal) minValue);
             decimal scale = decimal.Parse("3037000499.9760496922867524030306", CultureInfo.InvariantCulture);
-            return -(log2 + (Math.Log(Convert.ToDouble((decimal) (magnitude / scale))) + Math.Log(Convert.ToDouble(scale))));
+            return -(log2 + (Math.Log(Convert.ToDouble(magnitude / scale)) + Math.Log(Convert.ToDouble(scale))));
         }
         long absolute = a64;
         if (a64 < 0L)
@@ -318,13 +317,13 @@ internal partial class Module1
         {
             decimal large = (decimal) a64;
             decimal scale = decimal.Parse("3037000499.9760496922867524030306", CultureInfo.InvariantCulture);
-            value = Math.Log(Convert.ToDouble((decimal) (large / scale))) + Math.Log(Convert.ToDouble(scale));
+            value = Math.Log(Convert.ToDouble(large / scale)) + Math.Log(Convert.ToDouble(scale));
             return (Math.Log(2.0) + value);
         }
         value = a64;
         // Taking the two square roots separately, rather than sqrt(x²-1), keeps the intermediate
         // result from overflowing for large x.
-        return Math.Log((Math.Sqrt((double) (value - 1.0)) * Math.Sqrt((double) (value + 1.0))) + value);
+        return Math.Log((Math.Sqrt(value - 1.0) * Math.Sqrt(value + 1.0)) + value);
     }
 
     /// <summary>
@@ -374,10 +373,9 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int Int64SumFunc(long* arrayData, long* arraySum, int arrayLength)
     {
-        int zero = 0;
         long maxValue = long.MaxValue;
         long minValue = long.MinValue;
-        decimal sum = zero;
+        decimal sum = 0;
         int remaining = arrayLength;
         while (0 < remaining)
         {
