@@ -458,14 +458,12 @@ internal partial class Module1
     /// to it. The returned pointer must later go to ReleaseMiniMapWndHandlePointer, or the window
     /// is never collected. The native window handle is returned through pVeeRealWindowHandle.
     /// </summary>
-    internal static unsafe void* CreateMiniMapWindow(void** pVeeRealWindowHandle, void* parentWindowHandle, void* watchWindowView, int left, int right, int width, int height)
+    internal static unsafe void* CreateMiniMapWindow(void** pVeeRealWindowHandle, void* parentWindowHandle, void* watchWindowView, int left, int top, int width, int height)
     {
         IntPtr hWndParent = (IntPtr) parentWindowHandle;
         IntPtr objectView = (IntPtr) watchWindowView;
         MiniMapWindow window = new MiniMapWindow(hWndParent, objectView);
-        // The second argument to SetBounds is the Y coordinate, even though the parameter here is
-        // named right.
-        window.SetBounds(left, right, width, height, BoundsSpecified.All);
+        window.SetBounds(left, top, width, height, BoundsSpecified.All);
         *pVeeRealWindowHandle = window.Handle.ToPointer();
         // The handle is allocated only after Handle is read, so the window already exists when
         // native code receives the pointer.
@@ -569,11 +567,11 @@ internal partial class Module1
     /// Works like CreateMiniMapWindow, but for a VeePropertyGrid. Release the returned pointer with
     /// ReleaseGCHandlePointer.
     /// </summary>
-    internal static unsafe void* CreateVeePropertyGrid(void** pVeeRealWindowHandle, void* parentWindowHandle, void* propGridSiteView, int left, int right, int width, int height)
+    internal static unsafe void* CreateVeePropertyGrid(void** pVeeRealWindowHandle, void* parentWindowHandle, void* propGridSiteView, int left, int top, int width, int height)
     {
         IntPtr hWndParent = (IntPtr) parentWindowHandle;
         PropertyGrid propGrid = new VeePropertyGrid(hWndParent, (IntPtr) propGridSiteView);
-        propGrid.SetBounds(left, right, width, height, BoundsSpecified.All);
+        propGrid.SetBounds(left, top, width, height, BoundsSpecified.All);
         *pVeeRealWindowHandle = propGrid.Handle.ToPointer();
         IntPtr handlePtr = (IntPtr) GCHandle.Alloc(propGrid);
         return handlePtr.ToPointer();
@@ -599,7 +597,7 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe void SetVeePropertyGridBounds(void* aPropGrid, int a, int b, int c, int d)
+    internal static unsafe void SetVeePropertyGridBounds(void* aPropGrid, int left, int top, int width, int height)
     {
         if (aPropGrid == null)
         {
@@ -611,7 +609,7 @@ internal partial class Module1
         {
             try
             {
-                ((PropertyGrid) target).SetBounds(a, b, c, d, BoundsSpecified.All);
+                ((PropertyGrid) target).SetBounds(left, top, width, height, BoundsSpecified.All);
             }
             catch (Exception)
             {
