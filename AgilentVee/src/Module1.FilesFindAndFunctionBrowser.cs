@@ -125,8 +125,7 @@ internal partial class Module1
         // pointer. The native side must pass this pointer to veezipClose, which frees the handle;
         // without that call the stream and the file stay open.
         GCHandle handle = GCHandle.Alloc(zipStrm);
-        IntPtr intPtr = (IntPtr)handle;
-        return intPtr.ToPointer();
+        return ((IntPtr)handle).ToPointer();
     }
 
     internal static unsafe int veezipRead(void* veezipStreamHandle, void* buffer, uint count)

@@ -467,8 +467,7 @@ internal partial class Module1
         *pVeeRealWindowHandle = window.Handle.ToPointer();
         // The handle is allocated only after Handle is read, so the window already exists when
         // native code receives the pointer.
-        IntPtr handlePtr = (IntPtr) GCHandle.Alloc(window);
-        return handlePtr.ToPointer();
+        return ((IntPtr) GCHandle.Alloc(window)).ToPointer();
     }
 
     internal static unsafe void* GetMiniMapWndHandle(void* aWatchWindow)
@@ -484,8 +483,7 @@ internal partial class Module1
             MiniMapWindow window = (MiniMapWindow) target;
             if (window != null)
             {
-                IntPtr windowHandle = window.Handle;
-                return windowHandle.ToPointer();
+                return window.Handle.ToPointer();
             }
         }
         return null;
@@ -573,8 +571,7 @@ internal partial class Module1
         PropertyGrid propGrid = new VeePropertyGrid(hWndParent, (IntPtr) propGridSiteView);
         propGrid.SetBounds(left, top, width, height, BoundsSpecified.All);
         *pVeeRealWindowHandle = propGrid.Handle.ToPointer();
-        IntPtr handlePtr = (IntPtr) GCHandle.Alloc(propGrid);
-        return handlePtr.ToPointer();
+        return ((IntPtr) GCHandle.Alloc(propGrid)).ToPointer();
     }
 
     internal static unsafe void* GetVeePropertyGridWindowHandle(void* aPropGrid)
@@ -590,8 +587,7 @@ internal partial class Module1
             PropertyGrid grid = (PropertyGrid) target;
             if (grid != null)
             {
-                IntPtr windowHandle = grid.Handle;
-                return windowHandle.ToPointer();
+                return grid.Handle.ToPointer();
             }
         }
         return null;
@@ -763,8 +759,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* CreateProxyClass(void* carrier)
     {
-        IntPtr ptr = (IntPtr) GCHandle.Alloc(new VeePropertyProxy((IntPtr) carrier));
-        return ptr.ToPointer();
+        return ((IntPtr) GCHandle.Alloc(new VeePropertyProxy((IntPtr) carrier))).ToPointer();
     }
 
     internal static unsafe void throwManagedException(sbyte* message)
