@@ -798,8 +798,7 @@ internal partial class Module1
         IWindowManager service = (IWindowManager) ServiceManager.Instance.GetService(typeof(SWindowManager));
         if (service != null)
         {
-            bool flag = service.ToolWindowExists(ToolWindowId.OutputWindow);
-            return flag;
+            return service.ToolWindowExists(ToolWindowId.OutputWindow);
         }
         return false;
     }
@@ -810,8 +809,7 @@ internal partial class Module1
         IWindowManager service = (IWindowManager) ServiceManager.Instance.GetService(typeof(SWindowManager));
         if (service != null)
         {
-            bool flag = service.ToolWindowExists(ToolWindowId.FindResultsWindow);
-            return flag;
+            return service.ToolWindowExists(ToolWindowId.FindResultsWindow);
         }
         return false;
     }
@@ -895,8 +893,7 @@ internal partial class Module1
             {
                 state = 1;
             }
-            byte flag = state;
-            service.ProgressBarVisible = flag != 0;
+            service.ProgressBarVisible = state != 0;
         }
     }
 
@@ -925,8 +922,7 @@ internal partial class Module1
             {
                 state = 1;
             }
-            byte flag = state;
-            service.LocationPanelVisible = flag != 0;
+            service.LocationPanelVisible = state != 0;
         }
     }
 
@@ -955,8 +951,7 @@ internal partial class Module1
             {
                 state = 1;
             }
-            byte flag = state;
-            service.SizePanelVisible = flag != 0;
+            service.SizePanelVisible = state != 0;
         }
     }
 
@@ -985,8 +980,7 @@ internal partial class Module1
             {
                 state = 1;
             }
-            byte flag = state;
-            service.StatusMessageUpdatesEnabled = flag != 0;
+            service.StatusMessageUpdatesEnabled = state != 0;
         }
     }
 
