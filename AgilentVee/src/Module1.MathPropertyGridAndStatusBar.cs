@@ -107,12 +107,12 @@ internal partial class Module1
         }
         pBuff[0] = 0;
         string s = new string(destinationPtr);
-        bool flag = true;
+        bool parsed = true;
         decimal value = 0M;
         // The buffer holds '.' as its decimal point, so it is read with the invariant culture.
         if (!decimal.TryParse(s, NumberStyles.AllowLeadingWhite | NumberStyles.AllowTrailingWhite | NumberStyles.AllowLeadingSign | NumberStyles.AllowTrailingSign | NumberStyles.AllowDecimalPoint | NumberStyles.AllowThousands | NumberStyles.AllowExponent, CultureInfo.InvariantCulture, out value))
         {
-            flag = false;
+            parsed = false;
         }
         else
         {
@@ -121,7 +121,7 @@ internal partial class Module1
             // 9223372036854775808 returns 0 instead of throwing.
             if ((value > maxValue) || (value < ((decimal) long.MinValue)))
             {
-                flag = false;
+                parsed = false;
             }
             else
             {
@@ -131,7 +131,7 @@ internal partial class Module1
             }
         }
         free(destinationPtr);
-        return (flag ? 1 : 0);
+        return (parsed ? 1 : 0);
     }
 
     /// <summary>
@@ -148,7 +148,7 @@ internal partial class Module1
         }
         sbyte* destinationPtr = (sbyte*) malloc((uint) ((end - str) + 1));
         sbyte* pBuff = destinationPtr;
-        bool flag = true;
+        bool parsed = true;
         sbyte* pStr = str;
         if ((pStr[0] >= 0x30))
         {
@@ -175,10 +175,10 @@ internal partial class Module1
         }
         catch (Exception)
         {
-            flag = false;
+            parsed = false;
         }
         free(destinationPtr);
-        return (flag ? 1 : 0);
+        return (parsed ? 1 : 0);
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ internal partial class Module1
         }
         sbyte* destinationPtr = (sbyte*) malloc((uint) ((end - str) + 1));
         sbyte* pBuff = destinationPtr;
-        bool flag = true;
+        bool parsed = true;
         sbyte* pStr = str;
         if ((pStr[0] >= 0x30))
         {
@@ -219,10 +219,10 @@ internal partial class Module1
         }
         catch (Exception)
         {
-            flag = false;
+            parsed = false;
         }
         free(destinationPtr);
-        return (flag ? 1 : 0);
+        return (parsed ? 1 : 0);
     }
 
     /// <summary>
