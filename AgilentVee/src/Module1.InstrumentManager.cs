@@ -12,7 +12,7 @@ internal partial class Module1
         // does nothing, and any return value falls back to a neutral result.
         IMruFiles mru = (IMruFiles)ServiceManager.Instance.GetService(typeof(SMruFiles));
         if (mru != null)
-            mru.Add(new string(name), (sbyte)((isMerge != 0) ? 1 : 0) != 0);
+            mru.Add(new string(name), isMerge != 0);
     }
 
     internal static unsafe void SMruBuiltInDotNetControls_Add(sbyte* name, sbyte* selectorName, sbyte* execarg1, sbyte* execarg2)
@@ -226,9 +226,7 @@ internal partial class Module1
         IInstrumentManagerInternal manager = (IInstrumentManagerInternal)ServiceManager.Instance.GetService(typeof(SInstrumentManagerInternal));
         if (manager != null)
         {
-            IntPtr param2 = (IntPtr)param;
-            IntPtr hItem2 = (IntPtr)hItem;
-            manager.RaiseSetItemEvent(new string(name), param2, hItem2, iImageIndex);
+            manager.RaiseSetItemEvent(new string(name), (IntPtr)param, (IntPtr)hItem, iImageIndex);
         }
     }
 
