@@ -677,7 +677,7 @@ internal unsafe partial class Module1
 		{
 			sbyte* copyStart;
 			//--- Copy the content of managed string
-			IntPtr hGlobal = (IntPtr)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(managedStr);
+			IntPtr hGlobal = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(managedStr);
 			int managedStrSize;
 			// If the ANSI conversion yields a zero handle, the method returns null even for a
 			// non-empty string.
@@ -763,7 +763,7 @@ internal unsafe partial class Module1
 		{
 			sbyte* copyStart;
 			//--- Copy the content of managed string
-			IntPtr hGlobal = (IntPtr)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(managedStr);
+			IntPtr hGlobal = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(managedStr);
 
 			if (hGlobal != IntPtr.Zero)
 			{
