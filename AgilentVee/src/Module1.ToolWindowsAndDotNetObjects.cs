@@ -205,16 +205,15 @@ internal unsafe partial class Module1
             return 0;
     }
     /// <summary>
-    /// The parameter name does not match the event; the value is passed straight on as the board
-    /// number.
+    /// The value is passed straight on as the board number.
     /// </summary>
-    internal static void SInstrumentManagerInternal_RaiseIOInterfaceEditSetBoardNumberEvent(int busType)
+    internal static void SInstrumentManagerInternal_RaiseIOInterfaceEditSetBoardNumberEvent(int boardNumber)
     {
     
             IInstrumentManagerInternal instrumentManagerInternal = (IInstrumentManagerInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SInstrumentManagerInternal));
             if (instrumentManagerInternal != null)
             {
-                instrumentManagerInternal.RaiseIOInterfaceEditSetBoardNumberEvent(busType);
+                instrumentManagerInternal.RaiseIOInterfaceEditSetBoardNumberEvent(boardNumber);
             }
         
     }
