@@ -357,8 +357,7 @@ internal unsafe partial class Module1
             IProfilerInternal iProfilerInternal = (IProfilerInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SProfilerInternal));
             if (iProfilerInternal != null)
             {
-                IntPtr nptrtagUF = (IntPtr)tagUF;
-                iProfilerInternal.SetProfilerData(new string(data), row, column, image, nptrtagUF);
+                iProfilerInternal.SetProfilerData(new string(data), row, column, image, (IntPtr)tagUF);
             }
         
     }
@@ -848,8 +847,7 @@ internal unsafe partial class Module1
 		IWatchWindowInternal iWatchWindowInternal = (IWatchWindowInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SWatchWindowInternal));
 		if (iWatchWindowInternal != null)
 		{
-			IntPtr nptaTreeNode = (IntPtr)aTreeNode;
-			iWatchWindowInternal.ExpandNode(aTreeGridView, nptaTreeNode);
+			iWatchWindowInternal.ExpandNode(aTreeGridView, (IntPtr)aTreeNode);
 		}
 	}
 
@@ -881,8 +879,7 @@ internal unsafe partial class Module1
 		IWatchWindowInternal iWatchWindowInternal = (IWatchWindowInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SWatchWindowInternal));
 		if (iWatchWindowInternal != null)
 		{
-			IntPtr nptaTreeNode = (IntPtr)aTreeNode;
-			return iWatchWindowInternal.GetNumberChildNodes(nptaTreeNode);
+			return iWatchWindowInternal.GetNumberChildNodes((IntPtr)aTreeNode);
 		}
 		return 0;
 	}
@@ -902,8 +899,7 @@ internal unsafe partial class Module1
 		IWatchWindowInternal iWatchWindowInternal = (IWatchWindowInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SWatchWindowInternal));
 		if (iWatchWindowInternal != null)
 		{
-			IntPtr nptaTreeNode = (IntPtr)aTreeNode;
-			iWatchWindowInternal.ModifyTreeNode(nptaTreeNode, new string(newValue), new string(newType), newReadOnly);
+			iWatchWindowInternal.ModifyTreeNode((IntPtr)aTreeNode, new string(newValue), new string(newType), newReadOnly);
 		}
 	}
 
@@ -920,8 +916,7 @@ internal unsafe partial class Module1
 		IWatchWindowInternal iWatchWindowInternal = (IWatchWindowInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SWatchWindowInternal));
 		if (iWatchWindowInternal != null)
 		{
-			IntPtr nptaTreeNode = (IntPtr)aTreeNode;
-			iWatchWindowInternal.ModifyChildNodeValueByIndex(nptaTreeNode, new string(newValue), index);
+			iWatchWindowInternal.ModifyChildNodeValueByIndex((IntPtr)aTreeNode, new string(newValue), index);
 		}
 	}
 
@@ -937,8 +932,7 @@ internal unsafe partial class Module1
 		IWatchWindowInternal iWatchWindowInternal = (IWatchWindowInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SWatchWindowInternal));
 		if (iWatchWindowInternal != null)
 		{
-			IntPtr nptaTreeNode = (IntPtr)aTreeNode;
-			iWatchWindowInternal.ModifyTreeNodeName(nptaTreeNode, new string(newName));
+			iWatchWindowInternal.ModifyTreeNodeName((IntPtr)aTreeNode, new string(newName));
 		}
 	}
 
@@ -990,14 +984,12 @@ internal unsafe partial class Module1
 		AssemblyReflector aref = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
 
 		IWatchWindowInternal iWatchWindowInternal;
-		IntPtr nptpIUnk = (IntPtr)pIUnk;
-		ArrayList properties = aref.GetDotNetObjectPropertiesFromNativeInterface(nptpIUnk);
+		ArrayList properties = aref.GetDotNetObjectPropertiesFromNativeInterface((IntPtr)pIUnk);
 
 		iWatchWindowInternal = (IWatchWindowInternal) Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(SWatchWindowInternal));
 		if (iWatchWindowInternal != null)
 		{
-			IntPtr nptaExistingVeeTreeNode = (IntPtr)aExistingVeeTreeNode;
-			iWatchWindowInternal.ModifyDotNetObject(aTreeGridView, nptaExistingVeeTreeNode, properties);
+			iWatchWindowInternal.ModifyDotNetObject(aTreeGridView, (IntPtr)aExistingVeeTreeNode, properties);
 		}
 	}
 
