@@ -32,10 +32,10 @@ internal partial class Module1
     /// </summary>
     internal unsafe static sbyte* WatchWindowGetValueOfDotNetObject(void* pIUnk, sbyte* restOfPath, sbyte* pathSeparator)
     {
-        string restOfPath2 = new string(restOfPath);
-        string pathSeparator2 = new string(pathSeparator);
+        string restOfPathText = new string(restOfPath);
+        string pathSeparatorText = new string(pathSeparator);
         System.IntPtr unknownPtr = (System.IntPtr)pIUnk;
-        string dotNetObjValue = Agilent.Vee.Vee2NetInterop.Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector().GetValueFromDotNetObject(unknownPtr, restOfPath2, pathSeparator2);
+        string dotNetObjValue = Agilent.Vee.Vee2NetInterop.Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector().GetValueFromDotNetObject(unknownPtr, restOfPathText, pathSeparatorText);
         if (dotNetObjValue != null)
             return MarshalAndCopyStringToAnsi(dotNetObjValue); 
         return null;
