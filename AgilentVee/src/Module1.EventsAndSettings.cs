@@ -95,8 +95,7 @@ internal partial class Module1
 		Agilent.Vee.Ide.Services.IPropertiesWindowInternal PropWinInternal = (Agilent.Vee.Ide.Services.IPropertiesWindowInternal)Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(Agilent.Vee.Ide.Services.SPropertiesWindowInternal));
 		if (object.ReferenceEquals(PropWinInternal, null))
 			return;
-		System.IntPtr sp = new System.IntPtr(carrier);
-		PropWinInternal.RaiseUpdateCarrierRClickContextProperty(sp);
+		PropWinInternal.RaiseUpdateCarrierRClickContextProperty(new System.IntPtr(carrier));
 	}
 	internal static void SPropertiesWindowInternal_SetFocusToDefaultProperty()
 	{
@@ -216,8 +215,7 @@ internal partial class Module1
 		if (object.ReferenceEquals(currentProject, null))
 			return;
 		Agilent.Vee.Services.IUserFunctionLibraryInternal UFLibInternal = (Agilent.Vee.Services.IUserFunctionLibraryInternal)currentProject.CodeModel.LocalUserFunctionLibrary;
-		System.IntPtr sp = new System.IntPtr(newUF);
-		UFLibInternal.RaiseLocalUserFunctionAddedEvent(sp);
+		UFLibInternal.RaiseLocalUserFunctionAddedEvent(new System.IntPtr(newUF));
 	}
 	internal static unsafe void SCodeModel_LocalUserFunctionDeletedFromLibrary(void* deletingUF, void* project)
 	{
@@ -237,8 +235,7 @@ internal partial class Module1
 		UFLibInternal = (Agilent.Vee.Services.IUserFunctionLibraryInternal)currentProject.CodeModel.LocalUserFunctionLibrary;
 		if (object.ReferenceEquals(UFLibInternal, null))
 			return;
-		System.IntPtr sp = new System.IntPtr(deletingUF);
-		UFLibInternal.RaiseLocalUserFunctionDeletedEvent(sp);
+		UFLibInternal.RaiseLocalUserFunctionDeletedEvent(new System.IntPtr(deletingUF));
 	}
 	/// <summary>
 	/// The native device pointer is mapped back to its managed object before that object is told
@@ -355,11 +352,7 @@ internal partial class Module1
 		Agilent.Vee.Services.IHttpServerInternal httpServerInternal = (Agilent.Vee.Services.IHttpServerInternal)Agilent.Vee.Services.ServiceManager.Instance.GetService(typeof(Agilent.Vee.ObjectModel.SHttpServer));
 		if (object.ReferenceEquals(httpServerInternal, null))
 			return;
-		var ts = new string(timestamp);
-		var nm = new string(clientName);
-		var ip = new string(clientIp);
-		var murl = new string(url);
-		var e = new Agilent.Vee.ObjectModel.HttpProcessingWebRequestEventArgs(ts, nm, ip, murl);
+		var e = new Agilent.Vee.ObjectModel.HttpProcessingWebRequestEventArgs(new string(timestamp), new string(clientName), new string(clientIp), new string(url));
 		httpServerInternal.RaiseProcessingWebRequestEvent(e);
 	}
 	internal static unsafe void SHttpServer_RaiseProcessingViewRequestEvent(sbyte* name)
