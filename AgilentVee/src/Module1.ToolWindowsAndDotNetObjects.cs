@@ -648,20 +648,20 @@ internal unsafe partial class Module1
     // Function Name: MarshalAndCopyStringToAnsi
     // Return type: sbyte* NOTE
     //
-    // Parameters  :  pointer to the char buf
+    // Parameters  :  the C# string to copy
     //
     // Description :
     //     This function copies a C# string to (char*) buffer which resides in the unmanaged heap.
-    //     The buffer has been allocated in native World of VEE.
+    //     The buffer is allocated here, and the native World of VEE frees it.
 	/// <summary>
 	///  Function Name: MarshalAndCopyStringToAnsi
 	///  Return type: sbyte* NOTE
 	/// 
-	///  Parameters  :  pointer to the char buf
+	///  Parameters  :  the C# string to copy
 	/// 
 	///  Description :
 	///     This function copies a C# string to (char*) buffer which resides in the unmanaged heap.
-	///     The buffer has been allocated in native World of VEE.
+	///     The buffer is allocated here, and the native World of VEE frees it.
 	/// </summary>
 	/// <param name="managedStr"></param>
 	/// <returns></returns>
