@@ -696,8 +696,8 @@ internal unsafe partial class Module1
 					while ((*ptrTemp)!=0);
 
 				// The string has no embedded zero bytes, so the distance from start to its
-				// terminator is its ANSI length in bytes; for "COM1" that is 4. The int casts of
-				// the two pointers assume addresses fit in 32 bits.
+				// terminator is its ANSI length in bytes; for "COM1" that is 4. The int casts keep
+				// only the low 32 bits of each pointer, which leaves the difference intact.
 				managedStrSize = (int)ptrTemp - (int)copyStart;
 
 				//--- Allocate buf for the misnaged text. The unmangaed part of World of Vee
