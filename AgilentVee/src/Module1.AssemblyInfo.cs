@@ -21,8 +21,8 @@ internal partial class Module1
 		{
 			string decoratedName = null;
 			int uBITypeKinds;
-			bool bReadOnly = false;
-			bool bWriteOnly = false;
+			bool bProperty = false;
+			bool bReadOnlyField = false;
 
 			// Bit 0x10 is tested apart from the kind bits, so "STATIC " always comes before any
 			// kind word.
@@ -46,7 +46,7 @@ internal partial class Module1
 			{
 				if ((uBITypeKinds & 0x08) > 0)
 				{
-					bWriteOnly = true;
+					bReadOnlyField = true;
 				}
 				else if ((uBITypeKinds & 0x40) > 0)
 				{
@@ -61,7 +61,7 @@ internal partial class Module1
 					// Any member with none of the tested kind bits is labelled a property. Only
 					// this branch goes on to check the accessor bits 0x80 and 0x100.
 					decoratedName = decoratedName + "PROPERTY ";
-					bReadOnly = true;
+					bProperty = true;
 				}
 			}
 
@@ -73,23 +73,23 @@ internal partial class Module1
 			// an empty string, so the label then starts with the member string.
 			strNameForType = decoratedName + new string(pszTemp);
 
-			if (bReadOnly)
+			if (bProperty)
 			{
 				uBITypeKinds = pAssemblyBI->uTypeKinds;
-				int temp_var = (uBITypeKinds & 0x80);
+				int readable = (uBITypeKinds & 0x80);
 				// Exactly one of 0x80 or 0x100 adds an access line. When both or neither are set,
 				// nothing is added.
-				if (temp_var > 0 && (uBITypeKinds & 0x100) == 0)
+				if (readable > 0 && (uBITypeKinds & 0x100) == 0)
 				{
 					// The "\n" puts the access mode on its own line under the name.
 					strNameForType = strNameForType + "\nread-only";
 				}
-				else if (temp_var == 0 && (uBITypeKinds & 0x100) > 0)
+				else if (readable == 0 && (uBITypeKinds & 0x100) > 0)
 				{
 					strNameForType = strNameForType + "\nwrite-only";
 				}
 			}
-            else if (bWriteOnly)
+            else if (bReadOnlyField)
             {
 				strNameForType = strNameForType + "\nread-only"; 
             }
