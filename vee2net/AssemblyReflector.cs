@@ -410,7 +410,3 @@ public enum tagBROWSEKIND
 	BK_NAME,
 	BK_SIGNATURE
 }
-
-public enum MemberKind
-{
-}

@@ -285,13 +285,11 @@ internal partial class Module1
 			AssemblyReflector ar;
 			IntPtr ptr;
 			string memberByMI;
-            MemberKind mmk;
 			ar = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
 			memberByMI = null;
 			try
 			{
 				ptr = (System.IntPtr)(pMemberInfo);
-                mmk = (MemberKind)(browseKind);
 				memberByMI = ar.QueryMemberTypeString(ptr,browseKind);
 			}
 			catch (System.Exception e)
