@@ -245,7 +245,6 @@ internal partial class Module1
 	{
 		vee.tagASSEMBROWSEINFO* pAssembly;
 		vee.tagASSEMBROWSEINFO* pNext;
-        ulong uTemp;
 		
 		pAssembly = pHead;
  
@@ -253,8 +252,7 @@ internal partial class Module1
 		{
 			pNext = pAssembly->pNext;
 
-			uTemp = (ulong)(pAssembly->pszMemberName);
-			if (uTemp != 0) free((void*)uTemp);
+			if (pAssembly->pszMemberName != null) free(pAssembly->pszMemberName);
 			pAssembly->pszMemberName = null;
 
 			if (pAssembly->pMemberInfo != null)
@@ -1052,19 +1050,19 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static vee.tagASSEMBLYINFO* isAssemblyPresent(vee.tagASSEMBLYINFO* pSrc, vee.tagASSEMBLYINFO* pFind)
 	{
-		ulong pszSrcName;
+		sbyte* pszSrcName;
 		
 		if (pSrc != null)
 		{
 			do
 			{
-				pszSrcName = (ulong)(pSrc->pszDisplayName);
+				pszSrcName = pSrc->pszDisplayName;
 
-				if (pszSrcName != 0)
+				if (pszSrcName != null)
 				{
-					ulong pszFindName;
-					pszFindName = (ulong)(pFind->pszDisplayName);
-					if ((pszFindName != 0) && (stricmp((sbyte*)pszSrcName, (sbyte*)pszFindName)) == 0)
+					sbyte* pszFindName;
+					pszFindName = pFind->pszDisplayName;
+					if ((pszFindName != null) && (stricmp(pszSrcName, pszFindName)) == 0)
 					{
 						return pSrc;
 					}

@@ -311,16 +311,14 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Child links are cast through 64-bit integers, so they keep whole pointers.
+	/// Frees both subtrees, then the node's name and the node itself.
 	/// </summary>
 	internal static unsafe void freeNameTreeNode(tagNameTreeNode *pNode) {
 		if(pNode != null) {
-			UInt64 szRightName = (UInt64) pNode->szRightName;
-			if(szRightName!=0) 
-				freeNameTreeNode((tagNameTreeNode*) szRightName);
-			UInt64 szLeftName= (UInt64) pNode->szLeftName;
-			if(szLeftName!=0) 
-				freeNameTreeNode((tagNameTreeNode*) szLeftName);	
+			if(pNode->szRightName!=null) 
+				freeNameTreeNode(pNode->szRightName);
+			if(pNode->szLeftName!=null) 
+				freeNameTreeNode(pNode->szLeftName);	
 			
 			free(pNode->textName);
 			free(pNode);
