@@ -115,7 +115,6 @@ internal partial class Module1
             {
                 AssemblyReflector ar;
                 string strCode;
-                IntPtr ptr;
                 ar = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
 
                 strCode = null;
@@ -123,8 +122,7 @@ internal partial class Module1
                 // undecorated name is then returned.
                 try
                 {
-                    ptr = (System.IntPtr)(pAssemBI->pMemberInfo);
-                    strCode = ar.AddVariantSupportFunctions(ptr);
+                    strCode = ar.AddVariantSupportFunctions((System.IntPtr)(pAssemBI->pMemberInfo));
                 }
                 catch (System.Exception e)
                 {
@@ -191,8 +189,7 @@ internal partial class Module1
 			desc = null;
 			try
 			{
-				IntPtr mb_ptr = (System.IntPtr)(pAssemblyBI->pMemberInfo);
-				desc = xmlDocP.Query(xmlFile,mb_ptr);
+				desc = xmlDocP.Query(xmlFile,(System.IntPtr)(pAssemblyBI->pMemberInfo));
 			}
 
 			catch (System.Exception )
@@ -225,10 +222,8 @@ internal partial class Module1
 			if (pAssemBrowseInfo->pMemberInfo != null)
 			{
 				AssemblyReflector ar;
-				IntPtr ptr;
 				ar = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
-				ptr = (System.IntPtr)(pAssemBrowseInfo->pMemberInfo);
-				ar.FreeGCHandle(ptr);
+				ar.FreeGCHandle((System.IntPtr)(pAssemBrowseInfo->pMemberInfo));
 			}
 			pAssemBrowseInfo->pMemberInfo = null;
 
@@ -258,10 +253,8 @@ internal partial class Module1
 			if (pAssembly->pMemberInfo != null)
 			{
 				AssemblyReflector ar;
-				IntPtr ptr;
 				ar = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
-				ptr = (System.IntPtr)(pAssembly->pMemberInfo);
-				ar.FreeGCHandle(ptr);
+				ar.FreeGCHandle((System.IntPtr)(pAssembly->pMemberInfo));
 			}
 			pAssembly->pMemberInfo = null;
 
@@ -281,14 +274,12 @@ internal partial class Module1
 		if (pMemberInfo != null)
 		{
 			AssemblyReflector ar;
-			IntPtr ptr;
 			string memberByMI;
 			ar = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
 			memberByMI = null;
 			try
 			{
-				ptr = (System.IntPtr)(pMemberInfo);
-				memberByMI = ar.QueryMemberTypeString(ptr,browseKind);
+				memberByMI = ar.QueryMemberTypeString((System.IntPtr)(pMemberInfo),browseKind);
 			}
 			catch (System.Exception e)
 			{
@@ -318,7 +309,6 @@ internal partial class Module1
 		if (pMemberInfo != null)
 		{
 			AssemblyReflector ar;
-			IntPtr ptr;
 			string declaringType;
 
 			ar = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
@@ -326,8 +316,7 @@ internal partial class Module1
 			declaringType = null;
 			try
 			{
-				ptr = (System.IntPtr)(pMemberInfo);
-				declaringType = ar.QueryDeclaringType(ptr);
+				declaringType = ar.QueryDeclaringType((System.IntPtr)(pMemberInfo));
 			}
 			catch (System.Exception e)
 			{
@@ -356,7 +345,6 @@ internal partial class Module1
 		if (pAssemBrowseInfo != null)
 		{
 			AssemblyReflector ar;
-			IntPtr ptr;
 			string memberType;
 
 			ar = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject().GetAssemblyReflector();
@@ -364,8 +352,7 @@ internal partial class Module1
 			memberType = null;
 			try
 			{
-				ptr = (System.IntPtr)(pAssemBrowseInfo->pMemberInfo);
-				memberType = ar.QueryMemberType(ptr);
+				memberType = ar.QueryMemberType((System.IntPtr)(pAssemBrowseInfo->pMemberInfo));
 			}
 			catch (System.Exception e)
 			{
