@@ -245,9 +245,9 @@ internal partial class Module1
 	internal static unsafe sbyte* GetAssemblyQualifiedTypeName(String typeName, String assemblyDisplayName) {
 		AssemblyReflector reflector = TryAndGetAssemblyReflector(Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject());
 		try {
-			String assemblyFullPath = reflector.GetAssemblyQualifiedTypeName(typeName, assemblyDisplayName);
-			if(assemblyFullPath != null)
-				return MarshalAndCopyStringToAnsi(assemblyFullPath);
+			String assemblyQualifiedTypeName = reflector.GetAssemblyQualifiedTypeName(typeName, assemblyDisplayName);
+			if(assemblyQualifiedTypeName != null)
+				return MarshalAndCopyStringToAnsi(assemblyQualifiedTypeName);
 			return null;
 		}
 		catch(Exception) {
@@ -446,7 +446,7 @@ internal partial class Module1
 	}
 
 	internal static unsafe bool ShowDotNetSelectMemberDlg(void **aGCHandle, sbyte *pszAssemblyQualifedTypeName, sbyte *pszAssemblyFilePath, bool isIVICOM, sbyte **ppszMemberInfo, sbyte **ppszPrefix, bool *isSet, bool *isStatic) {
-		int equalPos;
+		int firstCommaPos;
 		String assemblyQualifedTypeName;
 		IntPtr iPtrGCHandle;
 	    Vee2Net vee2NetObj = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject();
@@ -462,12 +462,12 @@ internal partial class Module1
 		String theRefAssemblyDisplayName = null;
 
 	    assemblyQualifedTypeName = new String(pszAssemblyQualifedTypeName);
-		// Despite its name, equalPos holds the first comma; the text between the first and second
+		// The text between the first and second
 		// comma is taken as the assembly name. For "Ns.T, Asm, Version=1.0" that is "Asm".
-		equalPos = assemblyQualifedTypeName.IndexOf(',');
-		int commaPos = assemblyQualifedTypeName.IndexOf(',', equalPos+1);
-		if(equalPos > 0 && commaPos > equalPos) {
-			theRefAssemblyDisplayName = getReferencedAssemblyDisplayName(assemblyQualifedTypeName.Substring(equalPos+1, commaPos-equalPos-1).Trim());
+		firstCommaPos = assemblyQualifedTypeName.IndexOf(',');
+		int secondCommaPos = assemblyQualifedTypeName.IndexOf(',', firstCommaPos+1);
+		if(firstCommaPos > 0 && secondCommaPos > firstCommaPos) {
+			theRefAssemblyDisplayName = getReferencedAssemblyDisplayName(assemblyQualifedTypeName.Substring(firstCommaPos+1, secondCommaPos-firstCommaPos-1).Trim());
 		}
 
 		try {
