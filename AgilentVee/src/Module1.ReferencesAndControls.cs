@@ -262,8 +262,7 @@ internal partial class Module1
 	internal static unsafe void *freeGCHandle(void *pGCHandle) {
 		if(pGCHandle != null) {
 			AssemblyReflector reflector = TryAndGetAssemblyReflector(Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject());
-			IntPtr intPtrGCHandle = new IntPtr(pGCHandle);
-			reflector.FreeGCHandle(intPtrGCHandle);
+			reflector.FreeGCHandle(new IntPtr(pGCHandle));
 		}
 		return null;
 	}
@@ -329,8 +328,7 @@ internal partial class Module1
 		if(pGCHandle != null) {
 		    try {
 				Vee2Net vee2NetObj = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject();
-				IntPtr intPtrGCHandle = new IntPtr(pGCHandle);
-				vee2NetObj.GetAssemblyReflector().FreeGCHandle(intPtrGCHandle);
+				vee2NetObj.GetAssemblyReflector().FreeGCHandle(new IntPtr(pGCHandle));
 			}
 			catch(Exception) {
 			}
@@ -341,9 +339,7 @@ internal partial class Module1
 		if(pIUnk == null) return false;
 	    try {
 			Vee2Net vee2NetObj = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject();
-			IntPtr intPtrIUnk = new IntPtr(pIUnk);
-			bool results = vee2NetObj.ShowPropertyDialog(intPtrIUnk, new String(objectName));
-			return results;
+			return vee2NetObj.ShowPropertyDialog(new IntPtr(pIUnk), new String(objectName));
 		}
 		catch(Exception) {
 		}
@@ -352,8 +348,7 @@ internal partial class Module1
 
 	internal static unsafe void *createDotNetContainerControl() {
 	    Vee2Net vee2NetObj = Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject();
-		IntPtr containerPtr = vee2NetObj.CreateContainerControl();
-		return containerPtr.ToPointer();
+		return vee2NetObj.CreateContainerControl().ToPointer();
 	}
 
 	internal static unsafe void releaseDotNetContainerControl(void *pContainer) {
@@ -471,10 +466,9 @@ internal partial class Module1
 		}
 
 		try {
-		    IntPtr aGCHandlePtr = vee2NetObj.ShowDotNetSelectMemberDlg(iPtrGCHandle, new String(pszAssemblyQualifedTypeName), new String(pszAssemblyFilePath), isIVICOM, ref memberInfoAsString, ref prefixAsString, ref isSetValue, ref isStaticValue, theRefAssemblyDisplayName);
-		    iPtrGCHandle = aGCHandlePtr;
+		    iPtrGCHandle = vee2NetObj.ShowDotNetSelectMemberDlg(iPtrGCHandle, new String(pszAssemblyQualifedTypeName), new String(pszAssemblyFilePath), isIVICOM, ref memberInfoAsString, ref prefixAsString, ref isSetValue, ref isStaticValue, theRefAssemblyDisplayName);
 			// A zero handle means the dialog was cancelled; the outputs are left untouched.
-			if(aGCHandlePtr != IntPtr.Zero) {
+			if(iPtrGCHandle != IntPtr.Zero) {
 				*aGCHandle = iPtrGCHandle.ToPointer();
 				*ppszMemberInfo = MarshalAndCopyStringToAnsi(memberInfoAsString);
 				*ppszPrefix = MarshalAndCopyStringToAnsi(prefixAsString);
