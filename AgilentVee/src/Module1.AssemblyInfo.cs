@@ -709,7 +709,7 @@ internal partial class Module1
         {
             if (pTemp->pszGuid != null)
             {
-                VeerunNativeMethods.getInteropAssemblyHelpDir((System.IntPtr)(void*)pTemp);
+                VeerunNativeMethods.getInteropAssemblyHelpDir((System.IntPtr)pTemp);
             }
 
             asmyRef.InstallResolveEventHandler(new string(pTemp->pszDisplayName));
@@ -829,7 +829,7 @@ internal partial class Module1
 		// pAssemblyInfo is dereferenced without a check, so it must not be null.
 		if ((pAssemblyInfo)->pszGuid != null)
 		{
-			VeerunNativeMethods.getInteropAssemblyHelpDir((System.IntPtr)(void*)(pAssemblyInfo));
+			VeerunNativeMethods.getInteropAssemblyHelpDir((System.IntPtr)(pAssemblyInfo));
 		}
 		AssemblyReflector asmyRef = TryAndGetAssemblyReflector(Vee2NetWrapper.g_vee2NetWrapper.GetVee2NetObject());
 
@@ -906,7 +906,7 @@ internal partial class Module1
 		{
 			void *pVoid;
 
-			pVoid = (void *)(System.IntPtr) (VeerunNativeMethods.createAssemblySymbolTable());
+			pVoid = (void *)VeerunNativeMethods.createAssemblySymbolTable();
 			for (int i = 0; i < namespaces.Count; i++)
 			{
                 string strNs = (string)namespaces[i];

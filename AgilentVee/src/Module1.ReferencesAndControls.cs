@@ -629,7 +629,7 @@ internal partial class Module1
 			try {
 				while(iter.MoveNext())
 				{
-					((IToolWindow)iter.Current).Close();
+					iter.Current.Close();
 				}
 			}
 			finally {
