@@ -458,7 +458,6 @@ internal partial class Module1
         }
         catch (System.Exception e)
         {
-            String temp = String.Format("From: {0} {1}", from, e.Message);
             if (bReportError)
             {
                 ReportGetVee2NetError(e);
@@ -583,9 +582,8 @@ internal partial class Module1
 			else
 				return null;
 		}
-		catch (System.BadImageFormatException e)
+		catch (System.BadImageFormatException)
 		{
-            string temp = String.Format("{0} is not an assembly: {1}", fileName, e.Message);
 			return null;
 		}
 		
@@ -803,10 +801,8 @@ internal partial class Module1
 				}
                 asmyRef.LoadAssembly(new string(pTemp->pszDisplayName), asmyLoc);
 			}
-			catch (System.Exception e)
+			catch (System.Exception)
 			{
-				String s;
-				s = e.Message;
 			}
 			pTemp = pTemp->pNext;
 		}
