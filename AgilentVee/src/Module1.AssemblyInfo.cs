@@ -524,8 +524,8 @@ internal partial class Module1
 		int offset;
 		int offsetsEnd;
 		int peSigOffset;
-		int word1;
-		int word2;
+		int corHeaderBits;
+		int index;
 		System.IO.Stream fs;
 
 		// The only purpose of this top part is to determine whether the file
@@ -542,19 +542,19 @@ internal partial class Module1
 			if (BitConverter.ToInt32(buffer, peSigOffset) == PE_SIGNATURE)
 			{
 				offset = peSigOffset + CORHDR_OFFSET + (BitConverter.ToUInt16(buffer, peSigOffset + 0x18) == 0x20b ? 0x10 : 0);
-				word1 = 0;
+				corHeaderBits = 0;
 				offsetsEnd = offset + 0x08;
-				word2 = offset;
+				index = offset;
 				if (offset < offsetsEnd)
 				{
 					do
 					{
-						word1 = word1 | buffer[word2];
-						word2++;
-					} while (word2 < offsetsEnd);
+						corHeaderBits = corHeaderBits | buffer[index];
+						index++;
+					} while (index < offsetsEnd);
 				}
 				
-				if (word1 != 0)
+				if (corHeaderBits != 0)
 				{
 					return true;
 				}
