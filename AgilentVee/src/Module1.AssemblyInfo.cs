@@ -65,13 +65,13 @@ internal partial class Module1
 				}
 			}
 
-			sbyte* pszTemp;
+			sbyte* pszMember;
 			string strNameForType;
 
-			pszTemp = stringForAssemblyMember(pAssemblyTypeInfo, pAssemblyBI, true);
+			pszMember = stringForAssemblyMember(pAssemblyTypeInfo, pAssemblyBI, true);
 			// decoratedName is still null when no prefix was added, and concatenating null gives
 			// an empty string, so the label then starts with the member string.
-			strNameForType = decoratedName + new string(pszTemp);
+			strNameForType = decoratedName + new string(pszMember);
 
 			if (bProperty)
 			{
@@ -140,12 +140,12 @@ internal partial class Module1
                 if (strCode != null && strCode.Length > 0)
                 {
                     // strCode has the decoration qualifier as first part.
-                    string temp;
-                    temp = strCode + new string(pszDecName);
+                    string decoratedName;
+                    decoratedName = strCode + new string(pszDecName);
                     // pszDecName must be freed before
                     // being reassigned. 
                     free(pszDecName);
-                    pszDecName = MarshalAndCopyStringToAnsi(temp);
+                    pszDecName = MarshalAndCopyStringToAnsi(decoratedName);
                 }
                 return pszDecName;
             }
