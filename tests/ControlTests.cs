@@ -209,10 +209,10 @@ public unsafe class ControlTests
 		Module1.SetupIntelliPromptMemberListPool(names.Length);
 		for (int i = 0; i < names.Length; i++)
 		{
-			Module1.fx[i].pName = Module1.MarshalAndCopyStringToAnsi(names[i]);
-			Module1.fx[i].imageIndex = images[i];
-			Module1.fx[i].pDescription = Module1.MarshalAndCopyStringToAnsi(names[i] + " <x>");
-			Module1.fx[i].pParamterList = i == 0 ? Module1.MarshalAndCopyStringToAnsi("(x)") : null;
+			Module1.memberListPool[i].pName = Module1.MarshalAndCopyStringToAnsi(names[i]);
+			Module1.memberListPool[i].imageIndex = images[i];
+			Module1.memberListPool[i].pDescription = Module1.MarshalAndCopyStringToAnsi(names[i] + " <x>");
+			Module1.memberListPool[i].pParamterList = i == 0 ? Module1.MarshalAndCopyStringToAnsi("(x)") : null;
 		}
 	}
 
@@ -246,7 +246,7 @@ public unsafe class ControlTests
 
 			Pool(new[] { "sin", "Sin", "abs", "ABS", "cos", "Cos" }, new[] { 4, 4, 4, 21, 5, 4 });
 			Module1.AddIntelliPromptMemberList(box);
-			Assert.True(Module1.fx == null);
+			Assert.True(Module1.memberListPool == null);
 			Assert.Equal(new[] { "ABS", "cos", "sin" }, formula.IntelliPrompt.MemberList.List.Items.Cast<IntelliPromptMemberListItem>().Select(i => i.Text).ToArray());
 			Assert.Equal("ABS &lt;x&gt;", formula.IntelliPrompt.MemberList.SelectedItem.Description);
 			Gui.Ansi("absolute value", d => Module1.AddIntelliPromptMemberItemDescription(box, (sbyte*)d));

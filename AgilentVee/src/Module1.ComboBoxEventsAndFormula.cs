@@ -610,19 +610,19 @@ internal partial class Module1
 
 	internal unsafe static void SetupIntelliPromptMemberListPool(int size)
 	{
-		fy = size;
+		memberListPoolSize = size;
 		// This allocates size entries of sizeof(_IntelliPromptMemberListPoolItem) bytes each. The
 		// native caller fills these entries before calling AddIntelliPromptMemberList, which reads
-		// exactly fy of them.
-		fx = (_IntelliPromptMemberListPoolItem*)malloc((uint)size * (uint)sizeof(_IntelliPromptMemberListPoolItem));
-		fw = fx;
+		// exactly memberListPoolSize of them.
+		memberListPool = (_IntelliPromptMemberListPoolItem*)malloc((uint)size * (uint)sizeof(_IntelliPromptMemberListPoolItem));
+		memberListPoolFirst = memberListPool;
 	}
 
 	internal unsafe static void AddIntelliPromptMemberList(void* aTextBox)
 	{
-		// The list is built only once per pool setup. fx is null after an earlier call or before
-		// any setup.
-		if (aTextBox != null && fx != null)
+		// The list is built only once per pool setup. memberListPool is null after an earlier
+		// call or before any setup.
+		if (aTextBox != null && memberListPool != null)
 		{
 			IntelliPromptMemberListItem intelliPromptMemberListItem = null;
 			_IntelliPromptMemberListPoolItem* poolItem = null;
@@ -633,12 +633,12 @@ internal partial class Module1
 				// Sorting with the current culture, ignoring case, gives the member list in
 				// alphabetical order and also merges names that differ only by case.
 				SortedDictionary<string, IntelliPromptMemberListItem> sortedDictionary = new SortedDictionary<string, IntelliPromptMemberListItem>(StringComparer.CurrentCultureIgnoreCase);
-				for (int i = 0; i < fy; i++)
+				for (int i = 0; i < memberListPoolSize; i++)
 				{
 					int index = i * sizeof(_IntelliPromptMemberListPoolItem);
 					// Each pool entry is read at a stride of the entry's size. This stride must
 					// match the per-entry size used by the malloc in SetupIntelliPromptMemberListPool.
-					poolItem = (_IntelliPromptMemberListPoolItem*)((long)fx + index);
+					poolItem = (_IntelliPromptMemberListPoolItem*)((long)memberListPool + index);
 					// The description is escaped because IntelliPrompt renders it as markup. A raw
 					// "<" or "&" in a description would otherwise be read as markup.
 					string description = IntelliPrompt.EscapeMarkupText(new string(poolItem->pDescription));
@@ -686,9 +686,9 @@ internal partial class Module1
 			}
 			// The pool is freed and nulled even when building the list failed. A second call
 			// without a new SetupIntelliPromptMemberListPool therefore does nothing, because of
-			// the fx != null check.
-			free(fx);
-			fx = null;
+			// the memberListPool != null check.
+			free(memberListPool);
+			memberListPool = null;
 		}
 	}
 

@@ -37,11 +37,11 @@ internal partial class Module1
 	[DllImport("msvcrt.dll", EntryPoint = "strrchr", CallingConvention = CallingConvention.Cdecl), SuppressUnmanagedCodeSecurity]
 	internal static extern unsafe sbyte* nativeStrrchr(sbyte* str, int c);
 
-	// The IntelliPrompt member-list pool: fx is the pool SetupIntelliPromptMemberListPool
-	// allocates, fy the number of entries in it and fw the pool's first entry.
-	internal static unsafe _IntelliPromptMemberListPoolItem* fx;
-	internal static unsafe _IntelliPromptMemberListPoolItem* fw;
-	internal static int fy;
+	// The IntelliPrompt member-list pool that SetupIntelliPromptMemberListPool allocates, its
+	// first entry, and the number of entries in it.
+	internal static unsafe _IntelliPromptMemberListPoolItem* memberListPool;
+	internal static unsafe _IntelliPromptMemberListPoolItem* memberListPoolFirst;
+	internal static int memberListPoolSize;
 
 	/// <summary>
 	/// The member's string: its signature when decorated, else its name. The caller owns the

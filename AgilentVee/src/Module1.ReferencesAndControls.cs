@@ -457,8 +457,8 @@ internal partial class Module1
 		String theRefAssemblyDisplayName = null;
 
 	    assemblyQualifedTypeName = new String(pszAssemblyQualifedTypeName);
-		// The text between the first and second
-		// comma is taken as the assembly name. For "Ns.T, Asm, Version=1.0" that is "Asm".
+		// The text between the first and second comma is taken as the assembly name. For
+		// "Ns.T, Asm, Version=1.0" that is "Asm".
 		firstCommaPos = assemblyQualifedTypeName.IndexOf(',');
 		int secondCommaPos = assemblyQualifedTypeName.IndexOf(',', firstCommaPos+1);
 		if(firstCommaPos > 0 && secondCommaPos > firstCommaPos) {
