@@ -448,7 +448,7 @@ internal partial class Module1
 			Font font = Font.FromHfont(new IntPtr(hFont));
 			try
 			{
-				((ActiproSoftware.SyntaxEditor.SyntaxEditor)(Agilent.Vee.UIControls.DotNetFormulaBox)target).Font = font;
+				((Agilent.Vee.UIControls.DotNetFormulaBox)target).Font = font;
 			}
 			catch (Exception)
 			{
@@ -580,11 +580,11 @@ internal partial class Module1
 				// without a splitter.
 				if (bShowHScrollBar)
 				{
-					((ActiproSoftware.SyntaxEditor.SyntaxEditor)(Agilent.Vee.UIControls.DotNetFormulaBox)target).ScrollBarType = ActiproSoftware.SyntaxEditor.ScrollBarType.Both;
+					((Agilent.Vee.UIControls.DotNetFormulaBox)target).ScrollBarType = ActiproSoftware.SyntaxEditor.ScrollBarType.Both;
 				}
 				else
 				{
-					((ActiproSoftware.SyntaxEditor.SyntaxEditor)(Agilent.Vee.UIControls.DotNetFormulaBox)target).ScrollBarType = ActiproSoftware.SyntaxEditor.ScrollBarType.VerticalWithoutSplitter;
+					((Agilent.Vee.UIControls.DotNetFormulaBox)target).ScrollBarType = ActiproSoftware.SyntaxEditor.ScrollBarType.VerticalWithoutSplitter;
 				}
 			}
 			catch (Exception)
@@ -600,7 +600,7 @@ internal partial class Module1
 			object target = ((GCHandle)(IntPtr)aTextBox).Target;
 			try
 			{
-				((ActiproSoftware.SyntaxEditor.SyntaxEditor)(Agilent.Vee.UIControls.DotNetFormulaBox)target).BracketHighlightingVisible = bMatchingBrackets;
+				((Agilent.Vee.UIControls.DotNetFormulaBox)target).BracketHighlightingVisible = bMatchingBrackets;
 			}
 			catch (Exception)
 			{
@@ -704,7 +704,7 @@ internal partial class Module1
 				// The info text is escaped for the same markup reason as member list descriptions.
 				// Each call adds one more entry to ParameterInfo.Info.
 				text = IntelliPrompt.EscapeMarkupText(new string(itemDesc));
-				((ActiproSoftware.SyntaxEditor.SyntaxEditor)dotNetFormulaBox).IntelliPrompt.ParameterInfo.Info.Add(text);
+				dotNetFormulaBox.IntelliPrompt.ParameterInfo.Info.Add(text);
 			}
 			catch (Exception)
 			{
@@ -720,9 +720,9 @@ internal partial class Module1
 			try
 			{
 				// Only the line indicators are cleared. The document text is untouched.
-				if (((ActiproSoftware.SyntaxEditor.SyntaxEditor)(Agilent.Vee.UIControls.DotNetFormulaBox)target).Document.LineIndicators != null)
+				if (((Agilent.Vee.UIControls.DotNetFormulaBox)target).Document.LineIndicators != null)
 				{
-					((ActiproSoftware.SyntaxEditor.SyntaxEditor)(Agilent.Vee.UIControls.DotNetFormulaBox)target).Document.LineIndicators.Clear();
+					((Agilent.Vee.UIControls.DotNetFormulaBox)target).Document.LineIndicators.Clear();
 				}
 			}
 			catch (Exception)

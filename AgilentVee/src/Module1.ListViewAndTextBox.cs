@@ -614,11 +614,11 @@ internal partial class Module1
         try
         {
             GCHandle hndl = (GCHandle)(IntPtr)aTextBox;
-            DotNetTextBox dotNetFormulaBox = (DotNetTextBox)hndl.Target;
+            DotNetTextBox dotNetTextBox = (DotNetTextBox)hndl.Target;
             // A plain-text box always takes the string as text. A formatted box tries RTF first.
-            if (dotNetFormulaBox.TextOnly)
+            if (dotNetTextBox.TextOnly)
             {
-                dotNetFormulaBox.Text = new string(text);
+                dotNetTextBox.Text = new string(text);
             }
             else
             {
@@ -627,12 +627,12 @@ internal partial class Module1
                     // The Rtf setter throws ArgumentException when the string is not valid RTF. In
                     // that case the string is loaded as plain text, and IsOldStyle is set so that
                     // the next font call can convert it.
-                    dotNetFormulaBox.Rtf = new string(text);
+                    dotNetTextBox.Rtf = new string(text);
                 }
                 catch (System.ArgumentException ae)
                 {
-                    dotNetFormulaBox.Text = new string(text);
-                    dotNetFormulaBox.IsOldStyle = true;
+                    dotNetTextBox.Text = new string(text);
+                    dotNetTextBox.IsOldStyle = true;
                 }
             }
         }
@@ -652,18 +652,18 @@ internal partial class Module1
         Font font = Font.FromHfont((IntPtr)hFont);
         try
         {
-            DotNetTextBox formula1 = (DotNetTextBox)dotNetObj;
+            DotNetTextBox dotNetTextBox = (DotNetTextBox)dotNetObj;
             // The font is applied only to plain-text boxes and to boxes that fell back from RTF.
             // Formatted boxes keep their per-run fonts.
-            if (formula1.TextOnly || formula1.IsOldStyle)
+            if (dotNetTextBox.TextOnly || dotNetTextBox.IsOldStyle)
             {
-                formula1.Font = font;
-                if (formula1.IsOldStyle)
+                dotNetTextBox.Font = font;
+                if (dotNetTextBox.IsOldStyle)
                 {
                     // The model is updated before IsOldStyle is cleared, so the converted text is
                     // written back once. Later font calls then leave the formatting alone.
-                    formula1.UpdateVEEModel();
-                    formula1.IsOldStyle = false;
+                    dotNetTextBox.UpdateVEEModel();
+                    dotNetTextBox.IsOldStyle = false;
                 }
             }
             else
@@ -738,32 +738,32 @@ internal partial class Module1
         }
         GCHandle hndl = (GCHandle)(IntPtr)aTextBox;
         object dotNetObj = hndl.Target;
-        DotNetTextBox dotNetFormulaBox = null;
+        DotNetTextBox dotNetTextBox = null;
         try
         {
-            dotNetFormulaBox = (DotNetTextBox)dotNetObj;
-            if (dotNetFormulaBox.TextOnly)
+            dotNetTextBox = (DotNetTextBox)dotNetObj;
+            if (dotNetTextBox.TextOnly)
             {
-                dotNetFormulaBox.SelectedText = text;
+                dotNetTextBox.SelectedText = text;
             }
             else
             {
                 // Formatted boxes insert the string as RTF at the selection, replacing whatever is
                 // selected.
-                dotNetFormulaBox.SelectedRtf = text;
+                dotNetTextBox.SelectedRtf = text;
             }
         }
         catch (System.ArgumentException ae)
         {
             try
             {
-                if ((dotNetFormulaBox != null) && (text != null))
+                if ((dotNetTextBox != null) && (text != null))
                 {
-                    if (!dotNetFormulaBox.TextOnly)
+                    if (!dotNetTextBox.TextOnly)
                     {
                         // Text that is not valid RTF is inserted as plain text instead, so the
                         // insertion is not lost.
-                        dotNetFormulaBox.SelectedText = text;
+                        dotNetTextBox.SelectedText = text;
                     }
                 }
             }
@@ -774,10 +774,10 @@ internal partial class Module1
         finally
         {
             // Focus goes back to the control even when the insertion failed.
-            if (dotNetFormulaBox != null)
+            if (dotNetTextBox != null)
             {
                 IntPtr handle;
-                handle = dotNetFormulaBox.Handle;
+                handle = dotNetTextBox.Handle;
                 Win32NativeMethods.SetFocus(handle);
             }
         }
@@ -832,24 +832,24 @@ internal partial class Module1
         object dotNetObj = hndl.Target;
         try
         {
-            DotNetTextBox dotNetFormulaBox = (DotNetTextBox)dotNetObj;
-            dotNetFormulaBox.ReadOnly = readOnly;
+            DotNetTextBox dotNetTextBox = (DotNetTextBox)dotNetObj;
+            dotNetTextBox.ReadOnly = readOnly;
             // When setting ReadOnly to true on a formatted box, the borders will be hidden.
 
-            if (readOnly && (!dotNetFormulaBox.TextOnly))
+            if (readOnly && (!dotNetTextBox.TextOnly))
             {
-                dotNetFormulaBox.BorderStyle = BorderStyle.None;
+                dotNetTextBox.BorderStyle = BorderStyle.None;
             }
 
             else
             {
-                dotNetFormulaBox.BorderStyle = BorderStyle.Fixed3D;
+                dotNetTextBox.BorderStyle = BorderStyle.Fixed3D;
             }
             // Each component must be in the range 0 to 255, otherwise FromArgb throws. The
             // exception is swallowed, so ReadOnly and the border are already applied but the
             // colours stay unchanged.
-            dotNetFormulaBox.BackColor = Color.FromArgb(r, g, b);
-            dotNetFormulaBox.ForeColor = Color.FromArgb(rText, gText, bText);
+            dotNetTextBox.BackColor = Color.FromArgb(r, g, b);
+            dotNetTextBox.ForeColor = Color.FromArgb(rText, gText, bText);
         }
         catch (Exception ex)
         {
@@ -866,10 +866,10 @@ internal partial class Module1
         object dotNetObj = hndl.Target;
         try
         {
-            DotNetTextBox dotNetFormulaBox = (DotNetTextBox)dotNetObj;
+            DotNetTextBox dotNetTextBox = (DotNetTextBox)dotNetObj;
             // Components outside 0 to 255 make FromArgb throw, which leaves the background
             // unchanged.
-            dotNetFormulaBox.BackColor = Color.FromArgb(r, g, b);
+            dotNetTextBox.BackColor = Color.FromArgb(r, g, b);
         }
         catch (Exception ex)
         {
@@ -973,18 +973,18 @@ internal partial class Module1
         object dotNetObj = hndl.Target;
         try
         {
-            DotNetTextBox dotNetFormulaBox = (DotNetTextBox)dotNetObj;
-            dotNetFormulaBox.FormatRangeDone();
+            DotNetTextBox dotNetTextBox = (DotNetTextBox)dotNetObj;
+            dotNetTextBox.FormatRangeDone();
 
             int nPageStart = 0;
             // The whole text is rendered, from character 0 to TextLength, into the rectangle.
             // pRect must point to a RECT.
-            int nTotalLen = dotNetFormulaBox.TextLength;
+            int nTotalLen = dotNetTextBox.TextLength;
             IntPtr handle = (IntPtr)aDC;
-            dotNetFormulaBox.FormatRange(*(RECT*)pRect, handle, nPageStart, nTotalLen);
+            dotNetTextBox.FormatRange(*(RECT*)pRect, handle, nPageStart, nTotalLen);
             // FormatRangeDone is called both before and after the render, so the control holds no
             // formatting state from this render or from an earlier one.
-            dotNetFormulaBox.FormatRangeDone();
+            dotNetTextBox.FormatRangeDone();
         }
         catch (Exception ex)
         {
