@@ -867,13 +867,13 @@ internal partial class Module1
 
     internal static int SStatusBar_get_ProgressBarVisible()
     {
-        bool flag = false;
+        bool visible = false;
         IStatusBar service = (IStatusBar) ServiceManager.Instance.GetService(typeof(SStatusBar));
         if (service != null)
         {
-            flag = service.ProgressBarVisible;
+            visible = service.ProgressBarVisible;
         }
-        return flag ? 1 : 0;
+        return visible ? 1 : 0;
     }
 
     /// <summary>
@@ -899,13 +899,13 @@ internal partial class Module1
 
     internal static int SStatusBar_get_LocationPanelVisible()
     {
-        bool flag = false;
+        bool visible = false;
         IStatusBar service = (IStatusBar) ServiceManager.Instance.GetService(typeof(SStatusBar));
         if (service != null)
         {
-            flag = service.LocationPanelVisible;
+            visible = service.LocationPanelVisible;
         }
-        return flag ? 1 : 0;
+        return visible ? 1 : 0;
     }
 
     internal static void SStatusBar_set_LocationPanelVisible(int value)
@@ -928,13 +928,13 @@ internal partial class Module1
 
     internal static int SStatusBar_get_SizePanelVisible()
     {
-        bool flag = false;
+        bool visible = false;
         IStatusBar service = (IStatusBar) ServiceManager.Instance.GetService(typeof(SStatusBar));
         if (service != null)
         {
-            flag = service.SizePanelVisible;
+            visible = service.SizePanelVisible;
         }
-        return flag ? 1 : 0;
+        return visible ? 1 : 0;
     }
 
     internal static void SStatusBar_set_SizePanelVisible(int value)
@@ -957,13 +957,13 @@ internal partial class Module1
 
     internal static int SStatusBar_get_StatusMessageUpdatesEnabled()
     {
-        bool flag = false;
+        bool enabled = false;
         IStatusBar service = (IStatusBar) ServiceManager.Instance.GetService(typeof(SStatusBar));
         if (service != null)
         {
-            flag = service.StatusMessageUpdatesEnabled;
+            enabled = service.StatusMessageUpdatesEnabled;
         }
-        return flag ? 1 : 0;
+        return enabled ? 1 : 0;
     }
 
     internal static void SStatusBar_set_StatusMessageUpdatesEnabled(int value)
